@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LoadGameEngine : MonoBehaviour {
+
+    public static bool Loaded = false;
+}

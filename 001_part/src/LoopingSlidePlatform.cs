@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoopingSlidePlatform : MonoBehaviour {
+	public GameObject slidingPlatform;
+	public float positionX;
+
+	void OnTriggerEnter (){
+		
+		}
+}

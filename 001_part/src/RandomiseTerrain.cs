@@ -1,0 +1,35 @@
+using UnityEngine;
+
+[ExecuteInEditMode()]
+public class RandomiseTerrain : MonoBehaviour
+{
+	public bool AddCollider = false;
+	public float MaxHeight = 10.0f;
+	public float IgnoreWidth = 4.0f;
+	public float Multiplier = 0.5f;
+	
+	
+	void Start ()
+	{
+	    Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
+        Vector3[] vertices = mesh.vertices;
+		int CtVertices = 0;
+        while (CtVertices < vertices.GetLength(0))
+        {
+			float PosX = Mathf.Abs(vertices[CtVertices].x) - IgnoreWidth;
+			PosX /= 4;
+			PosX *= Multiplier;
+			if (PosX > MaxHeight)
+			{
+				PosX = MaxHeight;
+			}
+			vertices[CtVertices].y += Random.Range(0.0f, PosX);
+            CtVertices++;
+        }
+        mesh.vertices = vertices;
+		if (gameObject.name == "RoadDirt1" && !gameObject.GetComponent<MeshCollider>())
+		{
+			gameObject.AddComponent<MeshCollider>();
+		}
+	}
+}

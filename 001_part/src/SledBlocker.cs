@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SledBlocker : MonoBehaviour 
+{
+	public GameObject sledBlocker;
+
+	void OnCollisionEnter()
+	{
+	 sledBlocker.collider.enabled = true;
+	}
+		 
+}

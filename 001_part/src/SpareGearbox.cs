@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpareGearbox : MonoBehaviour {
+
+	public AnimationCurve gearRatios;
+
+
+}
