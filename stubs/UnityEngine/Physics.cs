@@ -1,0 +1,163 @@
+// Stand-ins for Unity's physics: a Rigidbody integrates its velocity each fixed step; colliders,
+// wheels and joints hold plain state. Nothing detects contacts: the host raises triggers and
+// collisions (EngineHost.RaiseTrigger / RaiseCollision) as the physics engine would.
+using System;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16,
+        FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public RigidbodyConstraints constraints;
+        Vector3 force, torque;
+
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        {
+            if (mode == ForceMode.VelocityChange) velocity += f;
+            else if (mode == ForceMode.Impulse) velocity += f / mass;
+            else force += mode == ForceMode.Acceleration ? f * mass : f;
+        }
+
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
+        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += t; }
+        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += transform.TransformDirection(t); }
+        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        /// One fixed step: forces change the velocity, drag slows it, and the body moves by it.
+        internal void Integrate(float dt)
+        {
+            if (isKinematic) { force = torque = Vector3.zero; return; }
+            velocity += force / mass * dt;
+            angularVelocity += torque / mass * dt;
+            force = torque = Vector3.zero;
+            velocity *= Mathf.Clamp01(1f - drag * dt);
+            angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+            transform.position += velocity * dt;
+            if (angularVelocity.sqrMagnitude > 0f && (constraints & RigidbodyConstraints.FreezeRotation) == 0)
+                transform.rotation = Quaternion.Euler(angularVelocity * Mathf.Rad2Deg * dt) * transform.rotation;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial material, sharedMaterial;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent(); } }
+
+        Rigidbody GetComponentInParent()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+                if (t.rigidbody != null) return t.rigidbody;
+            return null;
+        }
+    }
+
+    public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
+    public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+    public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; }
+    public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex, smoothSphereCollisions; }
+    public class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
+
+    public struct JointSpring { public float spring, damper, targetPosition; }
+
+    public struct WheelFrictionCurve { public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness; }
+
+    public struct WheelHit { public Vector3 point, normal, forwardDir, sidewaysDir; public float force, forwardSlip, sidewaysSlip; public Collider collider; }
+
+    /// A wheel on the ground: its rpm follows the speed of the body it belongs to.
+    public class WheelCollider : Collider
+    {
+        public float radius = 0.5f, suspensionDistance = 0.1f, mass = 1f, motorTorque, brakeTorque, steerAngle;
+        public JointSpring suspensionSpring;
+        public WheelFrictionCurve forwardFriction, sidewaysFriction;
+        public Vector3 center;
+
+        public bool isGrounded { get { return enabled; } }
+
+        public float rpm
+        {
+            get
+            {
+                Rigidbody body = attachedRigidbody;
+                if (body == null || radius <= 0f) return 0f;
+                float speed = Vector3.Dot(body.velocity, transform.forward);
+                return speed / (2f * Mathf.PI * radius) * 60f;
+            }
+        }
+
+        public bool GetGroundHit(out WheelHit hit)
+        {
+            hit = new WheelHit { point = transform.position - transform.up * radius, normal = Vector3.up, forwardDir = transform.forward, sidewaysDir = transform.right };
+            return isGrounded;
+        }
+    }
+
+    public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; }
+
+    public class Collision
+    {
+        public Collision(GameObject other, Vector3 relativeVelocity)
+        {
+            gameObject = other;
+            this.relativeVelocity = relativeVelocity;
+        }
+
+        public GameObject gameObject { get; private set; }
+        public Vector3 relativeVelocity { get; private set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
+        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
+
+        /// Nothing detects contacts here, so a ray meets nothing.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, distance);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity)
+        {
+            return Raycast(origin, direction, out RaycastHit hit, distance);
+        }
+    }
+
+    public static class LayerMask
+    {
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
+    }
+}

@@ -1,0 +1,253 @@
+// Stand-ins for Unity's rendering: renderers, materials, textures, cameras, lights, particles and
+// the quality and render settings hold plain state; nothing is drawn. Texture2D keeps real pixels.
+using System;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true, castShadows = true, receiveShadows = true;
+        public Material sharedMaterial;
+        Material[] materialList;
+
+        public Material material
+        {
+            get { if (sharedMaterial == null) sharedMaterial = new Material((Shader)null); return sharedMaterial; }
+            set { sharedMaterial = value; }
+        }
+
+        public Material[] materials
+        {
+            get { return materialList ?? (materialList = new[] { material }); }
+            set { materialList = value; if (value.Length > 0) sharedMaterial = value[0]; }
+        }
+
+        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class LineRenderer : Renderer { }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1f, 1f);
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+
+        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
+        public Color GetColor(string propertyName) { return color; }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
+        public void SetFloat(string propertyName, float value) { }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32, RGB }
+
+    public class Texture2D : Texture
+    {
+        Color[] pixels;
+        int w, h;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            Resize(width, height);
+        }
+
+        public override int width { get { return w; } set { } }
+        public override int height { get { return h; } set { } }
+
+        void Resize(int width, int height)
+        {
+            w = width;
+            h = height;
+            pixels = new Color[w * h];
+        }
+
+        public Color GetPixel(int x, int y) { return pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)]; }
+        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
+        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+        public void Apply() { }
+
+        /// Reads the size of a PNG; the picture itself is not decoded (nothing is drawn here).
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+            Resize(ReadInt(data, 16), ReadInt(data, 20));
+            return true;
+        }
+
+        static int ReadInt(byte[] d, int i) { return d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3]; }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public int[] triangles = new int[0];
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+
+    public class MeshFilter : Component { public Mesh mesh = new Mesh(), sharedMesh; }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f, farClipPlane = 1000f, nearClipPlane = 0.3f, depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in EngineHost.AllGameObjects())
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.camera != null && go.camera.enabled) return go.camera;
+                return null;
+            }
+        }
+
+        public Vector3 velocity { get { return rigidbody != null ? rigidbody.velocity : Vector3.zero; } }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 v = WorldToViewportPoint(position);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
+
+        /// A perspective projection through the camera's field of view.
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = transform.InverseTransformPoint(position);
+            float half = (float)Math.Tan(fieldOfView * Math.PI / 360.0) * Math.Max(local.z, 0.0001f);
+            float aspect = (float)Screen.width / Screen.height;
+            return new Vector3(0.5f + local.x / (2f * half * aspect), 0.5f + local.y / (2f * half), local.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float half = (float)Math.Tan(fieldOfView * Math.PI / 360.0) * position.z;
+            float aspect = (float)Screen.width / Screen.height;
+            var local = new Vector3((position.x / Screen.width - 0.5f) * 2f * half * aspect, (position.y / Screen.height - 0.5f) * 2f * half, position.z);
+            return transform.TransformPoint(local);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            Vector3 origin = transform.position;
+            return new Ray(origin, (ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - origin).normalized);
+        }
+    }
+
+    public enum LightType { Spot, Directional, Point }
+
+    public class Light : Behaviour
+    {
+        public float intensity = 1f, range = 10f, spotAngle = 30f;
+        public Color color = Color.white;
+        public LightType type = LightType.Point;
+    }
+
+    public class GUIElement : Behaviour { }
+
+    public class GUITexture : GUIElement
+    {
+        public Texture texture;
+        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+        public Rect pixelInset;
+    }
+
+    public class GUIText : GUIElement
+    {
+        public string text = string.Empty;
+        public Material material;
+    }
+
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true, enabled = true;
+        public float minEmission, maxEmission;
+        public void Emit() { }
+        public void ClearParticles() { }
+    }
+
+    public class ParticleSystem : Component
+    {
+        bool playing = true;
+        public bool enableEmission = true, loop = true;
+        public float emissionRate = 10f;
+        public bool isPlaying { get { return playing; } }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+        public void Clear() { }
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string animation) { return Play(); }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
+
+    public static class RenderSettings
+    {
+        public static bool fog;
+        public static float fogDensity = 0.01f;
+        public static Color fogColor = Color.gray;
+        public static Color ambientLight = Color.gray;
+        public static FogMode fogMode = FogMode.ExponentialSquared;
+    }
+
+    public static class QualitySettings
+    {
+        public static int masterTextureLimit;
+        public static float shadowDistance = 150f;
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; private set; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+
+    public static class Resources
+    {
+        public static Object Load(string path)
+        {
+            Debug.Log("Resources.Load: " + path + " (a blank texture stands for it)");
+            return new Texture2D(1, 1) { name = System.IO.Path.GetFileName(path) };
+        }
+
+        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+}
