@@ -313,7 +313,7 @@ public class ClientInteraction : MonoBehaviour {
         {
             Instance.DisplayClientMessage("Please wait..", "Connecting to server.", false, false, string.Empty, string.Empty, null, false, false, false, false, false);
             Debug.Log("Contacting server");
-            string post_url = "https://www.mailinglist.example/Mailinglist/Addnew.php?FirstName=" + WWW.EscapeURL(FirstName) + "&LastName=" + WWW.EscapeURL(LastName) + "&Email="+ WWW.EscapeURL(Email);
+            string post_url = GameEngine.GetSettingBlock("Web Root") + "Mailinglist/Addnew.php?FirstName=" + WWW.EscapeURL(FirstName) + "&LastName=" + WWW.EscapeURL(LastName) + "&Email="+ WWW.EscapeURL(Email);
             Debug.Log(post_url);
             // Create a download object to get the result.
             WWW hs_post = new WWW(post_url);
