@@ -17,7 +17,8 @@ public class Advertising : MonoBehaviour
 				Interstitial,
 				Video,
 				BannerOrInterstitial,
-				Any
+				Any,
+				None
 		}
 		
 		private bool bannerShowing;

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class CameraBehaviour : MonoBehaviour
 {   
-	public enum enumCameraMode{SideScroller,Full3d}
+	public enum enumCameraMode{SideScroller,Full3d,ThirdPerson = Full3d,TrackingVehicle = SideScroller}
 	public enumCameraMode CameraMode;
 	public static bool cameraLockToSpline = false;
 	public static bool targetLockToSpline = false;
@@ -147,7 +147,7 @@ public class CameraBehaviour : MonoBehaviour
     {
         if (Application.loadedLevelName.Contains("Level"))
         {
-            if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.BullDozerRacing || TerrainSpecific.Instance.demoForTomsClient)
+            if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.BullDozerRacing || TerrainSpecific.Instance.demoForLanroraClient)
             {
                 Hud.HideHint();
             }

@@ -226,9 +226,19 @@ public class ClientInteraction : MonoBehaviour {
 			DisplayClientMessage(Title, MessageToDisplay, CancelButton, twoButtons, cancelButtonName, acceptButtonName, methodWhenButtonPressed, DisplayBackGround, DisplayProgressbar, DisplayLoadingIcon, true, false);
 		}
 
+		public void DisplayClientMessage(string Title, string MessageToDisplay, bool CancelButton, bool twoButtons, string cancelButtonName, string acceptButtonName, Action<bool> methodWhenButtonPressed, bool DisplayBackGround, bool DisplayProgressbar, bool DisplayLoadingIcon, bool TurnOtherGUIOff)
+		{
+			DisplayClientMessage(Title, MessageToDisplay, CancelButton, twoButtons, cancelButtonName, acceptButtonName, methodWhenButtonPressed, DisplayBackGround, DisplayProgressbar, DisplayLoadingIcon, TurnOtherGUIOff, false);
+		}
+
 		public void DisplayClientMessage(string Title, string MessageToDisplay, bool CancelButton, bool twoButtons, string cancelButtonName, string acceptButtonName, Action<bool> methodWhenButtonPressed, bool DisplayBackGround)
 		{
 			DisplayClientMessage(Title, MessageToDisplay, CancelButton, twoButtons, cancelButtonName, acceptButtonName, methodWhenButtonPressed, DisplayBackGround, false, false, true, false);
+		}
+
+		public void DisplayClientMessage(string Title, string MessageToDisplay, bool CancelButton, bool twoButtons, string cancelButtonName, string acceptButtonName, Action<bool> methodWhenButtonPressed)
+		{
+			DisplayClientMessage(Title, MessageToDisplay, CancelButton, twoButtons, cancelButtonName, acceptButtonName, methodWhenButtonPressed, false);
 		}
 
 		public void DisplayClientMessage(string Title, string MessageToDisplay, bool CancelButton)

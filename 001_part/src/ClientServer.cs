@@ -72,6 +72,7 @@ public class ClientServer : MonoBehaviour
                     Network.InitializeServer(10, port, false);
                 }
             }
+            else Network.Connect(serverIP, port);
         }
     }
 
@@ -148,7 +149,7 @@ public class ClientServer : MonoBehaviour
         Debug.Log("Mobile Toolkit connected to device");
     }
     
-    void OnDisconnectedToServer()
+    void OnDisconnectedFromServer()
     {
         connected = false;
         Debug.Log("Mobile Toolkit Disconnected from device");

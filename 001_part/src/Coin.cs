@@ -22,7 +22,7 @@ public class Coin : MonoBehaviour
         {
             HasTriggered = true;
 
-            if (GameBehaviour.Instance.gameName == GameNames.JumpDrive)
+            if (GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.JumpDrive)
             {
                 Levels.CurrentLevel.Coins += 1;
                 Coins.Instance.AddCoin();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class GameBehaviour : MonoBehaviour {
-	public enum enumGameName { Toms4x4, DalraRix };
+	public enum enumGameName { Toms4x4, DalraRix, Lanrora = Toms4x4, O3d_Min = Toms4x4, Racer = Toms4x4, BullDozerRacing = Toms4x4, Skribble = Toms4x4, mainGameName = Toms4x4, JumpDrive = Toms4x4 };
 	public enumGameName gameName = enumGameName.DalraRix;
 	
 	static GameObject ThisGameObject; //make sure to define this in awake

@@ -303,6 +303,16 @@ public class GameEngine : MonoBehaviour {
         return PlaySound(SoundToPlay, false, true, 1, 1, Loop, true, false, true);
     }
 
+    public static AudioSource PlaySound(string SoundToPlay, bool RandomPitch, bool FixedPitch)
+    {
+        return PlaySound(SoundToPlay, RandomPitch, FixedPitch, 1, 1);
+    }
+
+    public static AudioSource PlaySound(string SoundToPlay, bool RandomPitch, bool FixedPitch, float thePitch, float Volume)
+    {
+        return PlaySound(SoundToPlay, RandomPitch, FixedPitch, thePitch, Volume, false, true, false, true);
+    }
+
     IEnumerator OnLevelWasLoaded()
     {
         AllSoundsForLevel = null;

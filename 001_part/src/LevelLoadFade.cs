@@ -222,7 +222,7 @@ public class LevelLoadFade : MonoBehaviour
     {
         yield return new WaitForSeconds(timeToWait);
 
-        if (GameBehaviour.Instance.gameName == GameName.mainGameName)
+        if (GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.mainGameName)
         {
             Hud.Instance.PauseButtonPressed();
         }

@@ -348,6 +348,11 @@ public class LoadLevelPack : MonoBehaviour
         Application.LoadLevel("Loading");
     }
 
+    public IEnumerator ResetGame()
+    {
+        return ResetGame(false);
+    }
+
     private void TestLoadComplete(bool result, string levelToLoad)
     {
         if (result)

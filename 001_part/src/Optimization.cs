@@ -434,7 +434,7 @@ public class Optimization : MonoBehaviour
 				Terrain.activeTerrain.castShadows = false;
 				Terrain.activeTerrain.heightmapMaximumLOD = 1;	
 			
-			if(GameBehaviour.Instance.gameName == GameBehaviour.GameName.Skribble)
+			if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.Skribble)
 			{
 				Camera.main.farClipPlane = 300.0f;
 			}

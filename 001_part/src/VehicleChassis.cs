@@ -324,7 +324,7 @@ public class VehicleChassis : MonoBehaviour {
 				
 				Camera.main.GetComponent<SmoothFollowVehicle>().CrashOccured();
 				
-				if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.DalraRix && TerrainSpecific.Instance.demoForTomsClient == false)
+				if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.DalraRix && TerrainSpecific.Instance.demoForLanroraClient == false)
 					LevelBehavior.Instance.CrackedGlass.SetActive(true);
 			}
 		}

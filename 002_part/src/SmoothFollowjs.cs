@@ -1,23 +1,23 @@
 /*
  * Each frame after movement, puts the camera behind the target along its heading and eases
  * rotation and height toward wanted values, while the follow distance grows with the car's speed.
- * The static flag switches following on or off for every instance at once.
+ * The target, the car and the follow flag are static, set by the level for every instance at once.
  */
 using UnityEngine;
 
 [System.Serializable]
 [AddComponentMenu("Camera-Control/Smooth Follow")]
-public class SmoothFollowjs : MonoBehaviour {
+public class SmoothFollow : MonoBehaviour {
 
  // The target we are following
- public Transform target;
+ public static Transform target;
  // the height we want the camera to be above the target
  public float height = 5.0f;
  public float heightDamping = 2.0f;
  
  public float rotationDamping = 3.0f;
  
- public Rigidbody Car;
+ public static Rigidbody Car;
 
  [System.NonSerialized]
  public static bool ShouldFollow = true;

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static int loadedLevel { get; internal set; } = -1;
         public static int targetFrameRate = -1;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
-        public static bool isEditor { get { return false; } }
+        public static bool isEditor { get; set; }   // set by the host for a copy that plays the desktop editor
         public static bool isPlaying { get { return true; } }
         public static bool isLoadingLevel { get { return false; } }
         public static bool QuitRequested { get; private set; }

@@ -48,6 +48,7 @@ namespace UnityEngine
         public GUITexture guiTexture { get { return owner.guiTexture; } }
         public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
         public Animation animation { get { return owner.animation; } }
+        public NetworkView networkView { get { return owner.GetComponent<NetworkView>(); } }
     }
 
     public class Behaviour : Component

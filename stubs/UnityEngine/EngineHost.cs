@@ -101,6 +101,7 @@ namespace UnityEngine
             if (pendingRequests.Count > 0) WaitOnNetwork(frame);
             Time.Advance(frame);
             FrameCount++;
+            Network.Poll();
 
             StartNewBehaviours();
             fixedTimeAccumulator += Time.deltaTime;

@@ -173,7 +173,6 @@ namespace UnityEngine
                     if (go.activeInHierarchy) return go;
                     continue;
                 }
-                if (go.transform.parent != null) continue;
                 Transform t = go.transform.Find(string.Join("/", path, 1, path.Length - 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }

@@ -158,11 +158,15 @@ namespace UnityEngine
 
     public enum LightType { Spot, Directional, Point }
 
+    public enum LightShadows { None, Hard, Soft }
+
     public class Light : Behaviour
     {
         public float intensity = 1f, range = 10f, spotAngle = 30f;
         public Color color = Color.white;
         public LightType type = LightType.Point;
+        public LightShadows shadows;
+        public float shadowStrength = 1f;
     }
 
     public class GUIElement : Behaviour { }

@@ -1,0 +1,75 @@
+// The player's typed commands: what a person's taps, tilts and pedals, or the physics engine,
+// would do to the running game.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Commands
+{
+    const string Help =
+        "wait S            run the game for S simulated seconds at once\n" +
+        "step [N]          run N frames\n" +
+        "tap PATH          tap the button at PATH (sends it OnClick)\n" +
+        "send PATH MSG [A] send message MSG (with argument A) to the object at PATH\n" +
+        "trigger A B [Enter|Stay|Exit]   raise a trigger between two objects\n" +
+        "collide A B       raise a collision between two objects\n" +
+        "key NAME 1|0      hold or let go a key (up, down, left, right, space, ...)\n" +
+        "axis NAME VALUE   set an input axis\n" +
+        "tilt X Y Z        set the device's acceleration\n" +
+        "pause | resume    send the app to the background or bring it back\n" +
+        "show              list the active objects\n" +
+        "labels            print the texts of the active labels\n" +
+        "quit";
+
+    /// Runs one command line; false when the player should stop.
+    public static bool Run(string line)
+    {
+        string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0) return true;
+        try
+        {
+            switch (a[0])
+            {
+                case "wait": EngineHost.Advance(Float(a[1])); break;
+                case "step": for (int i = a.Length > 1 ? int.Parse(a[1]) : 1; i > 0; i--) EngineHost.Step(); break;
+                case "tap": Find(a[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
+                case "send": Find(a[1]).SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null, SendMessageOptions.DontRequireReceiver); break;
+                case "trigger": EngineHost.RaiseTrigger(Find(a[1]), Find(a[2]), a.Length > 3 ? a[3] : "Enter"); break;
+                case "collide": EngineHost.RaiseCollision(Find(a[1]), Find(a[2])); break;
+                case "key": Input.SetKey(a[1], a[2] == "1"); break;
+                case "axis": Input.SetAxis(a[1], Float(a[2])); break;
+                case "tilt": Input.acceleration = new Vector3(Float(a[1]), Float(a[2]), Float(a[3])); break;
+                case "pause": EngineHost.SendToAll("OnApplicationPause", true); break;
+                case "resume": EngineHost.SendToAll("OnApplicationPause", false); break;
+                case "show": foreach (GameObject go in EngineHost.AllGameObjects()) if (go.activeInHierarchy) Console.WriteLine(Path(go)); break;
+                case "labels":
+                    foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+                        if (!string.IsNullOrEmpty(label.text)) Console.WriteLine(Path(label.gameObject) + ": " + label.text);
+                    break;
+                case "quit": return false;
+                default: Console.WriteLine(Help); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            Console.WriteLine("? " + e.Message + "\n" + Help);
+        }
+        return true;
+    }
+
+    static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// Finds an object by its path: an active one first, else one that is inactive.
+    public static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path) ?? EngineHost.AllGameObjects().FirstOrDefault(g => Path(g) == path || g.name == path);
+        if (go == null) throw new ArgumentException("no object " + path);
+        return go;
+    }
+
+    public static string Path(GameObject go)
+    {
+        return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+    }
+}
