@@ -378,8 +378,8 @@ namespace UnityEngine
         /// collision's object.
         public static void RaiseCollision(GameObject a, GameObject b, string phase = "Enter", Vector3 relativeVelocity = default(Vector3))
         {
-            SendMessage(a, "OnCollision" + phase, new Collision(b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
-            SendMessage(b, "OnCollision" + phase, new Collision(a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+            SendMessage(a, "OnCollision" + phase, new Collision(a, b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+            SendMessage(b, "OnCollision" + phase, new Collision(b, a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
         }
 
         internal static Type FindType(string className)

@@ -32,6 +32,7 @@ namespace UnityEngine
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += t; }
+        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += transform.TransformDirection(t); }
         public void Sleep() { velocity = angularVelocity = Vector3.zero; }
         public void WakeUp() { }
@@ -64,6 +65,7 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent(); } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         Rigidbody GetComponentInParent()
         {
@@ -114,19 +116,27 @@ namespace UnityEngine
     }
 
     public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; }
+    public class CharacterJoint : Joint { }
 
+    public struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
+
+    /// A contact raised by the host: one contact point, midway between the two objects.
     public class Collision
     {
-        public Collision(GameObject other, Vector3 relativeVelocity)
+        public Collision(GameObject self, GameObject other, Vector3 relativeVelocity)
         {
             gameObject = other;
             this.relativeVelocity = relativeVelocity;
+            Vector3 between = other.transform.position - self.transform.position;
+            contacts = new[] { new ContactPoint { point = self.transform.position + between * 0.5f, normal = between.sqrMagnitude > 0f ? -between.normalized : Vector3.up,
+                thisCollider = self.GetComponentInChildren<Collider>(), otherCollider = collider } };
         }
 
         public GameObject gameObject { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
+        public ContactPoint[] contacts { get; private set; }
         public Transform transform { get { return gameObject.transform; } }
-        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
+        public Collider collider { get { return gameObject.GetComponentInChildren<Collider>(); } }
         public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
     }
 

@@ -87,6 +87,57 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
         public void Apply() { }
 
+        /// Nothing is drawn here, so the screen reads as black.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.black;
+        }
+
+        /// A PNG of the texture's size whose picture data is not compressed (stored deflate blocks).
+        public byte[] EncodeToPNG()
+        {
+            var raw = new System.IO.MemoryStream();
+            for (int y = h - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < w; x++)
+                {
+                    Color c = pixels[y * w + x];
+                    raw.WriteByte((byte)(Math.Clamp(c.r, 0f, 1f) * 255));
+                    raw.WriteByte((byte)(Math.Clamp(c.g, 0f, 1f) * 255));
+                    raw.WriteByte((byte)(Math.Clamp(c.b, 0f, 1f) * 255));
+                }
+            }
+            var zlib = new System.IO.MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(zlib, System.IO.Compression.CompressionLevel.Fastest, true)) raw.WriteTo(z);
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Chunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 2, 0, 0, 0 });
+            Chunk(png, "IDAT", zlib.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void Chunk(System.IO.Stream s, string type, byte[] data)
+        {
+            byte[] head = System.Text.Encoding.ASCII.GetBytes(type);
+            s.Write(new[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length });
+            s.Write(head);
+            s.Write(data);
+            uint crc = 0xffffffff;
+            foreach (byte b in head) crc = Crc(crc, b);
+            foreach (byte b in data) crc = Crc(crc, b);
+            crc ^= 0xffffffff;
+            s.Write(new[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
+        }
+
+        static uint Crc(uint crc, byte b)
+        {
+            crc ^= b;
+            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
+            return crc;
+        }
+
         /// Reads the size of a PNG; the picture itself is not decoded (nothing is drawn here).
         public bool LoadImage(byte[] data)
         {
@@ -187,8 +238,9 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true, enabled = true;
-        public float minEmission, maxEmission;
+        public float minEmission, maxEmission, minSize, maxSize;
         public void Emit() { }
+        public void Emit(int count) { }
         public void ClearParticles() { }
     }
 
@@ -196,7 +248,7 @@ namespace UnityEngine
     {
         bool playing = true;
         public bool enableEmission = true, loop = true;
-        public float emissionRate = 10f;
+        public float emissionRate = 10f, startSize = 1f;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
@@ -244,6 +296,16 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+        /// A blank asset of the asked type (a settings asset such as GA_Settings) stands for it.
+        public static Object Load(string path, System.Type type)
+        {
+            if (type.IsAssignableFrom(typeof(Texture2D))) return Load(path);
+            Debug.Log("Resources.Load: " + path + " (a blank " + type.Name + " stands for it)");
+            Object asset = (Object)System.Activator.CreateInstance(type);
+            asset.name = System.IO.Path.GetFileName(path);
+            return asset;
+        }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
