@@ -1,6 +1,13 @@
-// Test helper: a fresh engine for each test, with PlayerPrefs kept in a temporary folder.
+// Test helper: a fresh engine for each test, as Unity's domain reload gives each run of the game:
+// the scripts' static fields are set back to their first values, and PlayerPrefs are kept in a
+// temporary folder.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +15,7 @@ using Xunit;
 
 public abstract class EngineTest : IDisposable
 {
+    static readonly List<KeyValuePair<FieldInfo, object>> firstValues = Snapshot();
     protected readonly string prefsDir = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 
     protected EngineTest()
@@ -16,11 +24,31 @@ public abstract class EngineTest : IDisposable
         Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsDir);
         PlayerPrefs.Reload();
         EngineHost.Reset();
+        foreach (var first in firstValues) first.Key.SetValue(null, Copy(first.Value));
     }
 
     public void Dispose()
     {
         EngineHost.Reset();
         Directory.Delete(prefsDir, true);
+    }
+
+    static List<KeyValuePair<FieldInfo, object>> Snapshot()
+    {
+        var values = new List<KeyValuePair<FieldInfo, object>>();
+        foreach (Assembly asm in new[] { typeof(GameEngine).Assembly, typeof(UILabel).Assembly })
+            foreach (Type t in asm.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsLiteral) values.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+            }
+        return values;
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array array) return array.Clone();
+        return value is IList || value is IDictionary ? Activator.CreateInstance(value.GetType(), value) : value;
     }
 }

@@ -115,6 +115,7 @@ namespace UnityEngine
             ForEachActive("Update");
             RunCoroutines(false);
             ForEachActive("LateUpdate");
+            foreach (Camera camera in Live<Camera>()) camera.Track(Time.deltaTime);
             ForEachActive("OnGUI");
             RunCoroutines(true);
             Input.EndFrame();

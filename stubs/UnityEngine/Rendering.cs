@@ -175,7 +175,19 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 velocity { get { return rigidbody != null ? rigidbody.velocity : Vector3.zero; } }
+        Vector3 lastPosition;
+        bool tracked;
+
+        /// How fast the camera moved over the last frame.
+        public Vector3 velocity { get; private set; }
+
+        internal void Track(float deltaTime)
+        {
+            Vector3 now = transform.position;
+            velocity = tracked && deltaTime > 0f ? (now - lastPosition) / deltaTime : Vector3.zero;
+            lastPosition = now;
+            tracked = true;
+        }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
