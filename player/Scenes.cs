@@ -50,7 +50,7 @@ public static partial class Scenes
         foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             object value = f.GetValue(script);
-            if (f.IsNotSerialized || value is UnityEngine.Object o ? (bool)o : value != null) continue;
+            if (f.IsNotSerialized || (value is UnityEngine.Object o ? (bool)o : value != null)) continue;
             object placeholder = Placeholder(f.FieldType, f.Name, script.transform);
             if (placeholder != null) f.SetValue(script, placeholder);
         }

@@ -20,6 +20,11 @@ public class AdcolonyAds : AdvertisingSystem
 
 
 	}
+	void OnDestroy()
+	{
+		AdColony.OnVideoFinished -= VideoFinishedDelegate;
+		AdColony.OnV4VCResult -= OnV4VCResult;
+	}
     
 	
 	public void OnV4VCResult(bool success, string name, int amount)

@@ -22,6 +22,14 @@ public class ChartBoostAds : AdvertisingSystem
 		AskForChartboostCachedInterstitial ();
 		AskForChartboostCachedVideo ();
 	}
+	void OnDestroy()
+	{
+		Chartboost.didCacheInterstitial -= OndidCacheInterstitialEvent;
+		Chartboost.didCacheRewardedVideo -= OndidCacheVideoEvent;
+		Chartboost.didDisplayInterstitial -= OndidShowInterstitialEvent;
+		Chartboost.didDisplayRewardedVideo -= OndidShowVideoEvent;
+		Chartboost.didFailToLoadInterstitial -= OndidFailToLoadInterstitialEvent;
+	}
 	static bool cachedChartboostInterstitialAvailable=false;
 	static bool cachedChartboostVideoAvailable;
 	private void AskForChartboostCachedInterstitial()

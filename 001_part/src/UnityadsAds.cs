@@ -45,6 +45,16 @@ public class UnityadsAds : AdvertisingSystem
 		}
 	}
 
+	void OnDestroy()
+	{
+		UnityAds.OnCampaignsAvailable -= UnityAdsCampaignsAvailable;
+		UnityAds.OnHide -= UnityAdsHide;
+		UnityAds.OnShow -= UnityAdsShow;
+		UnityAds.OnCampaignsFetchFailed -= UnityAdsCampaignsFetchFailed;
+		UnityAds.OnVideoCompleted -= UnityAdsVideoCompleted;
+		UnityAds.OnVideoStarted -= UnityAdsVideoStarted;
+	}
+
 	public override bool IsVideo()
 	{
 		return true;

@@ -45,7 +45,19 @@ namespace UnityEngine
         internal void Integrate(float dt)
         {
             if (isKinematic) { force = torque = Vector3.zero; return; }
+            // Its wheels on the ground push it along their heading by their motor torque and hold
+            // it back by their brake torque, as the ground's grip would.
+            float braking = 0f;
+            foreach (WheelCollider wheel in GetComponentsInChildren<WheelCollider>())
+            {
+                if (!wheel.isGrounded || wheel.radius <= 0f || wheel.attachedRigidbody != this) continue;
+                force += wheel.transform.forward * (wheel.motorTorque / wheel.radius);
+                braking += wheel.brakeTorque / wheel.radius;
+            }
             velocity += force / mass * dt;
+            float along = Vector3.Dot(velocity, transform.forward);
+            if (braking > 0f && along != 0f)
+                velocity -= transform.forward * (along > 0f ? 1f : -1f) * Math.Min(Math.Abs(along), braking / mass * dt);
             angularVelocity += torque / mass * dt;
             force = torque = Vector3.zero;
             velocity *= Mathf.Clamp01(1f - drag * dt);
@@ -110,7 +122,11 @@ namespace UnityEngine
 
         public bool GetGroundHit(out WheelHit hit)
         {
-            hit = new WheelHit { point = transform.position - transform.up * radius, normal = Vector3.up, forwardDir = transform.forward, sidewaysDir = transform.right };
+            // The ground is the active terrain's collider; with no terrain, the wheel stands on itself.
+            Terrain ground = Terrain.activeTerrain;
+            Collider groundCollider = ground != null ? ground.GetComponent<Collider>() : null;
+            hit = new WheelHit { point = transform.position - transform.up * radius, normal = Vector3.up, forwardDir = transform.forward, sidewaysDir = transform.right,
+                collider = groundCollider != null ? groundCollider : this };
             return isGrounded;
         }
     }
@@ -166,7 +182,7 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Car", "", "GUI" };   // the game's layers: 8 Car, 10 GUI
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
     }
