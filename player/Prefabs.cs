@@ -99,7 +99,7 @@ public static partial class Scenes
             hull.layer = 8;
             hull.transform.localPosition = new Vector3(0f, 0.5f, 0f) * size;
 
-            string[] wheelNames = { "WheelFL", "WheelFR", "WheelRL", "WheelRR" };
+            string[] wheelNames = { "FL", "FR", "RL", "RR" };   // WaterBehaviour finds the wheels by these names
             var wheels = new Transform[4];
             var wheelColliders = new WheelCollider[4];
             for (int i = 0; i < 4; i++)

@@ -27,8 +27,25 @@ public abstract class EngineTest : IDisposable
         foreach (var first in firstValues) first.Key.SetValue(null, Copy(first.Value));
     }
 
+    protected readonly List<string> log = new List<string>();
+
+    /// Registers the player's scenes and boots through the Loading scene; with cheap renderers the
+    /// benchmark spawns few cubes and ends soon.
+    protected void Boot(string variant = "Toms4x4", float seconds = 40f)
+    {
+        Debug.LogWritten += log.Add;
+        EngineHost.FrameTimePerRenderer = 0.002f;
+        Scenes.Register(variant);
+        EngineHost.LoadScene("Loading");
+        EngineHost.Advance(seconds);
+    }
+
+    protected bool Logged(string text) { return log.Exists(line => line.Contains(text)); }
+
     public void Dispose()
     {
+        Debug.LogWritten -= log.Add;
+        EngineHost.FrameTimePerRenderer = 0.0001f;
         EngineHost.Reset();
         Directory.Delete(prefsDir, true);
     }

@@ -249,6 +249,10 @@ namespace UnityEngine
             if (m.GetParameters().Length == 1)
             {
                 Type p = m.GetParameters()[0].ParameterType;
+                // A host's typed argument (send PATH MSG ARG) is text: read as the number or enum
+                // value the message takes.
+                if (value is string text && (p.IsEnum || p.IsPrimitive))
+                    value = p.IsEnum ? Enum.Parse(p, text, true) : Convert.ChangeType(text, p, System.Globalization.CultureInfo.InvariantCulture);
                 args = new[] { value ?? (p.IsValueType ? Activator.CreateInstance(p) : null) };
             }
             try

@@ -21,9 +21,11 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true, detectCollisions = true;
         public RigidbodyConstraints constraints;
         Vector3 force, torque;
+        bool sleeping;
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
+            sleeping = false;
             if (mode == ForceMode.VelocityChange) velocity += f;
             else if (mode == ForceMode.Impulse) velocity += f / mass;
             else force += mode == ForceMode.Acceleration ? f * mass : f;
@@ -31,11 +33,12 @@ namespace UnityEngine
 
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += t; }
+        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { sleeping = false; torque += t; }
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
-        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { torque += transform.TransformDirection(t); }
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
+        public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(t)); }
+        /// A sleeping body stands still, whatever its wheels' torque, until a force or WakeUp wakes it.
+        public void Sleep() { velocity = angularVelocity = Vector3.zero; sleeping = true; }
+        public void WakeUp() { sleeping = false; }
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -44,7 +47,7 @@ namespace UnityEngine
         /// One fixed step: forces change the velocity, drag slows it, and the body moves by it.
         internal void Integrate(float dt)
         {
-            if (isKinematic) { force = torque = Vector3.zero; return; }
+            if (isKinematic || sleeping) { force = torque = Vector3.zero; return; }
             // Its wheels on the ground push it along their heading by their motor torque and hold
             // it back by their brake torque, as the ground's grip would.
             float braking = 0f;

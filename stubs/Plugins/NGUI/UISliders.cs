@@ -1,5 +1,6 @@
-// Stand-ins for NGUI's UISlider, UIScrollBar and UIScrollView: a slider holds a value from 0 to 1
-// and runs its onChange delegates when the value changes; a scroll view holds its scroll bars.
+// Stand-ins for NGUI's UISlider, UIScrollBar and UIScrollView: a slider holds a value from 0 to 1,
+// moved by the arrow keys (OnKey), and runs its onChange delegates when the value changes; a
+// scroll view holds its scroll bars.
 // Nothing is laid out or drawn.
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,6 +28,15 @@ public class UISlider : MonoBehaviour
     {
         get { return value; }
         set { this.value = value; }
+    }
+
+    /// A key sent to the selected slider (by UICamera in NGUI; here by the host: send PATH OnKey
+    /// LeftArrow) moves it an eighth down or up.
+    void OnKey(KeyCode key)
+    {
+        if (!enabled) return;
+        if (key == KeyCode.LeftArrow || key == KeyCode.DownArrow) value = mValue - 0.125f;
+        else if (key == KeyCode.RightArrow || key == KeyCode.UpArrow) value = mValue + 0.125f;
     }
 }
 

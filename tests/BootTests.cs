@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests : EngineTest
+{
+    [Fact]
+    public void BootsThroughBenchmarkAndServerSettingsIntoTheMenu()
+    {
+        Boot();
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(Logged("cubes created."));
+        Assert.Single(log, line => line == "Restart");
+        Assert.Equal("2", GameEngine.GetSettingBlock("Game Settings Version"));
+        Assert.Equal(2, PlayerPrefs.GetInt("Server Settings Version"));
+        Assert.NotNull(GameObject.Find("GameEngine"));
+    }
+
+    [Fact]
+    public void UpgradedGameVersionWipesProgress()
+    {
+        PlayerPrefs.SetString("Game Version", "0.9");
+        PlayerPrefs.SetInt("Coins", 12345);
+        Boot(seconds: 10f);
+        Assert.True(Logged("Game version has changed due to upgrade."));
+        Assert.Equal("1.0", PlayerPrefs.GetString("Game Version"));
+        Assert.NotEqual(12345, PlayerPrefs.GetInt("Coins"));
+    }
+}
