@@ -12,11 +12,13 @@ public static class Commands
         "step [N]          run N frames\n" +
         "tap PATH          tap the button at PATH (sends it OnClick)\n" +
         "send PATH MSG [A] send message MSG (with argument A) to the object at PATH\n" +
+        "set PATH SCRIPT FIELD VALUE   set a script's inspector field (a number, true/false or text)\n" +
         "trigger A B [Enter|Stay|Exit]   raise a trigger between two objects\n" +
         "collide A B       raise a collision between two objects\n" +
         "key NAME 1|0      hold or let go a key (up, down, left, right, space, ...)\n" +
         "axis NAME VALUE   set an input axis\n" +
         "tilt X Y Z        set the device's acceleration\n" +
+        "mouse X Y 1|0     move the pointer to a screen point, pressing or releasing its button\n" +
         "pause | resume    send the app to the background or bring it back\n" +
         "show              list the active objects\n" +
         "labels            print the texts of the active labels\n" +
@@ -35,10 +37,19 @@ public static class Commands
                 case "step": for (int i = a.Length > 1 ? int.Parse(a[1]) : 1; i > 0; i--) EngineHost.Step(); break;
                 case "tap": Find(a[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); break;
                 case "send": Find(a[1]).SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null, SendMessageOptions.DontRequireReceiver); break;
+                case "set":
+                    Component script = Find(a[1]).GetComponent(a[2]);
+                    System.Reflection.FieldInfo field = script.GetType().GetField(a[3]);
+                    field.SetValue(script, Convert.ChangeType(string.Join(" ", a.Skip(4)), field.FieldType, CultureInfo.InvariantCulture));
+                    break;
                 case "trigger": EngineHost.RaiseTrigger(Find(a[1]), Find(a[2]), a.Length > 3 ? a[3] : "Enter"); break;
                 case "collide": EngineHost.RaiseCollision(Find(a[1]), Find(a[2])); break;
                 case "key": Input.SetKey(a[1], a[2] == "1"); break;
                 case "axis": Input.SetAxis(a[1], Float(a[2])); break;
+                case "mouse":
+                    Input.mousePosition = new Vector3(Float(a[1]), Float(a[2]), 0f);
+                    Input.SetMouseButton(0, a[3] == "1");
+                    break;
                 case "tilt": Input.acceleration = new Vector3(Float(a[1]), Float(a[2]), Float(a[3])); break;
                 case "pause": EngineHost.SendToAll("OnApplicationPause", true); break;
                 case "resume": EngineHost.SendToAll("OnApplicationPause", false); break;
@@ -51,7 +62,7 @@ public static class Commands
                 default: Console.WriteLine(Help); break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException || e is InvalidCastException)
         {
             Console.WriteLine("? " + e.Message + "\n" + Help);
         }

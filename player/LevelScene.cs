@@ -189,6 +189,7 @@ public static partial class Scenes
         else Add<EndCollider>(finish).thisIsTheLastLevel = n % 10 == 0;
 
         if (n <= 3) BuildHazards(n);
+        if (DebugMode) AddDeveloperTools();
     }
 
     /// The set pieces of Levels 1 to 3, each a trigger (or body) the vehicle meets on the way.

@@ -14,7 +14,7 @@ public static partial class Scenes
 
     /// The menu a person taps through: Home (start, settings, credits, upgrade, buy, next/previous
     /// vehicle, get more T-Bucks, free T-Bucks, go), and the panels each of them brings in, all
-    /// under "UI Root"; the turntable with the vehicle, the workshop's upgrade items around it and
+    /// under "UIRoot"; the turntable with the vehicle, the workshop's upgrade items around it and
     /// the road the vehicle drives off to a level; the camera's intro and follow paths.
     static void BuildMenuToms4x4()
     {
@@ -60,7 +60,7 @@ public static partial class Scenes
         finalStop.transform.localPosition = new Vector3(40, 0, 200);
         finalStop.CameraHintStopPos = MenuPoint("CameraHintStopPos", showroom, new Vector3(30, 6, 190));
 
-        Transform ui = Obj("UI Root", null, typeof(UIRoot)).transform;
+        Transform ui = Obj("UIRoot", null, typeof(UIRoot)).transform;
 
         // Home: the buttons BringInButtons moves in, the T-Bucks balance and the vehicle's specs.
         Transform home = (menu.Home = Obj("Home", ui)).transform;
@@ -228,7 +228,7 @@ public static partial class Scenes
         menu.SteeringWheelCam = Obj("SteeringWheelCam", null, typeof(Camera)).camera;
         Obj("SteeringWheel", menu.SteeringWheelCam.transform, typeof(SteeringWheel)).GetComponent<SteeringWheel>().CameraMain = cam;
 
-        Transform ui = Obj("UI Root", null, typeof(UIRoot)).transform;
+        Transform ui = Obj("UIRoot", null, typeof(UIRoot)).transform;
         MenuButton("NextMenuButton", ui, go, "NextMenuButtonPressed");
         MenuButton("PreviousMenuButton", ui, go, "PreviousMenuButtonPressed");
 

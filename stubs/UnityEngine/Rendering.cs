@@ -157,7 +157,11 @@ namespace UnityEngine
         public void RecalculateBounds() { }
     }
 
-    public class MeshFilter : Component { public Mesh mesh = new Mesh(), sharedMesh; }
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh = new Mesh();
+        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+    }
 
     public class Camera : Behaviour
     {
