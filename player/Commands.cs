@@ -10,7 +10,7 @@ public static class Commands
     const string Help =
         "wait S            run the game for S simulated seconds at once\n" +
         "step [N]          run N frames\n" +
-        "tap PATH          tap the button at PATH (sends it OnClick)\n" +
+        "tap PATH          tap the button at PATH (sends it OnClick); PATH#N picks the N-th of that name\n" +
         "send PATH MSG [A] send message MSG (with argument A) to the object at PATH\n" +
         "set PATH SCRIPT FIELD VALUE   set a script's inspector field (a number, true/false or text)\n" +
         "trigger A B [Enter|Stay|Exit]   raise a trigger between two objects\n" +
@@ -62,7 +62,7 @@ public static class Commands
                 default: Console.WriteLine(Help); break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException || e is InvalidCastException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException || e is InvalidCastException || e is InvalidOperationException)
         {
             Console.WriteLine("? " + e.Message + "\n" + Help);
         }
@@ -71,9 +71,17 @@ public static class Commands
 
     static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// Finds an object by its path: an active one first, else one that is inactive.
+    /// Finds an object by its path: an active one first, else one that is inactive; "PATH#N" is
+    /// the N-th active object of that name or path (the third level in a list of clones).
     public static GameObject Find(string path)
     {
+        int hash = path.LastIndexOf('#');
+        if (hash > 0)
+        {
+            string name = path.Substring(0, hash);
+            return EngineHost.AllGameObjects().Where(g => g.activeInHierarchy && (g.name == name || Path(g).EndsWith(name)))
+                .ElementAt(int.Parse(path.Substring(hash + 1)) - 1);
+        }
         GameObject go = GameObject.Find(path) ?? EngineHost.AllGameObjects().FirstOrDefault(g => Path(g) == path || g.name == path);
         if (go == null) throw new ArgumentException("no object " + path);
         return go;

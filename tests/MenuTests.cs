@@ -1,0 +1,91 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// The menu's jobs, driven as a person taps them in the player.
+public class MenuTests : EngineTest
+{
+    static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
+
+    static string Label(string path) { return Commands.Find(path).GetComponent<UILabel>().text; }
+
+    static string Balance() { return Label("UIRoot/Home/TBucks"); }
+
+    [Fact]
+    public void ShowroomBuysTheNextLockedVehicleWithTBucks()
+    {
+        Boot();
+        Do("tap Home/NextVehicleButton", "wait 3");
+        Assert.Contains("Pickup    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+        Do("tap Home/BuyButton", "wait 3");
+        Assert.Equal("T-Bucks: 100", Balance());
+        Assert.Contains("Pickup    [Available]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+    }
+
+    [Fact]
+    public void TooFewTBucksOffersTheStoreAndKeepsTheVehicleLocked()
+    {
+        Boot();
+        Do("tap Home/PreviousVehicleButton", "wait 3", "tap Home/BuyButton", "wait 1");
+        Assert.Equal("T-Bucks: 500", Balance());
+        Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
+        Assert.Contains("Monster    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+    }
+
+    [Fact]
+    public void WorkshopBuysAndSelectsAnEngine()
+    {
+        Boot();
+        Do("tap Home/UpgradeButton", "wait 4", "tap UpgradeMenuWidgets/Engine", "wait 1", "tap UpgradeMenuEngine/Item2", "wait 4");
+        Assert.Equal("T-Bucks: 350", Balance());
+        Assert.Contains("Current", Label("UpgradeMenuEngine/Item2/Select"));
+    }
+
+    [Fact]
+    public void SettingsSlidersSaveVolumesAndResetWipesProgress()
+    {
+        Boot();
+        Do("tap Home/SettingsButton", "wait 2", "send Settings/MusicSlider OnKey LeftArrow", "send Settings/MusicSlider OnKey LeftArrow");
+        Assert.Equal(0.75f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+        Do("tap Home/NextVehicleButton", "wait 3", "tap Home/BuyButton", "wait 1", "tap Home/SettingsButton", "wait 2",
+           "tap Settings/ResetButton", "tap ClientAcceptButton", "wait 40");
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.Equal("T-Bucks: 500", Balance());
+    }
+
+    [Fact]
+    public void FacebookSignInRewardsOnceAndTheStoreNeverCharges()
+    {
+        Boot();
+        Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/FacebookFreeButton", "wait 3");
+        Assert.Equal("T-Bucks: 750", Balance());
+        Do("tap FreeTBucks/FacebookFreeButton", "wait 3");
+        Assert.Equal("T-Bucks: 750", Balance());
+        Do("tap Home/GetMoreButton", "wait 3", "tap GetTbucksMenu/StoreKitProducts/TBucks1000", "wait 2");
+        Assert.Equal("T-Bucks: 750", Balance());
+        Assert.Equal("Purchase not completed", ClientInteraction.Instance.TitleLabel.text);
+    }
+
+    [Fact]
+    public void NewsletterSignUpReachesTheMailingListAndRewards()
+    {
+        Boot();
+        Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/NewsletterFreeButton", "wait 1",
+           "send InputField1 OnInput Tom", "send InputField2 OnInput tom@example.com", "tap InputSubmitButton", "wait 3");
+        Assert.True(Logged("Success"));
+        Assert.Equal("T-Bucks: 700", Balance());
+    }
+
+    [Fact]
+    public void PackOneDownloadsItsLevelsAndPackTwoIsBoughtWithTBucks()
+    {
+        PlayerPrefs.SetInt("Coins", 1200);
+        PlayerPrefs.SetInt("CoinsSetUp", 1);
+        Boot();
+        Do("tap Home/StartButton", "wait 3", "tap LevelPack1Button(Clone)", "wait 1", "tap ClientAcceptButton", "wait 5");
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level10.unity3d")));
+        Do("tap NewLevelPackButton(Clone)", "wait 1", "tap ClientAcceptButton", "wait 20");
+        Assert.Equal("T-Bucks: 200", Balance());
+        Assert.Equal("Level11", File.ReadAllText(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level11.unity3d")).Trim());
+    }
+}
