@@ -58,6 +58,7 @@ namespace UnityEngine
             Time.Reset();
             Application.loadedLevelName = string.Empty;
             Application.loadedLevel = -1;
+            Application.QuitRequested = false;
         }
 
         public static IEnumerable<GameObject> AllGameObjects() { return gameObjects.Where(g => !g.destroyed).ToArray(); }

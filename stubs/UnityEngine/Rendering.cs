@@ -7,22 +7,37 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true, castShadows = true, receiveShadows = true;
-        public Material sharedMaterial;
-        Material[] materialList;
+        public Material[] sharedMaterials = { new Material((Shader)null) { name = "Default-Diffuse" } };
+        bool instanced;
+
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { sharedMaterials = new[] { value }; }
+        }
+
+        /// The renderer's own copies of its materials, made on first use as Unity does, so that
+        /// changing them leaves other renderers sharing the materials as they were.
+        public Material[] materials
+        {
+            get
+            {
+                if (!instanced)
+                {
+                    sharedMaterials = Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
+                    instanced = true;
+                }
+                return sharedMaterials;
+            }
+            set { sharedMaterials = value; instanced = true; }
+        }
 
         public Material material
         {
-            get { if (sharedMaterial == null) sharedMaterial = new Material((Shader)null); return sharedMaterial; }
-            set { sharedMaterial = value; }
+            get { return materials.Length > 0 ? materials[0] : null; }
+            set { materials = new[] { value }; }
         }
 
-        public Material[] materials
-        {
-            get { return materialList ?? (materialList = new[] { material }); }
-            set { materialList = value; if (value.Length > 0) sharedMaterial = value[0]; }
-        }
-
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
@@ -43,7 +58,15 @@ namespace UnityEngine
         public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1f, 1f);
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            color = source.color;
+            mainTexture = source.mainTexture;
+            mainTextureOffset = source.mainTextureOffset;
+            mainTextureScale = source.mainTextureScale;
+            name = source.name;
+        }
 
         public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
         public Color GetColor(string propertyName) { return color; }

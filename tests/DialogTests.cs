@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+public class DialogTests : EngineTest
+{
+    [Fact]
+    public void DeviceNotCapableExitQuitsAndContinueStays()
+    {
+        Boot();
+        ClientInteraction.DisplayDeviceNotCapable();
+        Assert.Equal("Device not capable", ClientInteraction.Instance.TitleLabel.text);
+        Commands.Run("tap ClientAcceptButton");
+        Assert.False(Application.QuitRequested);
+        Assert.False(ClientInteraction.Instance.ClientMessageRoot.activeSelf);
+        ClientInteraction.DisplayDeviceNotCapable();
+        Commands.Run("tap ClientCancelButton");
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void MemoryWarningsAreCountedOnceEach()
+    {
+        Boot();
+        Commands.Run("send GameEngine ReceivedMemoryWarning low");
+        Assert.Equal("FirstMemoryWarningReceived", PlayerPrefs.GetString("MemoryWarningStatus"));
+        Assert.True(Logged("MemoryWarning:1:Menu"));
+        Commands.Run("send GameEngine ReceivedMemoryWarning low");
+        Assert.Single(log, line => line.Contains("MemoryWarning:1:"));
+    }
+}
