@@ -88,4 +88,15 @@ public class MenuTests : EngineTest
         Assert.Equal("T-Bucks: 200", Balance());
         Assert.Equal("Level11", File.ReadAllText(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level11.unity3d")).Trim());
     }
+
+    [Fact]
+    public void UnreachableServerShowsTheDownloadErrorDialog()
+    {
+        Boot();
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("http://127.0.0.1/", "http://127.0.0.2/"));
+        Do("tap Home/StartButton", "wait 3", "tap LevelPack1Button(Clone)", "wait 1", "tap ClientAcceptButton", "wait 2");
+        Assert.Equal("Download error", ClientInteraction.Instance.TitleLabel.text);
+        Assert.Equal("Are you connected to the internet?", ClientInteraction.Instance.MessageLabel.text);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level1.unity3d")));
+    }
 }
