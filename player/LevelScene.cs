@@ -96,7 +96,7 @@ public static partial class Scenes
         GameObject refresh = Button("Refresh", top, dalrarix ? owner : levelGO, dalrarix ? "RetryButtonPressed" : "RestartButtonPressed");
         Obj("Time", top, typeof(UILabel), typeof(TimeCounter));
         UILabel timeToBeat = Label("TimeToBeat", top);
-        Obj("Dashboard", top, typeof(UILabel), typeof(Speedo));
+        Obj("Dashboard", top, typeof(UILabel), typeof(Units), typeof(Speedo));
         Obj("Coins", top, typeof(UILabel), typeof(Coins));
         Obj("Gear", bottom, typeof(UILabel), typeof(DisplayGearIndex));
         Obj("Needle", Obj("RevMeter", bottom).transform, typeof(RevMeterNeedle));
