@@ -40,6 +40,19 @@ public abstract class EngineTest : IDisposable
         EngineHost.Advance(seconds);
     }
 
+    protected static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
+
+    protected static string Label(string path) { return Commands.Find(path).GetComponent<UILabel>().text; }
+
+    /// Boots, downloads pack one, picks level one in the menu and drives the showroom car onto the
+    /// road, as a person does on a first start; the level's intro has played when this returns.
+    protected void StartLevelOne()
+    {
+        Boot();
+        Do("tap Home/StartButton", "wait 2", "tap LevelPack1Button(Clone)", "wait 2", "tap ClientAcceptButton", "wait 30",
+           "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+    }
+
     protected bool Logged(string text) { return log.Exists(line => line.Contains(text)); }
 
     public void Dispose()

@@ -5,10 +5,6 @@ using Xunit;
 /// The menu's jobs, driven as a person taps them in the player.
 public class MenuTests : EngineTest
 {
-    static void Do(params string[] commands) { foreach (string c in commands) Commands.Run(c); }
-
-    static string Label(string path) { return Commands.Find(path).GetComponent<UILabel>().text; }
-
     static string Balance() { return Label("UIRoot/Home/TBucks"); }
 
     [Fact]

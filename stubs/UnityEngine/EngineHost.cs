@@ -56,6 +56,7 @@ namespace UnityEngine
             fixedTimeAccumulator = 0;
             FrameCount = 0;
             Time.Reset();
+            Input.Reset();
             Application.loadedLevelName = string.Empty;
             Application.loadedLevel = -1;
             Application.QuitRequested = false;

@@ -58,6 +58,14 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
+        internal static void Reset()
+        {
+            keys.Clear();
+            axes.Clear();
+            for (int i = 0; i < 3; i++) buttons[i] = false;
+            EndFrame();
+        }
+
         internal static void EndFrame()
         {
             for (int i = 0; i < 3; i++) buttonsDown[i] = buttonsUp[i] = false;

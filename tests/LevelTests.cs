@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+/// Playing a level (job 13) and what hangs on it: the fade between scenes, the interstitial ad,
+/// the unlocked next level (jobs 10 and 15).
+public class LevelTests : EngineTest
+{
+    static float Seconds(string timeLabel)
+    {
+        string[] parts = timeLabel.Replace("Time: ", "").Split(':');
+        return int.Parse(parts[0]) * 60 + int.Parse(parts[1]) + int.Parse(parts[2]) / 100f;
+    }
+
+    [Fact]
+    public void VehicleSpawnsAtTheStartAndDrivesThroughTheGears()
+    {
+        StartLevelOne();
+        Assert.Equal("Level1", Application.loadedLevelName);
+        GameObject car = GameObject.Find("Jeep(Clone)");
+        Assert.Same(Camera.main.GetComponent<SmoothFollowVehicle>().target, car.transform.Find("CameraTarget"));
+        Vector3 start = car.transform.position;
+        Do("key up 1", "wait 6");
+        Assert.True(Vector3.Distance(start, car.transform.position) > 20f);
+        Assert.Contains("Speed: ", Label("HUD/Top/Dashboard"));
+        Assert.NotEqual("1", Label("HUD/Bottom/Gear"));
+        Assert.True(Seconds(Label("HUD/Top/Time")) > 3f);
+    }
+
+    [Fact]
+    public void PauseStopsTheClockUntilResumed()
+    {
+        StartLevelOne();
+        Do("key up 1", "wait 3", "tap HUD/Top/Pause", "key up 0", "wait 1");
+        string paused = Label("HUD/Top/Time");
+        Do("wait 3");
+        Assert.Equal(paused, Label("HUD/Top/Time"));
+        Do("tap HUD/LevelControl/Resume", "step", "key up 1", "wait 2");
+        Assert.True(Seconds(Label("HUD/Top/Time")) > Seconds(paused));
+    }
+
+    [Fact]
+    public void FinishingAwardsStarsUnlocksLevelTwoAndFadesBackToTheMenu()
+    {
+        StartLevelOne();
+        Do("key up 1", "wait 3", "trigger GoldCoin Jeep(Clone)", "trigger EndCollider Jeep(Clone)", "wait 5");
+        Assert.Equal("T-Bucks: 510", Label("HUD/Top/Coins"));
+        Assert.True(PlayerPrefs.GetInt("Level1Star1") == 1);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level2Active"));
+        Assert.True(Logged("Ad shown:"));
+        Do("tap HUD/LevelControl/Quit", "wait 15");
+        Assert.Equal("Menu", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void FallingOffTheCliffIsGameOverAndRetryReloadsTheLevel()
+    {
+        StartLevelOne();
+        Do("key up 1", "wait 3", "trigger Cliff/Drop Jeep(Clone)", "wait 6");
+        Assert.True(Logged("WheelsToRemove: 4"));
+        Assert.Contains("Speed: 0 mph", Label("HUD/Top/Dashboard"));
+        Do("tap HUD/LevelControl/Retry", "wait 20");
+        Assert.Equal("Level1", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("Jeep(Clone)"));
+    }
+}
