@@ -62,4 +62,18 @@ public class LevelTests : EngineTest
         Assert.Equal("Level1", Application.loadedLevelName);
         Assert.NotNull(GameObject.Find("Jeep(Clone)"));
     }
+
+    [Fact]
+    public void DalraRixMenuStartsALevelWithItsOwnHudAndFinish()
+    {
+        Boot("DalraRix");
+        Assert.Equal("Level 1", Label("UIRoot/MainMenu/LevelSelectClippedPanel/Grid/LevelEnabledItem(Clone)/LevelName"));
+        Do("tap LevelEnabledItem(Clone)", "wait 30");
+        Assert.Equal("Level1", Application.loadedLevelName);
+        DALRARIXHud hud = GameObject.Find("UI Root (2D)Hud").GetComponent<DALRARIXHud>();
+        Assert.False(hud.LevelCompletedHeading.activeSelf);
+        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "wait 8");
+        Assert.True(hud.LevelCompletedHeading.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level2Active"));
+    }
 }
