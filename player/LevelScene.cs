@@ -31,6 +31,9 @@ public static partial class Scenes
         Obj("Grass", Obj("HighEnd").transform, typeof(MeshFilter), typeof(MeshRenderer));
         Obj("Rocks", Obj("LowEnd").transform, typeof(MeshFilter), typeof(MeshRenderer));
         Obj("Optimization", null, typeof(Optimization));
+        // A roadside billboard: CustomBillboardAdvertising shows the running campaign on materials
+        // named AdvertisingItem<n> and makes them tappable.
+        Obj("Billboard", null, typeof(MeshRenderer)).renderer.sharedMaterial = new Material((Shader)null) { name = "AdvertisingItem1" };
 
         // The clips the level plays by name, and the music source.
         Obj("SoundsForThisLevel", null, typeof(SoundsForThisLevel)).GetComponent<SoundsForThisLevel>().AllSoundsForLevel = new[]

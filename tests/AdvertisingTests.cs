@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+
+/// The ad broker, billboard campaigns and the rating prompt (jobs 9, 15 and 16).
+public class AdvertisingTests : EngineTest
+{
+    [Fact]
+    public void RewardedVideoGoesToTheHighestPriorityNetworkAndPays()
+    {
+        Boot();
+        Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/ViewAdvertButton", "wait 5");
+        Assert.True(Logged("Ad shown: AdColony"));
+        Assert.Equal("T-Bucks: 550", Label("UIRoot/Home/TBucks"));
+        Assert.False(Advertising.ShowingAdvert);
+    }
+
+    [Fact]
+    public void BillboardShowsTheCampaignAndOpensItsSite()
+    {
+        StartLevelOne();
+        Material billboard = GameObject.Find("Billboard").renderer.material;
+        Assert.NotNull(billboard.mainTexture);
+        Do("tap Billboard", "step");
+        Assert.Equal("HillClimbGear billboard tapped.", ClientInteraction.Instance.TitleLabel.text);
+        Do("tap ClientAcceptButton");
+        Assert.True(Logged("OpenURL: http://127.0.0.1/"));
+    }
+
+    [Fact]
+    public void LevelThreeAsksForARatingOnce()
+    {
+        StartLevelOne();
+        LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
+        Do("wait 20");
+        Assert.Equal("How are we doing?", ClientInteraction.Instance.TitleLabel.text);
+        Do("tap ClientCancelButton", "step");
+        Assert.Equal("Thank you!", ClientInteraction.Instance.TitleLabel.text);
+        Do("tap ClientCancelButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("Allready Rated App"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Allready Asked For Rating3"));
+    }
+}
