@@ -25,4 +25,16 @@ public class BootTests : EngineTest
         Assert.Equal("1.0", PlayerPrefs.GetString("Game Version"));
         Assert.NotEqual(12345, PlayerPrefs.GetInt("Coins"));
     }
+
+    [Fact]
+    public void ServerNoticeIsShownOnceAcrossFetches()
+    {
+        Boot();
+        Assert.Single(log, line => line.Contains("ClientMessage:Viewed:1"));
+        int fetches = log.FindAll(line => line == "Succeeded downloading levelpack.").Count;
+        Do("pause", "resume", "wait 5");
+        Assert.Equal(fetches + 1, log.FindAll(line => line == "Succeeded downloading levelpack.").Count);
+        Assert.Single(log, line => line.Contains("ClientMessage:Viewed:1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Message1"));
+    }
 }

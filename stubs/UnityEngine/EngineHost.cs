@@ -85,9 +85,11 @@ namespace UnityEngine
             List<MonoBehaviour> built = deferredAwake;
             deferredAwake = null;
             foreach (MonoBehaviour b in built) Wake(b);
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (!b.destroyed && b.owner.activeInHierarchy)
-                    Call(b, "OnLevelWasLoaded", Application.loadedLevel);
+            // Unity sends OnLevelWasLoaded for every load but the first scene's at start-up.
+            if (FrameCount > 0)
+                foreach (MonoBehaviour b in behaviours.ToArray())
+                    if (!b.destroyed && b.owner.activeInHierarchy)
+                        Call(b, "OnLevelWasLoaded", Application.loadedLevel);
         }
 
         internal static void RequestScene(string name, AsyncOperation operation)
