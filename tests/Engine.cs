@@ -59,6 +59,7 @@ public abstract class EngineTest : IDisposable
     {
         Debug.LogWritten -= log.Add;
         EngineHost.FrameTimePerRenderer = 0.0001f;
+        EngineHost.BaseFrameTime = 1f / 60f;
         EngineHost.Reset();
         Directory.Delete(prefsDir, true);
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class DialogTests : EngineTest
+public class DeviceTests : EngineTest
 {
     [Fact]
     public void DeviceNotCapableExitQuitsAndContinueStays()
@@ -26,5 +26,20 @@ public class DialogTests : EngineTest
         Assert.True(Logged("MemoryWarning:1:Menu"));
         Commands.Run("send GameEngine ReceivedMemoryWarning low");
         Assert.Single(log, line => line.Contains("MemoryWarning:1:"));
+    }
+
+    [Fact]
+    public void LevelQualityFollowsTheFrameRate()
+    {
+        StartLevelOne();
+        EngineHost.BaseFrameTime = 1f / 12f;
+        Do("wait 20");
+        Assert.Equal(40f, Terrain.activeTerrain.detailObjectDistance);
+        Assert.Equal(50f, Terrain.activeTerrain.heightmapPixelError);
+        EngineHost.BaseFrameTime = 1f / 60f;
+        EngineHost.FrameTimePerRenderer = 0f;
+        Do("wait 20");
+        Assert.Equal(80f, Terrain.activeTerrain.detailObjectDistance);
+        Assert.Equal(5f, Terrain.activeTerrain.heightmapPixelError);
     }
 }
