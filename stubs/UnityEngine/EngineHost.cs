@@ -57,6 +57,7 @@ namespace UnityEngine
             FrameCount = 0;
             Time.Reset();
             Input.Reset();
+            AudioListener.volume = 1f;
             Application.loadedLevelName = string.Empty;
             Application.loadedLevel = -1;
             Application.QuitRequested = false;
