@@ -16,7 +16,6 @@ public static class Commands
         "trigger A B [Enter|Stay|Exit]   raise a trigger between two objects\n" +
         "collide A B       raise a collision between two objects\n" +
         "key NAME 1|0      hold or let go a key (up, down, left, right, space, ...)\n" +
-        "axis NAME VALUE   set an input axis\n" +
         "tilt X Y Z        set the device's acceleration\n" +
         "mouse X Y 1|0     move the pointer to a screen point, pressing or releasing its button\n" +
         "pause | resume    send the app to the background or bring it back\n" +
@@ -45,7 +44,6 @@ public static class Commands
                 case "trigger": EngineHost.RaiseTrigger(Find(a[1]), Find(a[2]), a.Length > 3 ? a[3] : "Enter"); break;
                 case "collide": EngineHost.RaiseCollision(Find(a[1]), Find(a[2])); break;
                 case "key": Input.SetKey(a[1], a[2] == "1"); break;
-                case "axis": Input.SetAxis(a[1], Float(a[2])); break;
                 case "mouse":
                     Input.mousePosition = new Vector3(Float(a[1]), Float(a[2]), 0f);
                     Input.SetMouseButton(0, a[3] == "1");

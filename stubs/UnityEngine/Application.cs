@@ -17,7 +17,6 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
         public static bool isEditor { get; set; }   // set by the host for a copy that plays the desktop editor
         public static bool isPlaying { get { return true; } }
-        public static bool isLoadingLevel { get { return false; } }
         public static bool QuitRequested { get; internal set; }
 
         public static RuntimePlatform platform

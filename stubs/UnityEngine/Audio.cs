@@ -17,8 +17,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
-        public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+        public float volume = 1f, pitch = 1f;
+        public bool loop;
         float startedAt = -1f;
 
         public bool isPlaying
@@ -29,14 +29,7 @@ namespace UnityEngine
         public float time { get { return isPlaying ? Time.time - startedAt : 0f; } set { startedAt = Time.time - value; } }
 
         public void Play() { startedAt = Time.time; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { startedAt = -1f; }
-        public void Pause() { startedAt = -1f; }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-            Debug.Log("PlayOneShot: " + (oneShot != null ? oneShot.name : "null"));
-        }
     }
 
     public static class AudioListener

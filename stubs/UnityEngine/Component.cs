@@ -14,11 +14,8 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-        public bool CompareTag(string tag) { return owner.tag == tag; }
-
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T[] GetComponents<T>() where T : Component { return owner.GetComponents<T>(); }
         public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
@@ -46,8 +43,6 @@ namespace UnityEngine
         public Light light { get { return owner.light; } }
         public GUIText guiText { get { return owner.guiText; } }
         public GUITexture guiTexture { get { return owner.guiTexture; } }
-        public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
-        public Animation animation { get { return owner.animation; } }
         public NetworkView networkView { get { return owner.GetComponent<NetworkView>(); } }
     }
 
@@ -65,7 +60,5 @@ namespace UnityEngine
                 if (owner != null && owner.activeInHierarchy) EngineHost.EnabledChanged(this, value);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledState && owner.activeInHierarchy; } }
     }
 }

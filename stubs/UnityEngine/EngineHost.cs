@@ -36,8 +36,6 @@ namespace UnityEngine
             if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
         }
 
-        internal static bool HasScene(string name) { return sceneBuilders.ContainsKey(name); }
-        internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
         internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
         /// Forgets every object, scene and clock reading, as a new start of the player does.

@@ -41,8 +41,6 @@ namespace UnityEngine
             get { return activeSelfState && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
         public void SetActive(bool value)
         {
             if (value == activeSelfState) return;
@@ -56,8 +54,6 @@ namespace UnityEngine
             SetActive(state);
             foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public Component GetComponent(Type type)
         {
@@ -158,8 +154,6 @@ namespace UnityEngine
         public Light light { get { return GetComponent<Light>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
 
         /// Finds an active object by name, or by a path of names from a root ("Sounds/Music").
         public static GameObject Find(string name)
@@ -177,14 +171,6 @@ namespace UnityEngine
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(tag);
-            return found.Length > 0 ? found[0] : null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly bool[] buttons = new bool[3];
         static readonly bool[] buttonsDown = new bool[3];
         static readonly bool[] buttonsUp = new bool[3];
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 acceleration = new Vector3(0f, -1f, 0f);
         public static Vector3 mousePosition;
@@ -27,7 +26,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
         public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
         static KeyCode ParseKey(string name)
         {
@@ -56,12 +54,10 @@ namespace UnityEngine
             buttons[button] = down;
         }
 
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         internal static void Reset()
         {
             keys.Clear();
-            axes.Clear();
             for (int i = 0; i < 3; i++) buttons[i] = false;
             EndFrame();
         }

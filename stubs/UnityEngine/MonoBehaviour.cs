@@ -77,8 +77,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// A running coroutine: a stack of enumerators (a nested IEnumerator runs inside its caller)
     /// and what the top one waits for.
     public sealed class Coroutine : YieldInstruction

@@ -140,22 +140,6 @@ namespace UnityEngine
             }) { IsBackground = true }.Start();
         }
 
-        /// Closes the link (a host ends a copy with it); the scripts get OnDisconnectedFromServer.
-        public static void Disconnect()
-        {
-            if (peerType == NetworkPeerType.Disconnected) return;
-            bool wasLinked = peerType != NetworkPeerType.Connecting;
-            session++;
-            if (listener != null) listener.Stop();
-            foreach (Peer p in clients) p.socket.Close();
-            if (server != null) server.socket.Close();
-            listener = null;
-            server = null;
-            clients.Clear();
-            peerType = NetworkPeerType.Disconnected;
-            if (wasLinked) EngineHost.SendToAll("OnDisconnectedFromServer", null);
-        }
-
         /// Called by the frame loop: runs on the main thread what the socket threads queued.
         internal static void Poll()
         {

@@ -18,7 +18,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
         public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
-        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 force, torque;
         bool sleeping;
@@ -32,17 +32,12 @@ namespace UnityEngine
         }
 
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(f), mode); }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) { sleeping = false; torque += t; }
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(t)); }
         /// A sleeping body stands still, whatever its wheels' torque, until a force or WakeUp wakes it.
         public void Sleep() { velocity = angularVelocity = Vector3.zero; sleeping = true; }
         public void WakeUp() { sleeping = false; }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         /// One fixed step: forces change the velocity, drag slows it, and the body moves by it.
         internal void Integrate(float dt)
@@ -78,7 +73,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent(); } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
@@ -92,9 +86,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
     public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-    public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; }
     public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex, smoothSphereCollisions; }
-    public class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
 
     public struct JointSpring { public float spring, damper, targetPosition; }
 
@@ -161,8 +153,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
 
         /// Nothing detects contacts here, so a ray meets nothing.
@@ -175,11 +165,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, distance);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity)
-        {
-            return Raycast(origin, direction, out RaycastHit hit, distance);
         }
     }
 

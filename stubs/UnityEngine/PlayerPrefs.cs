@@ -86,10 +86,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out string s) ? s : defaultValue;
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-
         public static void DeleteAll()
         {
             Values.Clear();

@@ -18,13 +18,6 @@ namespace UnityEngine {
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
-		// A turn of angle degrees about axis.
-		public static Quaternion AngleAxis(float angle, Vector3 axis) {
-			Vector3 a = axis.normalized;
-			if (a.magnitude == 0f) return identity;
-			return AxisAngle(a.x, a.y, a.z, angle);
-		}
-
 		static Quaternion AxisAngle(float ax, float ay, float az, float degrees) {
 			double half = degrees * Math.PI / 360.0;
 			float s = (float)Math.Sin(half);

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true, castShadows = true, receiveShadows = true;
+        public bool enabled = true, castShadows = true;
         public Material[] sharedMaterials = { new Material((Shader)null) { name = "Default-Diffuse" } };
         bool instanced;
 
@@ -37,13 +37,9 @@ namespace UnityEngine
             get { return materials.Length > 0 ? materials[0] : null; }
             set { materials = new[] { value }; }
         }
-
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
 
     public class Shader : Object
     {
@@ -55,7 +51,7 @@ namespace UnityEngine
         public Shader shader;
         public Color color = Color.white;
         public Texture mainTexture;
-        public Vector2 mainTextureOffset, mainTextureScale = new Vector2(1f, 1f);
+        public Vector2 mainTextureOffset;
 
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
@@ -64,13 +60,10 @@ namespace UnityEngine
             color = source.color;
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
-            mainTextureScale = source.mainTextureScale;
             name = source.name;
         }
 
         public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
-        public Color GetColor(string propertyName) { return color; }
-        public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
         public void SetFloat(string propertyName, float value) { }
     }
 
@@ -106,8 +99,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) { return pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
         public void Apply() { }
 
         /// Nothing is drawn here, so the screen reads as black.
@@ -176,8 +167,6 @@ namespace UnityEngine
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
@@ -188,9 +177,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, farClipPlane = 1000f, nearClipPlane = 0.3f, depth;
+        public float fieldOfView = 60f, farClipPlane = 1000f;
         public int cullingMask = -1;
-        public Color backgroundColor = Color.black;
 
         public static Camera main
         {
@@ -238,23 +226,14 @@ namespace UnityEngine
             var local = new Vector3((position.x / Screen.width - 0.5f) * 2f * half * aspect, (position.y / Screen.height - 0.5f) * 2f * half, position.z);
             return transform.TransformPoint(local);
         }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 origin = transform.position;
-            return new Ray(origin, (ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - origin).normalized);
-        }
     }
-
-    public enum LightType { Spot, Directional, Point }
 
     public enum LightShadows { None, Hard, Soft }
 
     public class Light : Behaviour
     {
-        public float intensity = 1f, range = 10f, spotAngle = 30f;
+        public float intensity = 1f, range = 10f;
         public Color color = Color.white;
-        public LightType type = LightType.Point;
         public LightShadows shadows;
         public float shadowStrength = 1f;
     }
@@ -265,7 +244,6 @@ namespace UnityEngine
     {
         public Texture texture;
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-        public Rect pixelInset;
     }
 
     public class GUIText : GUIElement
@@ -277,16 +255,14 @@ namespace UnityEngine
     public class ParticleEmitter : Component
     {
         public bool emit = true, enabled = true;
-        public float minEmission, maxEmission, minSize, maxSize;
-        public void Emit() { }
+        public float minSize, maxSize;
         public void Emit(int count) { }
-        public void ClearParticles() { }
     }
 
     public class ParticleSystem : Component
     {
         bool playing = true;
-        public bool enableEmission = true, loop = true;
+        public bool loop = true;
         public float emissionRate = 10f, startSize = 1f;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
@@ -294,23 +270,10 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public class Animation : Behaviour
-    {
-        public bool isPlaying { get; private set; }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string animation) { return Play(); }
-        public void Stop() { isPlaying = false; }
-    }
-
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
-
     public static class RenderSettings
     {
         public static bool fog;
         public static float fogDensity = 0.01f;
-        public static Color fogColor = Color.gray;
-        public static Color ambientLight = Color.gray;
-        public static FogMode fogMode = FogMode.ExponentialSquared;
     }
 
     public static class QualitySettings
@@ -323,7 +286,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public static class Resources
@@ -333,8 +295,6 @@ namespace UnityEngine
             Debug.Log("Resources.Load: " + path + " (a blank texture stands for it)");
             return new Texture2D(1, 1) { name = System.IO.Path.GetFileName(path) };
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
         /// A blank asset of the asked type (a settings asset such as GA_Settings) stands for it.
         public static Object Load(string path, System.Type type)
@@ -347,12 +307,5 @@ namespace UnityEngine
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color;
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
     }
 }
