@@ -56,7 +56,9 @@ public static class Commands
                     foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
                         if (!string.IsNullOrEmpty(label.text)) Console.WriteLine(Path(label.gameObject) + ": " + label.text);
                     break;
-                case "quit": return false;
+                case "quit":
+                    PlayerPrefs.Save();
+                    return false;
                 default: Console.WriteLine(Help); break;
             }
         }

@@ -123,6 +123,7 @@ namespace UnityEngine
             RunCoroutines(true);
             Input.EndFrame();
             ProcessDestroys();
+            PlayerPrefs.Save();
             if (pendingScene != null)
             {
                 string scene = pendingScene;

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.PlayerPrefs: keys and values kept in a file, in the folder that the
-// environment variable PLAYERPREFS_DIR names (the working folder when it is unset).
+// environment variable PLAYERPREFS_DIR names (the working folder when it is unset). Changes are
+// written once at the end of the frame that made them (or on Save).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +11,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
+        static bool changed;
 
         static string FilePath
         {
@@ -46,16 +48,22 @@ namespace UnityEngine
         }
 
         /// Drops what was read, so that the file is read again (a new start of the game).
-        public static void Reload() { values = null; }
+        public static void Reload()
+        {
+            values = null;
+            changed = false;
+        }
 
         static void Set(string key, string value)
         {
             Values[key] = value;
-            Save();
+            changed = true;
         }
 
         public static void Save()
         {
+            if (!changed) return;
+            changed = false;
             var lines = new List<string>();
             foreach (KeyValuePair<string, string> pair in Values)
             {
@@ -89,7 +97,7 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
+            changed = true;
         }
     }
 }
