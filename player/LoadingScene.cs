@@ -108,12 +108,16 @@ public static partial class Scenes
         return Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
     }
 
-    /// A button that sends target the function when tapped.
-    static GameObject Button(string name, Transform parent, GameObject target, string function)
+    /// A button (with the collider the menus switch) that sends target each function when tapped.
+    static GameObject Button(string name, Transform parent, GameObject target, params string[] functions)
     {
-        UIButtonMessage button = Obj(name, parent, typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-        button.target = target;
-        button.functionName = function;
-        return button.gameObject;
+        GameObject button = Obj(name, parent, typeof(BoxCollider));
+        foreach (string function in functions)
+        {
+            UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+            message.target = target;
+            message.functionName = function;
+        }
+        return button;
     }
 }

@@ -66,25 +66,25 @@ public static partial class Scenes
         Transform home = (menu.Home = Obj("Home", ui)).transform;
         menu.MainMenuLeft = Obj("MainMenuLeft", home, typeof(UIAnchor));
         menu.MainMenuRight = Obj("MainMenuRight", home, typeof(UIAnchor));
-        menu.StartButton = MenuButton("StartButton", home, go, "StartButtonPressed");
-        menu.StartButtonLock = MenuButton("StartButtonLock", home, go);
-        menu.SettingsButton = MenuButton("SettingsButton", home, go, "SettingsButtonPressed");
-        menu.CreditsButton = MenuButton("CreditsButton", home, go, "CreditsButtonClicked");
-        menu.UpgradeButton = MenuButton("UpgradeButton", home, go, "UpgradeButtonPressed");
-        menu.BuyButton = menu.BuyButtonCollider = MenuButton("BuyButton", home, go, "BuyButtonPressed");
-        menu.BuyButtonPrice = MenuText("Price", menu.BuyButton.transform);
-        menu.NextVehicleButton = MenuButton("NextVehicleButton", home, go, "RightArrowPressed");
-        menu.PreviousVehicleButton = MenuButton("PreviousVehicleButton", home, go, "LeftArrowPressed");
-        menu.GetMoreButton = MenuButton("GetMoreButton", home, go, "GetTbucksButtonPressed", "GetMoreButtonPressed");
-        menu.FreeTBucksButton = MenuButton("FreeTBucksButton", home, go, "FreeTbucksButtonPressed");
-        menu.GoButton = MenuButton("GoButton", home, go, "MenuGoButtonPress", "MenuGoButtonRelease");
-        menu.TotalTbucks = MenuText("TBucks", home);
+        menu.StartButton = Button("StartButton", home, go, "StartButtonPressed");
+        menu.StartButtonLock = Button("StartButtonLock", home, go);
+        menu.SettingsButton = Button("SettingsButton", home, go, "SettingsButtonPressed");
+        menu.CreditsButton = Button("CreditsButton", home, go, "CreditsButtonClicked");
+        menu.UpgradeButton = Button("UpgradeButton", home, go, "UpgradeButtonPressed");
+        menu.BuyButton = menu.BuyButtonCollider = Button("BuyButton", home, go, "BuyButtonPressed");
+        menu.BuyButtonPrice = Label("Price", menu.BuyButton.transform);
+        menu.NextVehicleButton = Button("NextVehicleButton", home, go, "RightArrowPressed");
+        menu.PreviousVehicleButton = Button("PreviousVehicleButton", home, go, "LeftArrowPressed");
+        menu.GetMoreButton = Button("GetMoreButton", home, go, "GetTbucksButtonPressed", "GetMoreButtonPressed");
+        menu.FreeTBucksButton = Button("FreeTBucksButton", home, go, "FreeTbucksButtonPressed");
+        menu.GoButton = Button("GoButton", home, go, "MenuGoButtonPress", "MenuGoButtonRelease");
+        menu.TotalTbucks = Label("TBucks", home);
         menu.TotalTbucks.gameObject.AddComponent<Coins>();
         Transform specs = (menu.SpecsSlider = Obj("SpecsSlider", home)).transform;
         menu.ScrolBar = Obj("ScrolBar", specs, typeof(UIScrollBar));
         menu.VehicleSpecsPanel = MenuScrollView("VehicleSpecsPanel", specs, menu.ScrolBar, null);
-        menu.VehicleSpecsLabel = MenuText("VehicleSpecsLabel", menu.VehicleSpecsPanel.transform);
-        menu.PerformanceGrade = MenuText("PerformanceGrade", specs);
+        menu.VehicleSpecsLabel = Label("VehicleSpecsLabel", menu.VehicleSpecsPanel.transform);
+        menu.PerformanceGrade = Label("PerformanceGrade", specs);
         menu.EngineCurve = MenuCurve("EngineCurve", specs, menu.TorqueCurveTexture = MenuTexture("TorqueCurveTexture"));
         menu.GearRatioCurve = MenuCurve("GearRatioCurve", specs, menu.GearRatioCurveTexture = MenuTexture("GearRatioCurveTexture"));
         menu.EmptyTorqueCurveTexture = MenuTexture("EmptyTorqueCurveTexture");
@@ -94,41 +94,41 @@ public static partial class Scenes
         Transform settings = (menu.Settings = Obj("Settings", ui)).transform;
         menu.MusicSlider = MenuSlider("MusicSlider", settings, menu.MusicSliderValueChanged);
         menu.EffectsSlider = MenuSlider("EffectsSlider", settings, menu.EffectsSliderValueChanged);
-        MenuButton("ResetButton", settings, go, "ResetGame");
-        MenuButton("HomeButton", settings, go, "HomeButtonPressedFromSettings");
+        Button("ResetButton", settings, go, "ResetGame");
+        Button("HomeButton", settings, go, "HomeButtonPressedFromSettings");
 
         // Credits: the about text in its scroll panel.
         Transform credits = (menu.Credits = Obj("Credits", ui)).transform;
         menu.ScrollBarCredits = Obj("ScrollBarCredits", credits, typeof(UIScrollBar));
         menu.ScrollPanel = MenuScrollView("ScrollPanel", credits, null, menu.ScrollBarCredits);
-        menu.AboutLable = MenuText("AboutLable", menu.ScrollPanel.transform);
-        MenuButton("HomeButton", credits, go, "HomeButtonPressedFromCredits");
+        menu.AboutLable = Label("AboutLable", menu.ScrollPanel.transform);
+        Button("HomeButton", credits, go, "HomeButtonPressedFromCredits");
 
         // Free T-Bucks: Facebook sign-in and share, newsletter, advert, rating.
         Transform free = (menu.FreeTBucks = Obj("FreeTBucks", ui)).transform;
-        menu.FacebookFreeButton = MenuButton("FacebookFreeButton", free, go, "SignInWithFacebook");
-        menu.FBText = MenuText("Text", menu.FacebookFreeButton.transform);
-        menu.ShareFacebookButton = MenuButton("ShareFacebookButton", free, go, "ShareOnFaceBook");
-        menu.FBShareText = MenuText("Text", menu.ShareFacebookButton.transform);
+        menu.FacebookFreeButton = Button("FacebookFreeButton", free, go, "SignInWithFacebook");
+        menu.FBText = Label("Text", menu.FacebookFreeButton.transform);
+        menu.ShareFacebookButton = Button("ShareFacebookButton", free, go, "ShareOnFaceBook");
+        menu.FBShareText = Label("Text", menu.ShareFacebookButton.transform);
         menu.ShareFacebookButton.SetActive(false);
-        menu.NewsletterFreeButton = MenuButton("NewsletterFreeButton", free, go, "NewsletterSignUpPressed");
-        menu.NewsletterText = MenuText("Text", menu.NewsletterFreeButton.transform);
-        menu.ViewAdvertButton = MenuButton("ViewAdvertButton", free, go, "ViewAdvertisement");
-        menu.AdText = MenuText("Text", menu.ViewAdvertButton.transform);
-        MenuButton("RateButton", free, go, "RateButtonPressed");
-        MenuButton("HomeButton", free, go, "HomeButtonPressedFromTbucks");
+        menu.NewsletterFreeButton = Button("NewsletterFreeButton", free, go, "NewsletterSignUpPressed");
+        menu.NewsletterText = Label("Text", menu.NewsletterFreeButton.transform);
+        menu.ViewAdvertButton = Button("ViewAdvertButton", free, go, "ViewAdvertisement");
+        menu.AdText = Label("Text", menu.ViewAdvertButton.transform);
+        Button("RateButton", free, go, "RateButtonPressed");
+        Button("HomeButton", free, go, "HomeButtonPressedFromTbucks");
 
         // T-Bucks store: DisplayProducts lists its packs under StoreKitProducts.
         Transform store = (menu.GetTbucksMenu = Obj("GetTbucksMenu", ui)).transform;
         menu.StoreKitProducts = Obj("StoreKitProducts", store);
         menu.StorekitScript = MenuStore(menu.GetTbucksMenu, menu.StoreKitProducts.transform);
-        MenuButton("HomeButton", store, go, "HomeButtonPressedFromGetTbucks");
+        Button("HomeButton", store, go, "HomeButtonPressedFromGetTbucks");
 
         // Level list: NewLevelPack fills the scroll panel with the levels and the level pack buttons.
         Transform levels = (menu.LevelSelectMenu = Obj("LevelSelectMenu", ui)).transform;
         menu.LevelSelectClippedPanel = MenuScrollView("LevelSelectClippedPanel", levels, Obj("ScrollBar", levels, typeof(UIScrollBar)), null);
         MenuLevelList(levels, menu.LevelSelectClippedPanel.transform, true);
-        MenuButton("HomeButton", levels, go, "HomeButtonPressedFromLevelSelect");
+        Button("HomeButton", levels, go, "HomeButtonPressedFromLevelSelect");
 
         // Workshop: the upgrade items around the vehicle, and the three-item menus they bring in.
         GameObject widgets = menu.UpgradeMenuWidgets = Obj("UpgradeMenuWidgets");
@@ -136,10 +136,10 @@ public static partial class Scenes
         menu.UpgradeItems = new GameObject[items.Length];
         for (int i = 0; i < items.Length; i++)
         {
-            menu.UpgradeItems[i] = MenuButton(items[i], widgets.transform, go, items[i] + "UpgradeItemClicked");
+            menu.UpgradeItems[i] = Button(items[i], widgets.transform, go, items[i] + "UpgradeItemClicked");
             menu.UpgradeItems[i].AddComponent<HighlightUpgradeItem>();
         }
-        menu.UpGradeHomeButton = MenuButton("UpGradeHomeButton", widgets.transform, go, "HomeButtonPressedFromUpgrade");
+        menu.UpGradeHomeButton = Button("UpGradeHomeButton", widgets.transform, go, "HomeButtonPressedFromUpgrade");
         menu.UpGradeHomeButton.SetActive(false);
         menu.TorqueCurveTexture1 = MenuTexture("TorqueCurveTexture1");
         menu.TorqueCurveTexture2 = MenuTexture("TorqueCurveTexture2");
@@ -152,7 +152,7 @@ public static partial class Scenes
         menu.UpgradeMenuTransmission = MenuUpgradeMenu("UpgradeMenuTransmission", ui, go, menu.GearRatioCurve, false,
             menu.TransmissionCurveTexture1, menu.TransmissionCurveTexture2, menu.TransmissionCurveTexture3);
         menu.UpgradeMenuGeneric = MenuUpgradeMenu("UpgradeMenuGeneric", ui, go, null, false);
-        menu.GenericTitle = MenuText("Title", menu.UpgradeMenuGeneric.transform);
+        menu.GenericTitle = Label("Title", menu.UpgradeMenuGeneric.transform);
 
         turnTable.MenuButtons = menu.Home;
         turnTable.BuyButton = menu.BuyButton;
@@ -168,10 +168,10 @@ public static partial class Scenes
         GameObject root = Obj(name, parent);
         for (int n = 1; n <= 3; n++)
         {
-            GameObject item = MenuButton("Item" + n, root.transform, menu, "UpgradeItem" + n + "Selected");
+            GameObject item = Button("Item" + n, root.transform, menu, "UpgradeItem" + n + "Selected");
             CheckCurrentUpgradeItem check = item.AddComponent<CheckCurrentUpgradeItem>();
-            check.UgradeStatus = MenuText("Select", item.transform);
-            MenuText("Description", item.transform);
+            check.UgradeStatus = Label("Select", item.transform);
+            Label("Description", item.transform);
             if (curveTarget == null) continue;
             GameObject curve = MenuCurve("Curve", item.transform, curves[n - 1]);
             if (engine)
@@ -229,12 +229,12 @@ public static partial class Scenes
         Obj("SteeringWheel", menu.SteeringWheelCam.transform, typeof(SteeringWheel)).GetComponent<SteeringWheel>().CameraMain = cam;
 
         Transform ui = Obj("UIRoot", null, typeof(UIRoot)).transform;
-        MenuButton("NextMenuButton", ui, go, "NextMenuButtonPressed");
-        MenuButton("PreviousMenuButton", ui, go, "PreviousMenuButtonPressed");
+        Button("NextMenuButton", ui, go, "NextMenuButtonPressed");
+        Button("PreviousMenuButton", ui, go, "PreviousMenuButtonPressed");
 
         Transform main = (menu.MainMenu = Obj("MainMenu", ui)).transform;
         menu.StartAdventureClippedPanel = MenuScrollView("StartAdventureClippedPanel", main, Obj("AdventureScrollBar", main, typeof(UIScrollBar)), null);
-        MenuButton("LevelPackOneButton", menu.StartAdventureClippedPanel.transform, go, "LevelPackOneButtonPressed");
+        Button("LevelPackOneButton", menu.StartAdventureClippedPanel.transform, go, "LevelPackOneButtonPressed");
         menu.LevelSelectClippedPanel = MenuScrollView("LevelSelectClippedPanel", main, Obj("LevelScrollBar", main, typeof(UIScrollBar)), null);
         MenuLevelList(main, menu.LevelSelectClippedPanel.transform, false);
         (menu.SwipeHint = Obj("SwipeHint", main)).SetActive(false);
@@ -243,14 +243,14 @@ public static partial class Scenes
         Transform credits = (menu.CreditsMenu = Obj("CreditsMenu", ui)).transform;
         menu.CreditsMenu.SetActive(false);
         menu.AboutLableClippedPanel = MenuScrollView("AboutLableClippedPanel", credits, null, Obj("AboutScrollBar", credits, typeof(UIScrollBar)));
-        menu.AboutLable = MenuText("AboutLable", menu.AboutLableClippedPanel.transform);
+        menu.AboutLable = Label("AboutLable", menu.AboutLableClippedPanel.transform);
 
         Transform settings = Obj("Settings", ui).transform;
         menu.MusicSlider = MenuSlider("MusicSlider", settings, menu.MusicSliderValueChanged);
         menu.EffectsSlider = MenuSlider("EffectsSlider", settings, menu.EffectsSliderValueChanged);
 
         Transform store = Obj("Store", ui).transform;
-        MenuText("TBucks", store).gameObject.AddComponent<Coins>();
+        Label("TBucks", store).gameObject.AddComponent<Coins>();
         MenuStore(store.gameObject, Obj("StoreKitProducts", store).transform);
 
         Fill(menu);
@@ -337,24 +337,6 @@ public static partial class Scenes
             return button;
         });
         return go;
-    }
-
-    /// A button (with the collider the menus switch) sending target each function when tapped.
-    static GameObject MenuButton(string name, Transform parent, GameObject target, params string[] functions)
-    {
-        GameObject button = Obj(name, parent, typeof(BoxCollider));
-        foreach (string function in functions)
-        {
-            UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-            message.target = target;
-            message.functionName = function;
-        }
-        return button;
-    }
-
-    static UILabel MenuText(string name, Transform parent)
-    {
-        return Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
     }
 
     static UISlider MenuSlider(string name, Transform parent, EventDelegate.Callback onChange)
