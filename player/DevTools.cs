@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    static readonly string[] SideObjects =
+    public static readonly string[] SideObjects =
     {
         "RoadSideRigt1", "RoadSideLeft1", "RoadDirt1", "RoadTarDual1", "rocks", "rocksRight", "rocksRightBig",
         "BushLeft1", "BushLeft2", "BushLeft3", "BushLeft4", "BushLeft5", "BushLeft6",

@@ -62,13 +62,6 @@ public class DeveloperToolsTests : EngineTest
         Assert.Equal(0f, heights[32, 32]);
     }
 
-    static readonly string[] SideObjects =
-    {
-        "RoadSideRigt1", "RoadSideLeft1", "RoadDirt1", "RoadTarDual1", "rocks", "rocksRight", "rocksRightBig",
-        "BushLeft1", "BushLeft2", "BushLeft3", "BushLeft4", "BushLeft5", "BushLeft6", "BushRight1", "BushRight2", "BushRight3",
-        "BushRight4", "BushRight5", "BushRight6", "TreesLeft1", "TreesLeft2", "TreesLeft3", "TreesLeft4", "TreesLeft5"
-    };
-
     static GameObject Verge(string name, Transform parent)
     {
         var part = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
@@ -84,7 +77,7 @@ public class DeveloperToolsTests : EngineTest
         {
             var side = new GameObject("Side Objects");
             side.transform.parent = new GameObject(road).transform;
-            foreach (string name in SideObjects) Verge(name, side.transform);
+            foreach (string name in Scenes.SideObjects) Verge(name, side.transform);
         }
         var assign = new GameObject("Tools").AddComponent<AssignMaterials>();
         assign.TreesSnow = new Material((Shader)null) { name = "TreesSnow" };
