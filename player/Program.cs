@@ -17,7 +17,6 @@ public static class Program
             if (args[i] == "--variant" && i + 1 < args.Length) variant = args[++i];
             else if (args[i] == "--debug") Scenes.DebugMode = true;
             else if (args[i] == "--editor") Application.isEditor = true;
-            else if (args[i] == "--seed" && i + 1 < args.Length) UnityEngine.Random.seed = int.Parse(args[++i]);
         }
         Scenes.Register(variant);
         EngineHost.LoadScene("Loading");

@@ -2,7 +2,4 @@
 // target in Unity; nothing is drawn here, the Loading scene only switches bolts on.
 using UnityEngine;
 
-public class LightningBolt : MonoBehaviour
-{
-    public Transform target;
-}
+public class LightningBolt : MonoBehaviour { }

@@ -15,10 +15,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public int length { get { return keyList.Count; } }
-
-		public Keyframe this[int index] { get { return keyList[index]; } }
-
 		// Adds the key in time order and returns its index, or -1 when a key has that time already.
 		public int AddKey(Keyframe key) {
 			int index = 0;

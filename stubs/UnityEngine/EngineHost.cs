@@ -114,7 +114,6 @@ namespace UnityEngine
                 foreach (Rigidbody body in Live<Rigidbody>()) body.Integrate(Time.fixedDeltaTime);
                 ForEachActive("FixedUpdate");
             }
-            RunInvocations();
             ForEachActive("Update");
             RunCoroutines(false);
             ForEachActive("LateUpdate");
@@ -182,21 +181,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (b.started && Runs(b)) Call(b, message, null);
-        }
-
-        static void RunInvocations()
-        {
-            foreach (MonoBehaviour b in behaviours.ToArray())
-            {
-                if (b.destroyed || !b.owner.activeInHierarchy) continue;
-                foreach (Invocation i in b.invocations.ToArray())
-                {
-                    if (Time.time < i.due) continue;
-                    if (i.repeatRate > 0) i.due += i.repeatRate;
-                    else b.invocations.Remove(i);
-                    Call(b, i.methodName, null);
-                }
-            }
         }
 
         static void RunCoroutines(bool endOfFrame)

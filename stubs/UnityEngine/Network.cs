@@ -3,7 +3,7 @@
 // arrives; the frame loop (EngineHost.Step calls Poll) sends the connection messages to all
 // scripts and runs each RPC on the [RPC] method of the scripts beside the NetworkView with the
 // same path. An RPC travels length-prefixed (BinaryWriter): its route, the view's path, the method
-// name and its string/int/float/NetworkPlayer arguments. Clients talk only to the server, which
+// name and its string/NetworkPlayer arguments. Clients talk only to the server, which
 // relays what is meant for other clients.
 using System;
 using System.Collections.Concurrent;
@@ -200,8 +200,6 @@ namespace UnityEngine
                         switch (reader.ReadChar())
                         {
                             case 's': m.args[i] = reader.ReadString(); break;
-                            case 'i': m.args[i] = reader.ReadInt32(); break;
-                            case 'f': m.args[i] = reader.ReadSingle(); break;
                             default: m.args[i] = new NetworkPlayer(reader.ReadInt32(), reader.ReadString(), reader.ReadInt32()); break;
                         }
                     }
@@ -237,7 +235,7 @@ namespace UnityEngine
             }
             foreach (object a in args)
             {
-                if (!(a is string || a is int || a is float || a is NetworkPlayer))
+                if (!(a is string || a is NetworkPlayer))
                 {
                     Debug.LogError("RPC '" + name + "': can't send an argument of type " + (a == null ? "null" : a.GetType().Name));
                     return;
@@ -274,8 +272,6 @@ namespace UnityEngine
                 foreach (object a in m.args)
                 {
                     if (a is string text) { w.Write('s'); w.Write(text); }
-                    else if (a is int number) { w.Write('i'); w.Write(number); }
-                    else if (a is float real) { w.Write('f'); w.Write(real); }
                     else
                     {
                         NetworkPlayer player = (NetworkPlayer)a;

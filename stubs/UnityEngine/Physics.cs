@@ -126,7 +126,7 @@ namespace UnityEngine
         }
     }
 
-    public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; }
+    public class Joint : Component { }
     public class CharacterJoint : Joint { }
 
     public struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
@@ -146,9 +146,7 @@ namespace UnityEngine
         public GameObject gameObject { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
         public ContactPoint[] contacts { get; private set; }
-        public Transform transform { get { return gameObject.transform; } }
         public Collider collider { get { return gameObject.GetComponentInChildren<Collider>(); } }
-        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
     }
 
     public static class Physics

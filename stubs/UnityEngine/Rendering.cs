@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true, castShadows = true;
+        public bool enabled = true;
         public Material[] sharedMaterials = { new Material((Shader)null) { name = "Default-Diffuse" } };
         bool instanced;
 
@@ -41,10 +41,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -62,9 +59,6 @@ namespace UnityEngine
             mainTextureOffset = source.mainTextureOffset;
             name = source.name;
         }
-
-        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
-        public void SetFloat(string propertyName, float value) { }
     }
 
     public class Texture : Object
@@ -261,13 +255,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool playing = true;
-        public bool loop = true;
         public float emissionRate = 10f, startSize = 1f;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Clear() { }
     }
 
     public static class RenderSettings

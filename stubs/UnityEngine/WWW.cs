@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public bool isDone { get { return request == null || request.IsCompleted; } }
 
-        public float progress { get { return isDone ? 1f : 0f; } }
-
         void Finish()
         {
             if (body != null || failure != null || !isDone) return;
@@ -78,7 +76,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return error == null ? AssetBundle.FromBytes(url, bytes) : null; }
+            get { return error == null ? new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1) } : null; }
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc = 0) { return new WWW(url); }
@@ -103,24 +101,11 @@ namespace UnityEngine
         internal HttpContent Content() { return content; }
     }
 
-    /// A downloaded bundle; the scene bundles here hold the name of the scene they carry.
+    /// A downloaded bundle, named after its file.
     public class AssetBundle : Object
     {
-        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
-        public byte[] bytes { get; private set; }
-
-        internal static AssetBundle FromBytes(string url, byte[] bytes)
-        {
-            var bundle = new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1), bytes = bytes };
-            loaded.Add(bundle);
-            return bundle;
-        }
-
-        public Object mainAsset { get { return new TextAsset(Encoding.UTF8.GetString(bytes)); } }
-
         public void Unload(bool unloadAllLoadedObjects)
         {
-            loaded.Remove(this);
             destroyed = true;
         }
     }

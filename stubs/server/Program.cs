@@ -56,7 +56,7 @@ public static class Program
         {
             try
             {
-                // Request head, up to the blank line, then a body of Content-Length bytes.
+                // Request head, up to the blank line.
                 List<byte> head = new List<byte>();
                 while (head.Count < 65536 && !(head.Count >= 4 && head[head.Count - 4] == '\r' && head[head.Count - 3] == '\n' && head[head.Count - 2] == '\r' && head[head.Count - 1] == '\n'))
                 {
@@ -68,16 +68,6 @@ public static class Program
                 string[] requestLine = lines[0].Split(' ');
                 if (requestLine.Length < 2) { Reply(stream, "?", "?", 400, "Bad Request", "text/plain", Encoding.ASCII.GetBytes("Bad Request")); return; }
                 string method = requestLine[0], target = requestLine[1];
-                int contentLength = 0;
-                foreach (string line in lines)
-                    if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) contentLength = int.Parse(line.Substring(15).Trim());
-                byte[] body = new byte[contentLength];
-                for (int read = 0; read < contentLength;)
-                {
-                    int n = stream.Read(body, read, contentLength - read);
-                    if (n <= 0) break;
-                    read += n;
-                }
                 // An absolute-form target ("http://host/path") is reduced to its path.
                 int scheme = target.IndexOf("://");
                 if (scheme >= 0) { int slash = target.IndexOf('/', scheme + 3); target = slash < 0 ? "/" : target.Substring(slash); }
@@ -87,12 +77,10 @@ public static class Program
 
                 if (path.Equals("/Mailinglist/Addnew.php", StringComparison.OrdinalIgnoreCase))
                 {
-                    Dictionary<string, string> fields = ParseForm(query);
-                    foreach (KeyValuePair<string, string> field in ParseForm(Encoding.UTF8.GetString(body))) fields[field.Key] = field.Value;
-                    Reply(stream, method, target, 200, "OK", "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(SignUp(fields)));
+                    Reply(stream, method, target, 200, "OK", "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(SignUp(ParseForm(query))));
                     return;
                 }
-                if (method != "GET" && method != "HEAD") { Reply(stream, method, target, 405, "Method Not Allowed", "text/plain", Encoding.ASCII.GetBytes("Method Not Allowed")); return; }
+                if (method != "GET") { Reply(stream, method, target, 405, "Method Not Allowed", "text/plain", Encoding.ASCII.GetBytes("Method Not Allowed")); return; }
                 string file = Path.GetFullPath(Path.Combine(root, path.TrimStart('/')));
                 if (!file.StartsWith(root + Path.DirectorySeparatorChar) || !File.Exists(file))
                 {
@@ -153,7 +141,7 @@ public static class Program
     {
         string head = "HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: " + contentType + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n";
         stream.Write(Encoding.ASCII.GetBytes(head));
-        if (method != "HEAD") stream.Write(body);
+        stream.Write(body);
         stream.Flush();
         Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + method + " " + target + " -> " + status + " (" + body.Length + " bytes)");
     }
