@@ -1,7 +1,8 @@
 // Adds the developer tools to a level when the player runs with --debug, as they sit in the editor's
-// scenes: a row of blocks whose transforms SaveRestoreTransforms logs and restores, a crate to drag
-// with the mouse (DragTransform), the roads whose side objects AssignMaterials dresses and
-// RandomiseTerrain roughens, and the terrain deformation test (off until enabled).
+// scenes: a row of blocks whose transforms SaveRestoreTransforms logs and restores (its saved layout
+// "Tower"), a crate to drag with the mouse (DragTransform), the roads whose side objects
+// AssignMaterials dresses and RandomiseTerrain roughens, and the terrain deformation test (off until
+// enabled).
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,7 +20,11 @@ public static partial class Scenes
         GameObject tools = Obj("DeveloperTools");
         Transform blocks = Obj("Blocks", tools.transform, typeof(SaveRestoreTransforms)).transform;
         for (int i = 0; i < 3; i++) Obj("Block" + i, blocks).transform.position = new Vector3(i * 2f, 0f, 10f);
-        Fill(blocks.GetComponent<SaveRestoreTransforms>());
+        SaveRestoreTransforms layouts = blocks.GetComponent<SaveRestoreTransforms>();
+        layouts.TransformNames.Add("Tower");   // a layout saved from LogTransforms: the blocks stacked, the top one turned
+        layouts.Transforms.Add("Block0;0;0,0,10;0,0,0,1;\r\nBlock1;0;0,1,10;0,0,0,1;\r\nBlock2;0;0,2,10;0,0.3826834,0,0.9238795;\r\n");
+        layouts.TransformToRestore = "Tower";
+        Fill(layouts);
 
         GameObject crate = Obj("Crate", tools.transform, typeof(BoxCollider), typeof(MeshRenderer), typeof(DragTransform));
         crate.transform.position = new Vector3(0f, 1f, 15f);

@@ -135,11 +135,11 @@ namespace UnityEngine
             }
         }
 
-        /// Runs frames until the simulated clock has moved on by the given seconds.
+        /// Runs frames until the simulated clock has moved on by the given seconds, or the game quits.
         public static void Advance(float seconds)
         {
             float end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end) Step();
+            while (Time.unscaledTime < end && !Application.QuitRequested) Step();
         }
 
         static void WaitOnNetwork(float frame)
@@ -273,6 +273,11 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             if (!(c is MonoBehaviour b)) return;
+            // As Unity's serializer does, a script's serialized list or array is never null.
+            foreach (FieldInfo f in b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.GetValue(b) == null && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                    && (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(b, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             behaviours.Add(b);
             if (!b.owner.activeInHierarchy) return;
             if (deferredAwake != null) deferredAwake.Add(b);
