@@ -36,7 +36,7 @@ public static class Program
         while (!Application.QuitRequested)
         {
             string command;
-            while (input.TryTake(out command))
+            while (!Application.QuitRequested && input.TryTake(out command))
             {
                 float before = Time.unscaledTime;
                 if (!Commands.Run(command)) return 0;
@@ -46,6 +46,7 @@ public static class Program
             if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(Math.Min(ahead, 0.05)));
             else EngineHost.Step();
         }
+        PlayerPrefs.Save();
         return 0;
     }
 }
