@@ -12,14 +12,15 @@ public static class Commands
         "step [N]          run N frames\n" +
         "tap PATH          tap the button at PATH (sends it OnClick); PATH#N picks the N-th of that name\n" +
         "send PATH MSG [A] send message MSG (with argument A) to the object at PATH\n" +
-        "set PATH SCRIPT FIELD VALUE   set a script's inspector field (a number, true/false or text)\n" +
+        "set PATH SCRIPT FIELD VALUE   set a script's inspector field or property (a number, true/false or text)\n" +
         "trigger A B [Enter|Stay|Exit]   raise a trigger between two objects\n" +
         "collide A B       raise a collision between two objects\n" +
         "key NAME 1|0      hold or let go a key (up, down, left, right, space, ...)\n" +
         "tilt X Y Z        set the device's acceleration\n" +
         "mouse X Y 1|0     move the pointer to a screen point, pressing or releasing its button\n" +
         "pause | resume    send the app to the background or bring it back\n" +
-        "show              list the active objects\n" +
+        "show [PATH]       list the active objects, or show one: position, rotation, scale, materials,\n" +
+        "                  colliders (and a terrain's lowest and highest height)\n" +
         "labels            print the texts of the active labels\n" +
         "quit";
 
@@ -39,7 +40,9 @@ public static class Commands
                 case "set":
                     Component script = Find(a[1]).GetComponent(a[2]);
                     System.Reflection.FieldInfo field = script.GetType().GetField(a[3]);
-                    field.SetValue(script, Convert.ChangeType(string.Join(" ", a.Skip(4)), field.FieldType, CultureInfo.InvariantCulture));
+                    System.Reflection.PropertyInfo property = script.GetType().GetProperty(a[3]);
+                    object value = Convert.ChangeType(string.Join(" ", a.Skip(4)), field != null ? field.FieldType : property.PropertyType, CultureInfo.InvariantCulture);
+                    if (field != null) field.SetValue(script, value); else property.SetValue(script, value);
                     break;
                 case "trigger": EngineHost.RaiseTrigger(Find(a[1]), Find(a[2]), a.Length > 3 ? a[3] : "Enter"); break;
                 case "collide": EngineHost.RaiseCollision(Find(a[1]), Find(a[2])); break;
@@ -51,7 +54,10 @@ public static class Commands
                 case "tilt": Input.acceleration = new Vector3(Float(a[1]), Float(a[2]), Float(a[3])); break;
                 case "pause": EngineHost.SendToAll("OnApplicationPause", true); break;
                 case "resume": EngineHost.SendToAll("OnApplicationPause", false); break;
-                case "show": foreach (GameObject go in EngineHost.AllGameObjects()) if (go.activeInHierarchy) Console.WriteLine(Path(go)); break;
+                case "show":
+                    if (a.Length > 1) Console.WriteLine(Describe(Find(string.Join(" ", a.Skip(1)))));
+                    else foreach (GameObject go in EngineHost.AllGameObjects()) if (go.activeInHierarchy) Console.WriteLine(Path(go));
+                    break;
                 case "labels":
                     foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
                         if (!string.IsNullOrEmpty(label.text)) Console.WriteLine(Path(label.gameObject) + ": " + label.text);
@@ -70,6 +76,20 @@ public static class Commands
     }
 
     static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// One line for an object: where it stands, what its renderer draws with (materials, [texture]),
+    /// its colliders, and a terrain's lowest and highest height (0 to 1).
+    static string Describe(GameObject go)
+    {
+        Transform t = go.transform;
+        string line = Path(go) + ": position " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale;
+        if (go.renderer != null) line += " materials " + string.Join(",", go.renderer.sharedMaterials.Select(m => m == null ? "none" : m.name + (m.mainTexture != null ? " [" + m.mainTexture.name + "]" : "")));
+        line += " colliders " + string.Join(",", go.GetComponents<Collider>().Select(c => c.GetType().Name).DefaultIfEmpty("none"));
+        TerrainData data = go.GetComponent<Terrain>() != null ? go.GetComponent<Terrain>().terrainData : null;
+        if (data == null) return line;
+        float[] heights = data.GetHeights(0, 0, data.heightmapWidth, data.heightmapHeight).Cast<float>().ToArray();
+        return line + string.Format(CultureInfo.InvariantCulture, " heights {0:F2} to {1:F2}", heights.Min(), heights.Max());
+    }
 
     /// Finds an object by its path: an active one first, else one that is inactive; "PATH#N" is
     /// the N-th active object of that name or path (the third level in a list of clones).
