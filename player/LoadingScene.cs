@@ -56,9 +56,12 @@ public static partial class Scenes
         advertising.GetComponent<VisualTAPSDKManager>().enabled = false;
         GameObject interstitial = Obj("VisualTapInterstitial", advertising.transform, typeof(MeshRenderer));
         interstitial.renderer.material.mainTexture = new Texture2D(1, 1) { name = "VisualTapFallback" };
+        interstitial.transform.localPosition = new Vector3(0f, 20000f, 0f);   // out of sight until shown
+        Button("CloseButton", interstitial.transform, advertising, "CloseVisualTapInterstitial");
         interstitial.SetActive(false);
         advertising.GetComponent<Advertising>().VisualTapInterstitial = interstitial;
         advertising.GetComponent<Advertising>().visualTAPSDKManager = advertising.GetComponent<VisualTAPSDKManager>();
+        advertising.GetComponent<VisualTAPSDKManager>().adRenderer = interstitial.renderer;
 
         Add<CustomBillboardAdvertising>(Obj("CustomBillboardAdvertising", root.transform)).visualTapBillboard = VisualTapBillboard();
 
