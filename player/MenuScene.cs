@@ -203,8 +203,8 @@ public static partial class Scenes
 
     // ---- DalraRix -----------------------------------------------------------------------------
 
-    /// The menu the camera turns around: the main menu with the level list and the level pack
-    /// button ahead, the credits, settings and T-Bucks store to the sides; the next/previous
+    /// The menu the camera turns around: the main menu with the level pack button and the level
+    /// list ahead, the credits, settings and T-Bucks store to the sides; the next/previous
     /// buttons turn the camera (MoveCamWithSteeringWheel does it by swipe).
     static void BuildMenuDalraRix()
     {
@@ -235,8 +235,9 @@ public static partial class Scenes
         Transform main = (menu.MainMenu = Obj("MainMenu", ui)).transform;
         menu.StartAdventureClippedPanel = MenuScrollView("StartAdventureClippedPanel", main, Obj("AdventureScrollBar", main, typeof(UIScrollBar)), null);
         Button("LevelPackOneButton", menu.StartAdventureClippedPanel.transform, go, "LevelPackOneButtonPressed");
-        menu.LevelSelectClippedPanel = MenuScrollView("LevelSelectClippedPanel", main, Obj("LevelScrollBar", main, typeof(UIScrollBar)), null);
-        MenuLevelList(main, menu.LevelSelectClippedPanel.transform, false);
+        Transform levels = Obj("LevelSelect", ui).transform;   // beside MainMenu, which the credits hide for good
+        menu.LevelSelectClippedPanel = MenuScrollView("LevelSelectClippedPanel", levels, Obj("LevelScrollBar", levels, typeof(UIScrollBar)), null);
+        MenuLevelList(levels, menu.LevelSelectClippedPanel.transform, false);
         (menu.SwipeHint = Obj("SwipeHint", main)).SetActive(false);
         (menu.HintArrows = Obj("HintArrows", main)).SetActive(false);
 

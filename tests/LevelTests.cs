@@ -67,7 +67,8 @@ public class LevelTests : EngineTest
     public void DalraRixMenuStartsALevelWithItsOwnHudAndFinish()
     {
         Boot("DalraRix");
-        Assert.Equal("Level 1", Label("UIRoot/MainMenu/LevelSelectClippedPanel/Grid/LevelEnabledItem(Clone)/LevelName"));
+        Do("tap NextMenuButton", "wait 2", "tap PreviousMenuButton", "wait 4");   // the credits hide MainMenu for good
+        Assert.Equal("Level 1", GameObject.Find("UIRoot/LevelSelect/LevelSelectClippedPanel/Grid/LevelEnabledItem(Clone)/LevelName").GetComponent<UILabel>().text);
         Do("tap LevelEnabledItem(Clone)", "wait 30");
         Assert.Equal("Level1", Application.loadedLevelName);
         DALRARIXHud hud = GameObject.Find("UI Root (2D)Hud").GetComponent<DALRARIXHud>();
