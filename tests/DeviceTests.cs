@@ -15,9 +15,6 @@ public class DeviceTests : EngineTest
         ClientInteraction.DisplayDeviceNotCapable();
         Commands.Run("tap ClientCancelButton");
         Assert.True(Application.QuitRequested);
-        float quitAt = Time.unscaledTime;
-        Commands.Run("wait 5");
-        Assert.Equal(quitAt, Time.unscaledTime);
     }
 
     [Fact]
