@@ -282,28 +282,20 @@ public static partial class Scenes
 }
 
 /// The HUD's pedals under a person's fingers: holding an arrow key holds its button (up GO, down
-/// STOP, left and right LEAN), sending LevelBehavior the press and the release the touch would.
+/// STOP, left and right LEAN) while that button is on screen, sending LevelBehavior the press and
+/// the release the touch would.
 public class HudKeys : MonoBehaviour
 {
     public GameObject target;
     static readonly KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow };
     static readonly string[] buttons = { "GoButton", "StopButton", "LeanLeft", "LeanRight" };
     readonly bool[] held = new bool[4];
-    GameObject vehicle;
 
     void Update()
     {
-        // The vehicle's controls start the frame after it appears; a key already held then (as
-        // through a restart) is not a new press.
-        if (vehicle != Vehicles.CurrentVehicleGO || vehicle == null)
-        {
-            vehicle = Vehicles.CurrentVehicleGO;
-            for (int i = 0; i < keys.Length; i++) held[i] = Input.GetKey(keys[i]);
-            return;
-        }
         for (int i = 0; i < keys.Length; i++)
         {
-            bool down = Input.GetKey(keys[i]);
+            bool down = Input.GetKey(keys[i]) && transform.Find("ibtn_" + buttons[i]).gameObject.activeInHierarchy;
             if (down == held[i]) continue;
             held[i] = down;
             target.SendMessage(buttons[i] + (down ? "Pressed" : "Released"), SendMessageOptions.DontRequireReceiver);

@@ -31,7 +31,6 @@ public static partial class Scenes
         SplineController intro = cam.AddComponent<SplineController>();
         intro.SplineRoot = MenuPath("CameraSpline", Vector3.zero, new Vector3(0, 8, -20), new Vector3(10, 6, 20), new Vector3(5, 4, 60), new Vector3(0, 3, 92));
         intro.Duration = 8f;
-        intro.Setup();   // its path is ready at load: coming back to upgrade, Menu forces it before it starts
         CameraBehaviour follow = cam.AddComponent<CameraBehaviour>();
         follow.CameraMode = CameraBehaviour.enumCameraMode.Full3d;
         follow.PathController = MenuPathController("RoadPath", Vector3.zero);
@@ -197,7 +196,7 @@ public static partial class Scenes
         SplineController path = Obj(name, null, typeof(SplineController)).GetComponent<SplineController>();
         path.SplineRoot = MenuPath(name + "Nodes", offset, new Vector3(0, 0, 90), new Vector3(0, 0, 120), new Vector3(20, 0, 160), new Vector3(40, 0, 200));
         path.Duration = 1f;
-        path.AutoStart = false;
+        path.enabled = false;
         return path;
     }
 
@@ -219,7 +218,7 @@ public static partial class Scenes
         SplineController intro = cam.AddComponent<SplineController>();
         intro.SplineRoot = MenuPath("CameraSpline", Vector3.zero, new Vector3(0, 10, -30), new Vector3(0, 5, -12), new Vector3(0, 2, 0));
         intro.Duration = 4f;
-        intro.AutoStart = false;
+        intro.enabled = false;   // MenuDALRARIX starts it
         menu.MainCam = cam;
         menu.CamHintRot1 = MenuPoint("CamHintRot1", null, new Vector3(0, 2, 0), 90f);
         menu.CamHintRot2 = MenuPoint("CamHintRot2", null, new Vector3(0, 2, 0), 180f);

@@ -1,12 +1,12 @@
 /*
- * Builds a path for the SplineInterpolator on its GameObject (adding one if there is none) from
- * the child transforms of SplineRoot, in hierarchy order, and starts it. Each node's time is its
- * share of the path's length times Duration, so the object covers the whole path in Duration
- * seconds at a steady speed; if all nodes sit on one spot they are spread evenly in time instead.
- * Setup must run again after Duration or the nodes change. With AutoStart the path starts when the
- * component first runs, so a controller disabled at load starts when it is first enabled. A path
- * that something is locked to (CameraBehaviour) is given a Duration of 1, so the time that
- * LockToSpline returns reads as the share of the path covered.
+ * Builds a path for the SplineInterpolator on its GameObject (got or added in Awake, so it is there
+ * before any Setup) from the child transforms of SplineRoot, in hierarchy order, and starts it. Each
+ * node's time is its share of the path's length times Duration, so the object covers the whole path
+ * in Duration seconds at a steady speed; if all nodes sit on one spot they are spread evenly in time
+ * instead. StartSpline sets the path up again, as Duration or the nodes may have changed. Start
+ * starts the path, so a controller disabled at load starts when it is first enabled, and one that
+ * stays disabled only runs when told. A path that something is locked to (CameraBehaviour) is given
+ * a Duration of 1, so the time that LockToSpline returns reads as the share of the path covered.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -15,43 +15,32 @@ public class SplineController : MonoBehaviour
 {
     public GameObject SplineRoot;
     public float Duration = 10;
-    public bool AutoStart = true;
 
     [HideInInspector]
     public SplineInterpolator mSplineInterp;
 
-    private void Start()
-    {
-        if (AutoStart)
-        {
-            StartSpline();
-        }
-    }
-
-    public void Setup()
+    private void Awake()
     {
         mSplineInterp = GetComponent<SplineInterpolator>();
         if (mSplineInterp == null)
         {
             mSplineInterp = gameObject.AddComponent<SplineInterpolator>();
         }
-        mSplineInterp.ClearNodes();
+    }
 
-        if (SplineRoot == null)
-        {
-            Debug.LogError("SplineController on " + gameObject.name + " has no SplineRoot.");
-            return;
-        }
+    private void Start()
+    {
+        StartSpline();
+    }
+
+    public void Setup()
+    {
+        mSplineInterp.ClearNodes();
 
         List<Transform> nodes = new List<Transform>();
         foreach (Transform node in SplineRoot.transform)
         {
             nodes.Add(node);
-        }
-        if (nodes.Count == 0)
-        {
-            Debug.LogError("SplineRoot " + SplineRoot.name + " has no nodes.");
-            return;
         }
 
         // Length along straight lines between the nodes up to each node.
@@ -72,10 +61,7 @@ public class SplineController : MonoBehaviour
 
     public void StartSpline()
     {
-        if (mSplineInterp == null)
-        {
-            Setup();
-        }
+        Setup();
         mSplineInterp.StartInterpolation();
     }
 }
