@@ -1,6 +1,6 @@
 /*
  * The T-Bucks store screen. DisplayTheProducts lays out one button per T-Bucks pack under
- * ProductsParent (its own transform when unset), copied from the ProductButton prefab, named after
+ * ProductsParent, copied from the ProductButton prefab, named after
  * the pack's product identifier and labelled with its amount, one below the other, and keeps them
  * in the static AllButtons list that the menus step through; the previous buttons are destroyed
  * first. The screen also answers the "ShowProductsTBucks" message the menu sends its object. A tap
@@ -19,7 +19,6 @@ public class DisplayProducts : MonoBehaviour
     public Transform ProductsParent;
     public string[] ProductIdentifiers;
     public int[] ProductTBucks;
-    public float ButtonSpacing = 1.2f;
 
     private static GameObject ThisGameObject;
     private static DisplayProducts instance;
@@ -58,32 +57,16 @@ public class DisplayProducts : MonoBehaviour
         }
         AllButtons.Clear();
 
-        if (ProductButton == null)
-        {
-            Debug.LogError("DisplayProducts has no ProductButton.");
-            return;
-        }
-
-        Transform Parent = ProductsParent != null ? ProductsParent : transform;
         for (int i = 0; i < ProductIdentifiers.Length; i++)
         {
             GameObject NewButton = (GameObject)Instantiate(ProductButton);
             NewButton.name = ProductIdentifiers[i];
-            NewButton.transform.parent = Parent;
-            NewButton.transform.localPosition = new Vector3(0, -i * ButtonSpacing, 0);
-
-            UILabel Label = NewButton.GetComponentInChildren<UILabel>();
-            if (Label != null)
-            {
-                Label.text = ProductTBucks[i] + " T-Bucks";
-            }
+            NewButton.transform.parent = ProductsParent;
+            NewButton.transform.localPosition = new Vector3(0, -i * 1.2f, 0);
+            NewButton.GetComponentInChildren<UILabel>().text = ProductTBucks[i] + " T-Bucks";
 
             // The tap sends the button itself to ProductButtonPressed on this object.
             UIButtonMessage Message = NewButton.GetComponent<UIButtonMessage>();
-            if (Message == null)
-            {
-                Message = NewButton.AddComponent<UIButtonMessage>();
-            }
             Message.target = gameObject;
             Message.functionName = "ProductButtonPressed";
 
@@ -93,13 +76,7 @@ public class DisplayProducts : MonoBehaviour
 
     private void ProductButtonPressed(GameObject Button)
     {
-        int Index = AllButtons.IndexOf(Button);
-        if (Index < 0)
-        {
-            return;
-        }
-
-        StoreKit.PurchaseProduct(ProductIdentifiers[Index], PurchaseFinished);
+        StoreKit.PurchaseProduct(ProductIdentifiers[AllButtons.IndexOf(Button)], PurchaseFinished);
     }
 
     private void PurchaseFinished(string ProductIdentifier, bool Paid)

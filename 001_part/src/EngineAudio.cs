@@ -2,8 +2,8 @@
  * The vehicle's engine sound: one looping AudioSource whose pitch and volume follow mix, the 0–1
  * share of the rev range that VehicleEngine sets every frame, from the idle values at 0 to the full
  * revs values at 1. The loop plays while the component is enabled and stops when it is disabled,
- * so the menus and the level switch the engine sound with the component. The source is the one
- * set in engineSound, or else the first AudioSource on the vehicle.
+ * so the menus and the level switch the engine sound with the component. The source is the
+ * looping one set in engineSound.
  */
 using UnityEngine;
 
@@ -18,14 +18,8 @@ public class EngineAudio : MonoBehaviour
 
     private void OnEnable()
     {
-        if (engineSound == null)
-        {
-            engineSound = GetComponent<AudioSource>();
-        }
-
         if (engineSound != null)
         {
-            engineSound.loop = true;
             if (!engineSound.isPlaying)
             {
                 engineSound.Play();

@@ -47,11 +47,6 @@ public class SplineInterpolator : MonoBehaviour
 
     public void StartInterpolation()
     {
-        if (nodeTimes.Count == 0)
-        {
-            Debug.LogError("Spline on " + gameObject.name + " has no nodes.");
-            return;
-        }
         mCurrentTime = nodeTimes[0];
         running = true;
         PlaceAtTime(mCurrentTime);
@@ -59,10 +54,6 @@ public class SplineInterpolator : MonoBehaviour
 
     public void JumpToTime(float time)
     {
-        if (nodeTimes.Count == 0)
-        {
-            return;
-        }
         mCurrentTime = Mathf.Clamp(time, nodeTimes[0], nodeTimes[nodeTimes.Count - 1]);
         PlaceAtTime(mCurrentTime);
     }
@@ -109,16 +100,6 @@ public class SplineInterpolator : MonoBehaviour
     private Vector3 GetHermiteAtTime(float time, out Vector3 velocity)
     {
         velocity = Vector3.zero;
-        int count = nodePositions.Count;
-        if (count == 0)
-        {
-            return Vector3.zero;
-        }
-        if (count == 1)
-        {
-            return nodePositions[0];
-        }
-
         int i = SegmentAtTime(time);
         float span = nodeTimes[i + 1] - nodeTimes[i];
         if (span <= 0)
@@ -143,16 +124,6 @@ public class SplineInterpolator : MonoBehaviour
 
     private Quaternion GetRotationAtTime(float time)
     {
-        int count = nodeRotations.Count;
-        if (count == 0)
-        {
-            return transform.rotation;
-        }
-        if (count == 1)
-        {
-            return nodeRotations[0];
-        }
-
         int i = SegmentAtTime(time);
         float span = nodeTimes[i + 1] - nodeTimes[i];
         float s = span <= 0 ? 1 : Mathf.Clamp01((time - nodeTimes[i]) / span);
@@ -201,11 +172,6 @@ public class SplineInterpolator : MonoBehaviour
     /// </summary>
     public float LockToSpline(Transform target, Transform follower, int samples, enumLockToSplineMethod method)
     {
-        if (nodeTimes.Count == 0)
-        {
-            return 0;
-        }
-
         float startTime = nodeTimes[0];
         float endTime = nodeTimes[nodeTimes.Count - 1];
         samples = samples < 2 ? 2 : samples;
