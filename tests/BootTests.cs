@@ -23,7 +23,7 @@ public class BootTests : EngineTest
         Boot(seconds: 10f);
         Assert.True(Logged("Game version has changed due to upgrade."));
         Assert.Equal("1.0", PlayerPrefs.GetString("Game Version"));
-        Assert.NotEqual(12345, PlayerPrefs.GetInt("Coins"));
+        Assert.Equal(500, PlayerPrefs.GetInt("Coins"));
     }
 
     [Fact]

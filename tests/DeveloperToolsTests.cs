@@ -1,104 +1,76 @@
 using UnityEngine;
 using Xunit;
 
-/// The editor-side tools, on objects as a level holds them.
+/// The developer tools (job 19) in Level 1 as `--debug` builds it, under DeveloperTools.
 public class DeveloperToolsTests : EngineTest
 {
-    [Fact]
-    public void SaveRestoreTransformsLogsAndRestoresChildren()
+    /// Debug mode is switched on once booted, so the level has the tools but the Loading scene
+    /// opens no remote link (port 25000) in the test process.
+    void StartDebugLevelOne()
     {
-        var root = new GameObject("Blocks");
-        var block = new GameObject("Block");
-        block.transform.parent = root.transform;
-        block.transform.position = new Vector3(1f, 2f, 3f);
-        var tool = root.AddComponent<SaveRestoreTransforms>();
-        var log = new System.Collections.Generic.List<string>();
-        Debug.LogWritten += log.Add;
-        tool.LogTransforms = true;
-        EngineHost.Step();
-        Debug.LogWritten -= log.Add;
-        Assert.StartsWith("Block;" + block.GetInstanceID() + ";1,2,3;0,0,0,1;", log.Find(l => l.StartsWith("Block;")));
-
-        tool.TransformNames = new System.Collections.Generic.List<string> { "Start" };
-        tool.Transforms = new System.Collections.Generic.List<string> { "Block;0;5,0,0;0,0.7071068,0,0.7071068;\r\n" };
-        tool.TransformToRestore = "Start";
-        tool.RestoreNow = true;
-        EngineHost.Advance(1f);
-        Assert.Equal(new Vector3(5f, 0f, 0f), block.transform.position);
-        Assert.Equal(90f, block.transform.eulerAngles.y, 2);
+        Boot();
+        Scenes.DebugMode = true;
+        try
+        {
+            Do("tap Home/StartButton", "wait 2", "tap LevelPack1Button(Clone)", "wait 2", "tap ClientAcceptButton", "wait 30",
+               "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+        }
+        finally { Scenes.DebugMode = false; }
     }
 
     [Fact]
-    public void DragTransformHighlightsAndFollowsThePointer()
+    public void SaveRestoreTransformsLogsAndRestoresTheBlocks()
     {
-        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
-        var crate = new GameObject("Crate", typeof(MeshRenderer), typeof(BoxCollider), typeof(DragTransform));
-        crate.transform.position = new Vector3(0f, 0f, 10f);
-        EngineHost.Step();
-        crate.SendMessage("OnMouseEnter");
+        StartDebugLevelOne();
+        Transform block = GameObject.Find("DeveloperTools/Blocks/Block0").transform;
+        Do("set DeveloperTools/Blocks SaveRestoreTransforms LogTransforms true", "step");
+        Assert.True(Logged("Block0;" + block.gameObject.GetInstanceID() + ";0,0,10;0,0,0,1;\r\nBlock1;"));
+
+        SaveRestoreTransforms tool = block.parent.GetComponent<SaveRestoreTransforms>();
+        tool.TransformNames = new System.Collections.Generic.List<string> { "Start" };
+        tool.Transforms = new System.Collections.Generic.List<string> { "Block0;0;5,0,0;0,0.7071068,0,0.7071068;\r\nBlock1;0;2,0,10;0,0,0,1;\r\nBlock2;0;4,0,10;0,0,0,1;\r\n" };
+        Do("set DeveloperTools/Blocks SaveRestoreTransforms TransformToRestore Start", "set DeveloperTools/Blocks SaveRestoreTransforms RestoreNow true", "wait 1");
+        Assert.Equal(new Vector3(5f, 0f, 0f), block.position);
+        Assert.Equal(90f, block.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void DragTransformHighlightsTheCrateAndDragsItWithThePointer()
+    {
+        StartDebugLevelOne();
+        GameObject crate = GameObject.Find("DeveloperTools/Crate");
+        Do("send DeveloperTools/Crate OnMouseEnter");
         Assert.Equal(Color.blue, crate.renderer.material.color);
-        crate.SendMessage("OnMouseExit");
+        Do("send DeveloperTools/Crate OnMouseExit");
         Assert.Equal(Color.white, crate.renderer.material.color);
 
-        Input.mousePosition = camera.camera.WorldToScreenPoint(crate.transform.position);
-        Input.SetMouseButton(0, true);
-        crate.SendMessage("OnMouseDown");
-        Input.mousePosition += new Vector3(100f, 0f, 0f);
-        EngineHost.Step();
-        Input.SetMouseButton(0, false);
-        Assert.True(crate.transform.position.x > 0.5f);
-        Assert.Equal(10f, crate.transform.position.z, 3);
+        Vector3 start = Camera.main.WorldToScreenPoint(crate.transform.position);
+        Do("mouse " + start.x + " " + start.y + " 1", "send DeveloperTools/Crate OnMouseDown", "mouse " + (start.x + 100f) + " " + start.y + " 1", "step", "mouse 0 0 0");
+        Vector3 end = Camera.main.WorldToScreenPoint(crate.transform.position);
+        Assert.Equal(start.x + 100f, end.x, 2);
+        Assert.Equal(start.z, end.z, 3);
     }
 
     [Fact]
-    public void TerrainDeformationFillsAnEighthOfTheHeightmap()
+    public void RoadsAreRoughenedAndDressedAndTheTerrainDeforms()
     {
-        var terrain = new GameObject("Terrain", typeof(Terrain)).GetComponent<Terrain>();
-        new GameObject("Tools", typeof(TerrainDeformationTest));
-        EngineHost.Step();
-        float[,] heights = terrain.terrainData.GetHeights(0, 0, 33, 33);
-        Assert.NotEqual(0f, heights[0, 0] + heights[3, 3]);
-        Assert.Equal(0f, heights[4, 4]);
-        Assert.Equal(0f, heights[32, 32]);
-    }
+        StartDebugLevelOne();
+        GameObject dirt = GameObject.Find("DeveloperTools/RoadDirtTrack1/Side Objects/RoadDirt1");
+        Assert.InRange(dirt.GetComponent<MeshFilter>().sharedMesh.vertices[0].y, 0.0001f, 0.5f);
+        Assert.NotNull(dirt.GetComponent<MeshCollider>());
 
-    static GameObject Verge(string name, Transform parent)
-    {
-        var part = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
-        part.transform.parent = parent;
-        part.GetComponent<MeshFilter>().sharedMesh.vertices = new[] { new Vector3(-40f, 0f, 0f), new Vector3(2f, 0f, 0f) };
-        return part;
-    }
+        Do("set DeveloperTools AssignMaterials Snow true", "set DeveloperTools AssignMaterials ShouldAssign true", "step");
+        Transform road = GameObject.Find("DeveloperTools/RoadDirtTrack1").transform;
+        Assert.Same(GameObject.Find("DeveloperTools").GetComponent<AssignMaterials>().TreesSnow, road.Find("Side Objects/BushLeft1").renderer.material);
+        Assert.True(road.Find("Side Objects/rocks").gameObject.isStatic);
+        Assert.NotNull(GameObject.Find("DeveloperTools/RoadTar1/Side Objects/RoadTarDual1").GetComponent<MeshCollider>());
 
-    [Fact]
-    public void AssignMaterialsDressesTheRoadsSideObjects()
-    {
-        foreach (string road in new[] { "RoadTar1", "RoadDirtTrack1" })
-        {
-            var side = new GameObject("Side Objects");
-            side.transform.parent = new GameObject(road).transform;
-            foreach (string name in Scenes.SideObjects) Verge(name, side.transform);
-        }
-        var assign = new GameObject("Tools").AddComponent<AssignMaterials>();
-        assign.TreesSnow = new Material((Shader)null) { name = "TreesSnow" };
-        assign.Snow = assign.ShouldAssign = assign.RandomizeMeshes = true;
-        EngineHost.Step();
-        Transform dirtTrack = GameObject.Find("RoadDirtTrack1").transform;
-        Assert.Same(assign.TreesSnow, dirtTrack.Find("Side Objects/BushLeft1").renderer.material);
-        Assert.True(dirtTrack.Find("Side Objects/rocks").gameObject.isStatic);
-        Assert.NotNull(dirtTrack.Find("Side Objects/RoadDirt1").GetComponent<MeshCollider>());
-    }
-
-    [Fact]
-    public void RandomiseTerrainRaisesTheVergesOutsideTheRoad()
-    {
-        Random.seed = 7;
-        GameObject road = Verge("RoadDirt1", null);
-        road.AddComponent<RandomiseTerrain>();
-        EngineHost.Step();
-        Vector3[] vertices = road.GetComponent<MeshFilter>().sharedMesh.vertices;
-        Assert.InRange(vertices[0].y, 0.0001f, 10f);
-        Assert.InRange(vertices[1].y, -0.25f, 0f);
-        Assert.NotNull(road.GetComponent<MeshCollider>());
+        GameObject.Find("DeveloperTools").GetComponent<TerrainDeformationTest>().enabled = true;
+        Do("step");
+        TerrainData data = Terrain.activeTerrain.terrainData;
+        int eighth = data.heightmapWidth / 8;
+        float[,] heights = data.GetHeights(0, 0, eighth + 1, eighth + 1);
+        Assert.NotEqual(0f, heights[0, 0] + heights[eighth - 1, eighth - 1]);
+        Assert.Equal(0f, heights[eighth, eighth]);
     }
 }

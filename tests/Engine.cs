@@ -29,8 +29,8 @@ public abstract class EngineTest : IDisposable
 
     protected readonly List<string> log = new List<string>();
 
-    /// Registers the player's scenes and boots through the Loading scene; with cheap renderers the
-    /// benchmark spawns few cubes and ends soon.
+    /// Registers the player's scenes and boots through the Loading scene; each renderer is given a
+    /// higher frame cost, so the benchmark's frame rate falls after few cubes and it ends soon.
     protected void Boot(string variant = "Toms4x4", float seconds = 40f)
     {
         Debug.LogWritten += log.Add;

@@ -22,7 +22,7 @@ public class LevelTests : EngineTest
         Do("key up 1", "wait 6");
         Assert.True(Vector3.Distance(start, car.transform.position) > 20f);
         Assert.Contains("Speed: ", Label("HUD/Top/Dashboard"));
-        Assert.NotEqual("1", Label("HUD/Bottom/Gear"));
+        Assert.Equal("2", Label("HUD/Bottom/Gear"));
         Assert.True(Seconds(Label("HUD/Top/Time")) > 3f);
     }
 
@@ -57,6 +57,8 @@ public class LevelTests : EngineTest
         StartLevelOne();
         Do("key up 1", "wait 3", "trigger Cliff/Drop Jeep(Clone)", "wait 6");
         Assert.True(Logged("WheelsToRemove: 4"));
+        Assert.Equal(4007.906f, GameObject.Find("HUD/GameFailedHeading").transform.localPosition.y);
+        Assert.Equal(2998.64f, GameObject.Find("HUD/LevelControl/Retry").transform.localPosition.y);
         Assert.Contains("Speed: 0 mph", Label("HUD/Top/Dashboard"));
         Do("tap HUD/LevelControl/Retry", "wait 20");
         Assert.Equal("Level1", Application.loadedLevelName);

@@ -50,16 +50,25 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
-    public void FacebookSignInRewardsOnceAndTheStoreNeverCharges()
+    public void FacebookSignInRewardsOnce()
     {
         Boot();
         Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/FacebookFreeButton", "wait 3");
         Assert.Equal("T-Bucks: 750", Balance());
         Do("tap FreeTBucks/FacebookFreeButton", "wait 3");
         Assert.Equal("T-Bucks: 750", Balance());
+    }
+
+    [Fact]
+    public void StorePackAddsItsTBucksOnlyWhenPaid()
+    {
+        Boot();
         Do("tap Home/GetMoreButton", "wait 3", "tap GetTbucksMenu/StoreKitProducts/TBucks1000", "wait 2");
-        Assert.Equal("T-Bucks: 750", Balance());
+        Assert.Equal("T-Bucks: 500", Balance());
         Assert.Equal("Purchase not completed", ClientInteraction.Instance.TitleLabel.text);
+        StoreKit.PurchasesPaid = true;   // test code only: the stand-in answers unpaid
+        Do("tap ClientAcceptButton", "tap GetTbucksMenu/StoreKitProducts/TBucks3000", "wait 2");
+        Assert.Equal("T-Bucks: 3500", Balance());
     }
 
     [Fact]

@@ -1,44 +1,34 @@
 using UnityEngine;
 using Xunit;
 
+/// Sounds and music by name from the scene's sound bank, at the set volumes, and their fades
+/// (job 3), as Level 1 plays them.
 public class SoundTests : EngineTest
 {
-    [Fact]
-    public void PlaySoundFindsClipInTheScenesSoundBank()
+    static AudioSource Playing(string clip)
     {
-        new GameObject("GameEngine").AddComponent<GameEngine>();
-        var bank = new GameObject("SoundsForThisLevel").AddComponent<SoundsForThisLevel>();
-        bank.AllSoundsForLevel = new[] { new AudioClip("Horn", 2f), new AudioClip("Crash", 1f) };
-
-        AudioSource horn = GameEngine.PlaySound("Horn");
-        Assert.Equal("Horn", horn.clip.name);
-        Assert.True(horn.isPlaying);
-        Assert.Null(GameEngine.PlaySound("Siren"));
+        return System.Array.Find(GameObject.Find("GameEngine").GetComponents<AudioSource>(), s => s.clip != null && s.clip.name == clip);
     }
 
     [Fact]
-    public void MusicPlaysAtTheSavedVolumeAndSoundsFadeOut()
+    public void LevelPlaysItsBankByNameAndQuittingFadesItOut()
     {
         PlayerPrefs.SetInt("MusicVolumeAjusted", 1);
-        PlayerPrefs.SetFloat("MusicVolume", 0.5f);
-        PlayerPrefs.SetFloat("FXVolume", 1f);
-        new GameObject("GameEngine").AddComponent<GameEngine>();
-        var music = new GameObject("Music", typeof(AudioSource)).GetComponent<AudioSource>();
-        music.transform.parent = new GameObject("Sounds").transform;
-        music.clip = new AudioClip("Theme", 60f);
-        new GameObject("SoundsForThisLevel").AddComponent<SoundsForThisLevel>().AllSoundsForLevel = new[] { new AudioClip("Siren", 2f) };
+        PlayerPrefs.SetFloat("FXVolume", 0.5f);
+        PlayerPrefs.SetFloat("MusicVolume", 0.8f);
+        StartLevelOne();
+        Assert.True(Playing("LevelMain").isPlaying);
+        Assert.Equal(0.4f, Playing("LevelMain").volume);
+        Do("trigger GoldCoin Jeep(Clone)");
+        Assert.True(Playing("GoldCoin").isPlaying);
+        Assert.Equal(0.5f, Playing("GoldCoin").volume);
+        Assert.Null(GameEngine.PlaySound("MenuIntro"));
+        Assert.True(Logged("Could not find MenuIntro in sounds for this level."));
 
-        GameEngine.PlayMusic();
-        Assert.True(music.isPlaying);
-        Assert.Equal(0.5f, music.volume);
-
-        AudioSource siren = GameEngine.PlaySound("Siren", true);
-        GameEngine.FadeOutAndDestroySound("Siren", 1f);
-        GameEngine.FadeMasterVolume(0f, 1f);
-        EngineHost.Advance(0.5f);
-        Assert.InRange(siren.volume, 0.01f, 0.99f);
-        EngineHost.Advance(1f);
-        Assert.False(siren);
-        Assert.Equal(0f, AudioListener.volume);
+        Do("tap HUD/LevelControl/Quit", "wait 0.5");
+        Assert.InRange(Playing("LevelMain").volume, 0.1f, 0.9f);
+        Assert.InRange(AudioListener.volume, 0f, 0.1f);
+        Do("wait 1");
+        Assert.Null(Playing("LevelMain"));
     }
 }
