@@ -1,12 +1,12 @@
 /*
  * The T-Bucks store screen. DisplayTheProducts lays out one button per T-Bucks pack under
- * ProductsParent, copied from the ProductButton prefab, named after
- * the pack's product identifier and labelled with its amount, one below the other, and keeps them
- * in the static AllButtons list that the menus step through; the previous buttons are destroyed
- * first. The screen also answers the "ShowProductsTBucks" message the menu sends its object. A tap
- * on a pack's button asks the store (the App Store billing) for it: only a purchase the store
- * reports as paid adds the pack's T-Bucks, otherwise the player is told it was not completed. Awake
- * stores the GameObject in a static that the lazy Instance getter depends on.
+ * ProductsParent, copied from the ProductButton prefab, named after the pack's product identifier
+ * and labelled with its amount, one below the other, and keeps them in the static AllButtons list
+ * that the menus step through; the previous buttons are destroyed first. The screen also answers
+ * the "ShowProductsTBucks" message the menu sends its object. A tap on a pack's button asks the
+ * store (the App Store billing) for it: only a purchase the store reports as paid adds the pack's
+ * T-Bucks, otherwise the player is told it was not completed. Awake stores the GameObject in a
+ * static that the lazy Instance getter depends on.
  */
 using UnityEngine;
 using System.Collections.Generic;
