@@ -49,6 +49,8 @@ public class LevelTests : EngineTest
         Assert.True(Logged("Ad shown:"));
         Do("tap HUD/LevelControl/Quit", "wait 15");
         Assert.Equal("Menu", Application.loadedLevelName);
+        Do("tap Home/StartButton", "wait 3", "tap LevelEnabledItem(Clone)#2", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+        Assert.Equal("Beat\r\nTime\r\n1:10:00", Label("HUD/Top/TimeToBeat"));
     }
 
     [Fact]

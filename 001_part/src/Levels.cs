@@ -165,7 +165,6 @@ public class Levels : MonoBehaviour
 	
 		public static void SetCurrentLevel (string LevelName)
 		{
-				if (Application.loadedLevelName != "Menu") {
 						levelHasBeenSet = true;
 						bool LevelFound = false;
 						for (int i=0; i<=Instance.LevelList.Count-1; i++) {
@@ -178,7 +177,6 @@ public class Levels : MonoBehaviour
 						if (!LevelFound) {
 						}
 						PlayerPrefs.SetInt ("CurrentLevelIndex", CurrentLevelIndex);
-				}
 		}
 	
 		public static string NextLevelName ()
