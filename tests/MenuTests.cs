@@ -26,6 +26,9 @@ public class MenuTests : EngineTest
         Assert.Equal("T-Bucks: 500", Balance());
         Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
         Assert.Contains("Monster    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.Equal(0, PlayerPrefs.GetInt("LastActiveVehicle"));
     }
 
     [Fact]

@@ -317,6 +317,7 @@ public class Menu : MonoBehaviour
             Vehicles.CurrentVehicleIndex = 0;
             Vehicles.CurrentVehicle = Vehicles.Instance.VehicleList[Vehicles.CurrentVehicleIndex];
             Vehicles.CurrentVehicle.Active = true;
+            PlayerPrefs.SetInt("LastActiveVehicle", Vehicles.CurrentVehicleIndex);
         }
         yield return true;
 
