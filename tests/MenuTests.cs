@@ -81,6 +81,7 @@ public class MenuTests : EngineTest
         PlayerPrefs.SetInt("Coins", 1200);
         PlayerPrefs.SetInt("CoinsSetUp", 1);
         Boot();
+        NewLevelPack.LevelPacks = NewLevelPack.LevelPacks.Replace("2,1000,11\n", "2,1000,11\n3,1000,21\n");
         Do("tap Home/StartButton", "wait 3", "tap LevelPack1Button(Clone)", "wait 1", "tap ClientAcceptButton", "wait 5");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level10.unity3d")));
         Do("tap NewLevelPackButton(Clone)", "wait 1", "tap ClientAcceptButton", "wait 20");

@@ -22,8 +22,8 @@ public class NewLevelPackButtonPressed : MonoBehaviour {
                 NewLevelPack.Instance.ActivateLevelPackPurchase();
                 Menu.Instance.HomeButtonPressedFromLevelSelect();
                 Menu.Instance.ResetLevelSelectScrollbar();
-                Debug.Log("Downloading LevelPack:" + PlayerPrefs.GetInt("LevelPackName"));
-                PlayerPrefs.SetInt("LatestLevelpackPurchased", PlayerPrefs.GetInt("LevelPackName"));
+                Debug.Log("Downloading LevelPack:" + PlayerPrefs.GetInt("LevelpackPurchased"));
+                PlayerPrefs.SetInt("LatestLevelpackPurchased", PlayerPrefs.GetInt("LevelpackPurchased"));
                 int _LevelNumber = ((PlayerPrefs.GetInt("LatestLevelpackPurchased") - 1) * 10) + 1;
                string _LevelVersion = GameEngine.GetSettingField("Level Pack" + (PlayerPrefs.GetInt("LatestLevelpackPurchased") - 1).ToString(), (_LevelNumber - 1).ToString(), "Version",PlayerPrefs.GetString("LevelPackSettings"));
                 if (_LevelVersion == "Not Found")
