@@ -12,6 +12,8 @@ public class AdvertisingTests : EngineTest
         Assert.True(Logged("Ad shown: AdColony"));
         Assert.Equal("T-Bucks: 550", Label("UIRoot/Home/TBucks"));
         Assert.False(Advertising.ShowingAdvert);
+        Do("tap FreeTBucks/RateButton", "wait 1");
+        Assert.True(Logged("OpenURL: http://127.0.0.1/app/id100000001"));
     }
 
     [Fact]

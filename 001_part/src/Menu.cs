@@ -1612,7 +1612,7 @@ public class Menu : MonoBehaviour
 
     void RateButtonPressed()
     {
-        LevelLoadFade.RateThisAppNow(true);
+        LevelLoadFade.RateThisAppNow(false);
         Coins.AddCoins(250);
         PlayerPrefs.SetInt("GameWasRated", 1);
         DestroyFreeButtons();
