@@ -69,6 +69,10 @@ public class MenuTests : EngineTest
     public void NewsletterSignUpReachesTheMailingListAndRewards()
     {
         Boot();
+        Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/NewsletterFreeButton", "wait 1", "tap InputSubmitButton", "wait 3");
+        Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
+        Assert.Equal("Invalid email address", ClientInteraction.Instance.MessageLabel.text);
+        Do("tap ClientCancelButton");
         Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/NewsletterFreeButton", "wait 1",
            "send InputField1 OnInput Tom", "send InputField2 OnInput tom@example.com", "tap InputSubmitButton", "wait 3");
         Assert.True(Logged("Success"));

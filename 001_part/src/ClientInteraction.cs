@@ -328,6 +328,7 @@ public class ClientInteraction : MonoBehaviour {
             // Create a download object to get the result.
             WWW hs_post = new WWW(post_url);
             yield return hs_post; // Wait until the download is done
+            Instance.CancelClientMessage();
         
             Debug.Log(hs_post.text);
 			if(hs_post.error != null)
@@ -353,7 +354,6 @@ public class ClientInteraction : MonoBehaviour {
 					ClientInteraction.Instance.DisplayClientMessage("Error",hs_post.text,true,false,"Ok",string.Empty,null,true,false,false,true,true);
 				}
 			}
-			Instance.CancelClientMessage();
         }
 
         public static void DisplayDeviceNotCapable()
