@@ -26,6 +26,12 @@ public class AdvertisingTests : EngineTest
         Assert.Equal("HillClimbGear billboard tapped.", ClientInteraction.Instance.TitleLabel.text);
         Do("tap ClientAcceptButton");
         Assert.True(Logged("OpenURL: http://127.0.0.1/"));
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("Fallback URL Start#\nhttp://127.0.0.1/", "Fallback URL Start#\nhttp://127.0.0.1/fallback/"));
+        LevelLoadFade.FadeAndLoadLevel("Level6", Color.black, 1f);
+        Do("wait 20");
+        LevelLoadFade.FadeAndLoadLevel("Level1", Color.black, 1f);
+        Do("wait 30", "tap Billboard", "step", "tap ClientAcceptButton");
+        Assert.Equal("Open URL:http://127.0.0.1/", log.FindLast(line => line.StartsWith("Open URL:")));
     }
 
     [Fact]

@@ -225,10 +225,7 @@ public class CustomBillboardAdvertising : MonoBehaviour {
 		
 		if (showVisualTap)
 		{
-			if (activeAdvertisingCampaign == null)
-			{
-				activeAdvertisingCampaign = new AdvertisingCampaign();
-			}
+			activeAdvertisingCampaign = new AdvertisingCampaign();
 			activeAdvertisingCampaign.advertisingURL = GameEngine.GetSettingBlock("Advertising Fallback URL");
 		}
 		
