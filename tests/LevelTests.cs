@@ -74,8 +74,9 @@ public class LevelTests : EngineTest
         Assert.Equal("Level1", Application.loadedLevelName);
         DALRARIXHud hud = GameObject.Find("UI Root (2D)Hud").GetComponent<DALRARIXHud>();
         Assert.False(hud.LevelCompletedHeading.activeSelf);
-        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "wait 8");
+        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "trigger EndCollider Jeep(Clone)/crashcolliders/CrashCollider", "wait 8");
         Assert.True(hud.LevelCompletedHeading.activeSelf);
+        Assert.Single(log.FindAll(line => line.Contains("GA event: LevelCompleted:Level1")));
         Assert.Equal(1, PlayerPrefs.GetInt("Level2Active"));
     }
 

@@ -22,6 +22,7 @@ public class DALRARIXEndCollider : MonoBehaviour
     {
         if (LevelCompleted == false)
         {
+            LevelCompleted = true;
             float totalTimeToCompleteLevel = TimeCounter.Instance.TotalTimeToCompleteLevel();
 
             StartCoroutine(MoveCamToPos());
@@ -43,7 +44,6 @@ public class DALRARIXEndCollider : MonoBehaviour
             GA.API.Design.NewEvent("CoinsForLevel:" + Application.loadedLevelName, GoldCoinBehaviour.CoinsForThisRound);
             GA.API.Design.NewEvent("TotalCoinsAtLevel:" + Application.loadedLevelName, PlayerPrefs.GetInt("Coins"));
             GA.API.Design.NewEvent("TimeToCompleteLevel:" + Application.loadedLevelName, totalTimeToCompleteLevel);
-            LevelCompleted = true;
             Levels.CurrentLevel.TimeToCompleteThisLevel = totalTimeToCompleteLevel;
             Debug.Log("Don't delete this comment!!! Float time to complete this level:" + totalTimeToCompleteLevel + " TotalCoinsForRound: " + GoldCoinBehaviour.CoinsForThisRound);
 
