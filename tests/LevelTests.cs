@@ -24,6 +24,8 @@ public class LevelTests : EngineTest
         Assert.Contains("Speed: ", Label("HUD/Top/Dashboard"));
         Assert.NotEqual("1", Label("HUD/Bottom/Gear"));
         Assert.True(Seconds(Label("HUD/Top/Time")) > 3f);
+        Do("key up 0", "key down 1", "wait 8", "key down 0", "step", "key down 1", "wait 2", "key down 0", "step");
+        Assert.Equal(0f, car.GetComponent<VehicleEngine>().accelerator);
     }
 
     [Fact]

@@ -90,6 +90,7 @@ public class VehicleControl : MonoBehaviour {
 	
 	public static void StopButtonReleased(){
 		Instance.chassis.brake = 0f;
+		Instance.engine.accelerator = 0f;
 		Instance.SetBreaklight();
 	}
 	
