@@ -60,6 +60,7 @@ public class RemoteLinkTests : IDisposable
             Assert.True(editor.WaitFor("Mobile Toolkit connected to device", 120));
             editor.Type("send ClientServer SendInfoToServer hello from the editor");
             Assert.True(device.WaitFor("ReceiveInfoFromClient:hello from the editor", 60));
+            Assert.False(editor.WaitFor("Network already started as Client", 2));
         }
     }
 

@@ -72,7 +72,10 @@ public class ClientServer : MonoBehaviour
                     Network.InitializeServer(10, port, false);
                 }
             }
-            else Network.Connect(serverIP, port);
+            else if (Network.peerType == NetworkPeerType.Disconnected)
+            {
+                Network.Connect(serverIP, port);
+            }
         }
     }
 
