@@ -24,6 +24,8 @@ public class LevelTests : EngineTest
         Assert.Contains("Speed: ", Label("HUD/Top/Dashboard"));
         Assert.Equal("2", Label("HUD/Bottom/Gear"));
         Assert.True(Seconds(Label("HUD/Top/Time")) > 3f);
+        Do("key up 0", "key down 1", "wait 8", "key down 0", "step", "key down 1", "wait 2", "key down 0", "step");
+        Assert.Equal(0f, car.GetComponent<VehicleEngine>().accelerator);
     }
 
     [Fact]
@@ -49,6 +51,8 @@ public class LevelTests : EngineTest
         Assert.True(Logged("Ad shown:"));
         Do("tap HUD/LevelControl/Quit", "wait 15");
         Assert.Equal("Menu", Application.loadedLevelName);
+        Do("tap Home/StartButton", "wait 3", "tap LevelEnabledItem(Clone)#2", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+        Assert.Equal("Beat\r\nTime\r\n1:10:00", Label("HUD/Top/TimeToBeat"));
     }
 
     [Fact]
@@ -75,8 +79,9 @@ public class LevelTests : EngineTest
         Assert.Equal("Level1", Application.loadedLevelName);
         DALRARIXHud hud = GameObject.Find("UI Root (2D)Hud").GetComponent<DALRARIXHud>();
         Assert.False(hud.LevelCompletedHeading.activeSelf);
-        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "wait 8");
+        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "trigger EndCollider Jeep(Clone)/crashcolliders/CrashCollider", "wait 8");
         Assert.True(hud.LevelCompletedHeading.activeSelf);
+        Assert.Single(log.FindAll(line => line.Contains("GA event: LevelCompleted:Level1")));
         Assert.Equal(1, PlayerPrefs.GetInt("Level2Active"));
     }
 

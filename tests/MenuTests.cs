@@ -26,6 +26,9 @@ public class MenuTests : EngineTest
         Assert.Equal("T-Bucks: 500", Balance());
         Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
         Assert.Contains("Monster    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.Equal(0, PlayerPrefs.GetInt("LastActiveVehicle"));
     }
 
     [Fact]
@@ -75,6 +78,10 @@ public class MenuTests : EngineTest
     public void NewsletterSignUpReachesTheMailingListAndRewards()
     {
         Boot();
+        Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/NewsletterFreeButton", "wait 1", "tap InputSubmitButton", "wait 3");
+        Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
+        Assert.Equal("Invalid email address", ClientInteraction.Instance.MessageLabel.text);
+        Do("tap ClientCancelButton");
         Do("tap Home/FreeTBucksButton", "wait 2", "tap FreeTBucks/NewsletterFreeButton", "wait 1",
            "send InputField1 OnInput Tom", "send InputField2 OnInput tom@example.com", "tap InputSubmitButton", "wait 3");
         Assert.True(Logged("Success"));
@@ -87,6 +94,7 @@ public class MenuTests : EngineTest
         PlayerPrefs.SetInt("Coins", 1200);
         PlayerPrefs.SetInt("CoinsSetUp", 1);
         Boot();
+        NewLevelPack.LevelPacks = NewLevelPack.LevelPacks.Replace("2,1000,11\n", "2,1000,11\n3,1000,21\n");
         Do("tap Home/StartButton", "wait 3", "tap LevelPack1Button(Clone)", "wait 1", "tap ClientAcceptButton", "wait 5");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level10.unity3d")));
         Do("tap NewLevelPackButton(Clone)", "wait 1", "tap ClientAcceptButton", "wait 20");

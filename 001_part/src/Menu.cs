@@ -317,6 +317,7 @@ public class Menu : MonoBehaviour
             Vehicles.CurrentVehicleIndex = 0;
             Vehicles.CurrentVehicle = Vehicles.Instance.VehicleList[Vehicles.CurrentVehicleIndex];
             Vehicles.CurrentVehicle.Active = true;
+            PlayerPrefs.SetInt("LastActiveVehicle", Vehicles.CurrentVehicleIndex);
         }
         yield return true;
 
@@ -1611,7 +1612,7 @@ public class Menu : MonoBehaviour
 
     void RateButtonPressed()
     {
-        LevelLoadFade.RateThisAppNow(true);
+        LevelLoadFade.RateThisAppNow(false);
         Coins.AddCoins(250);
         PlayerPrefs.SetInt("GameWasRated", 1);
         DestroyFreeButtons();
