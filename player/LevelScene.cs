@@ -42,6 +42,7 @@ public static partial class Scenes
             new AudioClip("RedCoin", 0.5f), new AudioClip("CarBump", 0.5f), new AudioClip("SuspensionSound", 0.3f),
             new AudioClip("BreakSqueal", 1f), new AudioClip("VehicleCrash", 2f), new AudioClip("crashcollision", 1f),
             new AudioClip("ExplotionSound", 2f), new AudioClip("RocksRollSound", 3f), new AudioClip("water_splash_004", 1.5f),
+            new AudioClip("Camera", 0.5f),
         };
         Obj("Music", Obj("Sounds").transform, typeof(AudioSource));
 

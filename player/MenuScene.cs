@@ -208,7 +208,7 @@ public static partial class Scenes
     /// buttons turn the camera (MoveCamWithSteeringWheel does it by swipe).
     static void BuildMenuDalraRix()
     {
-        MenuSounds("Action SceneIntro", 6f, "Action SceneLoop", 40f, "Swish 02", 0.5f, "ButtonSound", 0.3f, "GoldCoin", 0.5f, "RedCoin", 0.5f);
+        MenuSounds("Action SceneIntro", 6f, "Action SceneLoop", 40f, "Swish 02", 0.5f, "ButtonSound", 0.3f, "GoldCoin", 0.5f, "RedCoin", 0.5f, "Camera", 0.5f);
 
         GameObject go = Obj("MenuDALRARIX");
         MenuDALRARIX menu = go.AddComponent<MenuDALRARIX>();
