@@ -1,7 +1,8 @@
 // Adds the developer tools to a level when the player runs with --debug, as they sit in the editor's
 // scenes: a row of blocks whose transforms SaveRestoreTransforms logs and restores, a crate to drag
 // with the mouse (DragTransform), the roads whose side objects AssignMaterials dresses and
-// RandomiseTerrain roughens, and the terrain deformation test (off until enabled).
+// RandomiseTerrain roughens, the terrain deformation test (off until enabled), and a block
+// (MoveObject) and a cube (AdjustCube) that holding U raises.
 using UnityEngine;
 
 public static partial class Scenes
@@ -34,5 +35,7 @@ public static partial class Scenes
         Fill(Add<AssignMaterials>(tools));
         Add<RandomiseTerrain>(GameObject.Find("DeveloperTools/RoadDirtTrack1/Side Objects/RoadDirt1"));
         Add<TerrainDeformationTest>(tools).enabled = false;
+        Obj("MovingBlock", tools.transform, typeof(MeshRenderer), typeof(MoveObject));
+        Obj("AdjustedCube", tools.transform, typeof(MeshRenderer), typeof(AdjustCube));
     }
 }

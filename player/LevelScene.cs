@@ -1,4 +1,4 @@
-// Builds the Level<N> scenes: ground and start point, intro and follow camera, the variant's HUD, the finish, and the hazards of Levels 1 to 3.
+// Builds the Level<N> scenes: ground and start point, intro and follow camera, the variant's HUD, the finish, and the hazards of Levels 1 to 3 (those of Levels 4 to 20 in LevelPieces.cs).
 using UnityEngine;
 
 public static partial class Scenes
@@ -52,7 +52,7 @@ public static partial class Scenes
         GameObject dust = Prefab("Dust", () => Part("Dust", Prefabs, typeof(ParticleEmitter)));
         GameObject impact = Prefab("ImpactParticles", () =>
         {
-            GameObject particles = Part("ImpactParticles", Prefabs);
+            GameObject particles = Part("ImpactParticles", Prefabs, typeof(DestroyAfterTime));
             Part("ShockWaveDust", particles.transform, typeof(ParticleSystem));
             Part("ShockWaveFinal", particles.transform, typeof(ParticleSystem));
             return particles;
@@ -113,6 +113,8 @@ public static partial class Scenes
             pedals[i].AddComponent<UIImageButton>();
         }
         Add<HudKeys>(bottom.gameObject).target = levelGO;
+        Gauges(top);
+        Add<ScaleGUIbyDPI>(owner);
 
         GameObject resume = Button("Resume", control, owner, "ResumeButtonPressed");
         GameObject retry = Button("Retry", control, owner, "RetryButtonPressed");
@@ -193,6 +195,7 @@ public static partial class Scenes
         else Add<EndCollider>(finish).thisIsTheLastLevel = n % 10 == 0;
 
         if (n <= 3) BuildHazards(n);
+        else BuildLevelPieces(n);
         if (DebugMode) AddDeveloperTools();
     }
 
@@ -231,18 +234,7 @@ public static partial class Scenes
         }
         else
         {
-            AvalancheBehaviour avalanche = Trigger("Avalanche", 90f, typeof(AvalancheBehaviour)).GetComponent<AvalancheBehaviour>();
-            avalanche.BreakObject = Obj("Barrier", avalanche.transform, typeof(BoxCollider));
-            avalanche.BreakParticles = Obj("BreakDust", avalanche.transform, typeof(ParticleEmitter));
-            avalanche.BreakParticles.SetActive(false);
-            avalanche.breakObjectYPos = -5f;
-            GameObject boulder = Obj("Boulder", avalanche.transform, typeof(Rigidbody), typeof(SphereCollider), typeof(AvalancheParticleBehaviour));
-            boulder.transform.localPosition = new Vector3(10f, 15f, 0f);
-            boulder.rigidbody.isKinematic = true;
-            boulder.GetComponent<AvalancheParticleBehaviour>().ParticleTime = 2f;
-            Obj("Dust", boulder.transform, typeof(ParticleEmitter));
-            avalanche.Rocks = new[] { boulder };
-            avalanche.RocksYPos = 1f;
+            Avalanche(90f);
             Trigger("IcePatch", 150f, typeof(IceSlipperyTrigger));
             WaterBehaviour water = Trigger("Water", 220f, typeof(WaterBehaviour)).GetComponent<WaterBehaviour>();
             water.Splash1 = Splash("Splash1", water.transform);
@@ -253,6 +245,24 @@ public static partial class Scenes
             water.DragToApply = water.AngularDragToApply = 2f;
             Fill(water);
         }
+    }
+
+    /// An avalanche the car sets off: the barrier drops, and a boulder falls onto the road.
+    static AvalancheBehaviour Avalanche(float x)
+    {
+        AvalancheBehaviour avalanche = Trigger("Avalanche", x, typeof(AvalancheBehaviour)).GetComponent<AvalancheBehaviour>();
+        avalanche.BreakObject = Obj("Barrier", avalanche.transform, typeof(BoxCollider));
+        avalanche.BreakParticles = Obj("BreakDust", avalanche.transform, typeof(ParticleEmitter));
+        avalanche.BreakParticles.SetActive(false);
+        avalanche.breakObjectYPos = -5f;
+        GameObject boulder = Obj("Boulder", avalanche.transform, typeof(Rigidbody), typeof(SphereCollider), typeof(AvalancheParticleBehaviour));
+        boulder.transform.localPosition = new Vector3(10f, 15f, 0f);
+        boulder.rigidbody.isKinematic = true;
+        boulder.GetComponent<AvalancheParticleBehaviour>().ParticleTime = 2f;
+        Obj("Dust", boulder.transform, typeof(ParticleEmitter));
+        avalanche.Rocks = new[] { boulder };
+        avalanche.RocksYPos = 1f;
+        return avalanche;
     }
 
     /// A trigger box across the track at the given distance from the start.

@@ -53,6 +53,15 @@ public abstract class EngineTest : IDisposable
            "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
     }
 
+    /// Goes on from the running level to level n the way the HUD's Next button does, the pedal let go.
+    protected static void GoToLevel(int n)
+    {
+        Do("key up 0");
+        Levels.SetCurrentLevel(n.ToString());
+        LevelLoadFade.FadeAndLoadLevel("Level" + n, Color.black, 3f);
+        Do("wait 30");
+    }
+
     protected bool Logged(string text) { return log.Exists(line => line.Contains(text)); }
 
     public void Dispose()

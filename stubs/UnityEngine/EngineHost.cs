@@ -384,11 +384,18 @@ namespace UnityEngine
         }
 
         /// Raises OnCollisionEnter/Stay/Exit on both objects' scripts, each with the other as the
-        /// collision's object.
+        /// collision's object; unless given, the relative velocity is that of the two objects' bodies.
         public static void RaiseCollision(GameObject a, GameObject b, string phase = "Enter", Vector3 relativeVelocity = default(Vector3))
         {
+            if (relativeVelocity == default(Vector3)) relativeVelocity = Velocity(a) - Velocity(b);
             SendMessage(a, "OnCollision" + phase, new Collision(a, b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
             SendMessage(b, "OnCollision" + phase, new Collision(b, a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+        }
+
+        static Vector3 Velocity(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent) if (t.rigidbody != null) return t.rigidbody.velocity;
+            return Vector3.zero;
         }
 
         internal static Type FindType(string className)

@@ -64,7 +64,11 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
             transform.position += velocity * dt;
-            if (angularVelocity.sqrMagnitude > 0f && (constraints & RigidbodyConstraints.FreezeRotation) == 0)
+            // A frozen axis does not turn; the body turns about the others.
+            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) angularVelocity.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) angularVelocity.z = 0;
+            if (angularVelocity.sqrMagnitude > 0f)
                 transform.rotation = Quaternion.Euler(angularVelocity * Mathf.Rad2Deg * dt) * transform.rotation;
         }
     }
@@ -102,7 +106,8 @@ namespace UnityEngine
         public WheelFrictionCurve forwardFriction, sidewaysFriction;
         public Vector3 center;
 
-        public bool isGrounded { get { return enabled; } }
+        /// On the ground unless its car has tipped over past 60 degrees.
+        public bool isGrounded { get { return enabled && transform.up.y > 0.5f; } }
 
         public float rpm
         {

@@ -1,0 +1,189 @@
+using UnityEngine;
+using Xunit;
+
+/// The hazards and set pieces of the levels (job 13): what each does to the car or the run.
+public class HazardTests : EngineTest
+{
+    static GameObject Car { get { return Vehicles.CurrentVehicleGO; } }
+    static bool GameIsOver { get { return Vehicles.CurrentVehicleChassis.GameIsOver; } }
+
+    static void Drive(int level) { GoToLevel(level); Do("key up 1", "wait 2"); }
+
+    [Fact]
+    public void HazardsOfTheFirstLevelsActOnTheCar()
+    {
+        StartLevelOne();
+        Do("key up 1", "wait 2", "trigger RedCoin Jeep(Clone)", "wait 1");
+        Assert.Equal(490, PlayerPrefs.GetInt("Coins"));
+
+        LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
+        Do("key up 0", "wait 30", "key up 1", "wait 2", "trigger Water Jeep(Clone)", "step");
+        Assert.Equal(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
+        Do("trigger Water Jeep(Clone) Exit", "step");
+        Assert.NotEqual(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
+
+        LevelLoadFade.FadeAndLoadLevel("Level2", Color.black, 1f);
+        Do("key up 0", "wait 30", "key up 1", "wait 2", "trigger Lava Jeep(Clone)", "wait 3");
+        Assert.True(Logged("WheelsToRemove: 4"));
+        Assert.True(Vehicles.CurrentVehicleChassis.GameIsOver);
+    }
+
+    [Fact]
+    public void SpikesVentsAndTheOilPumpEndTheRun()
+    {
+        StartLevelOne();
+        Drive(4);
+        Do("trigger SpikeTrap Jeep(Clone)", "wait 1.5");
+        Assert.Equal("GO!", Label("ClientMessage/Title"));
+        Assert.Equal(1f, Commands.Find("SpikeTrap/Spikes").transform.position.y, 2);
+        Do("collide SpikeTrap/Spikes Jeep(Clone)", "wait 4");
+        Assert.True(GameIsOver);
+
+        Drive(8);
+        Do("trigger ChuteTrigger Jeep(Clone)", "wait 3", "collide Vent1 CrashCollider", "wait 1");
+        Assert.True(Logged("Velocity: 3"));
+        Assert.True(GameIsOver);
+        Assert.True(Commands.Find("VentExplosion").activeSelf);
+        Assert.True(Commands.Find("VentExplosion/Flash").light.range < 10f * 0.5f);   // its light fades
+
+        Drive(10);
+        Quaternion crank = Commands.Find("OilPump/Crank").transform.rotation;
+        Do("collide OilPump Jeep(Clone)", "step");
+        Assert.True(GameIsOver);
+        Assert.NotEqual(crank, Commands.Find("OilPump/Crank").transform.rotation);
+    }
+
+    [Fact]
+    public void SlideTableLavaAndCrashLandingEndTheRun()
+    {
+        StartLevelOne();
+        Drive(5);
+        Assert.Equal(Car.transform.position, Commands.Find("CarShadow").transform.position);
+        Do("trigger SlideTrigger Jeep(Clone)", "wait 5");
+        Assert.Same(Commands.Find("SlideTable").transform, Car.transform.parent);
+        Do("trigger SlideStop Jeep(Clone)", "trigger SlideEdge Jeep(Clone)", "wait 2");
+        Assert.Null(Car.transform.parent);
+        Assert.True(GameIsOver);
+
+        Drive(7);
+        Assert.Equal(Time.time * 0.1f, Commands.Find("LavaFlow").renderer.material.mainTextureOffset.y, 3);
+        Do("trigger LavaFlow Jeep(Clone)", "wait 2");
+        Assert.True(GameIsOver);
+
+        Drive(20);
+        Do("trigger CrashLanding Jeep(Clone)", "wait 2");
+        Assert.True(GameIsOver);
+    }
+
+    [Fact]
+    public void PiecesThatChangeHowTheCarDrives()
+    {
+        StartLevelOne();
+        Drive(4);
+        Do("trigger Mud Jeep(Clone)");
+        Assert.Equal(0.6f, Car.GetComponent<VehicleEngine>().accelerator);
+        Assert.Equal(0.2f, Car.GetComponent<VehicleChassis>().brake);
+
+        Drive(10);
+        Do("trigger Dynamite Jeep(Clone)", "wait 1");
+        Assert.Equal(((int)GameEngine.GetPitch(Car.transform.rotation)).ToString(), Label("HUD/Top/Pitch"));
+        Assert.InRange(int.Parse(Label("HUD/Top/Pitch")), 45, 90);   // blown over backwards
+        Assert.True(Commands.Find("Dynamite/Explosion").activeSelf);
+
+        Drive(12);
+        Do("trigger LiftTrigger Jeep(Clone)", "wait 5");
+        Assert.Equal(20f, Commands.Find("Lift").transform.position.y, 1);
+        Assert.Same(Commands.Find("Lift").transform, Car.transform.parent);
+
+        Drive(15);
+        Do("collide Log Jeep(Clone)");
+        Assert.True(Vehicles.CurrentVehicleChassis.cancelCrash);   // a crash now is let off
+        Assert.False(Commands.Find("Log").rigidbody.isKinematic);
+
+        Drive(16);
+        Do("collide Crate1 Jeep(Clone)");
+        Assert.True(Vehicles.CurrentVehicleChassis.cancelCrash);
+
+        Drive(17);
+        Do("collide Ball Jeep(Clone)", "wait 8");
+        Assert.True(Commands.Find("Ball").rigidbody.velocity.x > 0f);   // it rolls after the car
+    }
+
+    [Fact]
+    public void SetPiecesFallMoveAndOpen()
+    {
+        StartLevelOne();
+        Drive(6);
+        Assert.False(Commands.Find("Avalanche/Boulder").rigidbody.isKinematic);   // set off two seconds in
+        Assert.Equal(Car.transform.position, Commands.Find("Snowfall").transform.position);
+        Do("collide Sled Jeep(Clone)");
+        Assert.True(Commands.Find("SledStop").collider.enabled);
+
+        Drive(8);
+        Do("trigger RoofCollapse Jeep(Clone)");
+        Assert.False(Commands.Find("RoofCollapse/Roof").activeSelf);
+        Assert.True(Commands.Find("RoofCollapse/Dust").activeSelf);
+
+        Drive(9);
+        Do("trigger BridgeTrigger Jeep(Clone)", "collide Elevator Jeep(Clone)", "wait 2");
+        Assert.False(Commands.Find("Pillar4").rigidbody.isKinematic);
+        Assert.Equal(-6f, Commands.Find("Elevator").transform.position.y, 0);   // dropped at 3 m/s
+
+        Drive(11);
+        Do("trigger HouseTrigger Jeep(Clone)", "trigger RockClearing Jeep(Clone)", "step");
+        Assert.False(Commands.Find("Wall").rigidbody.isKinematic);
+        Assert.False(Commands.Find("Boulder1").activeSelf);
+        Transform light = Commands.Find("Searchlight").transform;
+        Assert.True(Vector3.Dot(light.forward, (Commands.Find("HouseRoof").transform.position - light.position).normalized) > 0.9999f);
+
+        Drive(13);
+        Do("trigger SeeSawTrigger Jeep(Clone)", "trigger ConduitTrigger Jeep(Clone)", "trigger Ring Jeep(Clone)", "step");
+        Assert.False(Commands.Find("SeeSaw").rigidbody.isKinematic);
+        Assert.Equal(20f, Commands.Find("Conduit").rigidbody.velocity.x, 1);
+        Assert.Equal(5.3f, Commands.Find("RingDoor").transform.localEulerAngles.x, 2);
+
+        Drive(14);
+        Do("trigger LoopWheel Jeep(Clone)", "trigger LoopEntry Jeep(Clone)", "trigger LoopTop Jeep(Clone)");
+        Assert.NotNull(GameObject.Find("WheelDust(Clone)"));
+        Assert.True(Commands.Find("LoopExit").collider.enabled);
+    }
+
+    [Fact]
+    public void CameraZonesAndUpgradeGates()
+    {
+        StartLevelOne();
+        Drive(4);
+        Do("trigger CameraZoom Jeep(Clone)");
+        Assert.Equal(12f, SmoothFollowVehicle.Instance.minimumDistance);
+
+        Drive(12);
+        float height = SmoothFollowVehicle.Instance.height;
+        Do("trigger CameraHigh Jeep(Clone)");
+        Assert.Equal(10f, SmoothFollowVehicle.Instance.height);
+        Do("trigger CameraHigh Jeep(Clone) Exit");
+        Assert.Equal(height, SmoothFollowVehicle.Instance.height);
+        Assert.Equal(170f, Commands.Find("WindVane").transform.eulerAngles.y, 1);
+
+        Drive(6);   // the Jeep's first engine is under the 320 Nm Level 6 asks for
+        Do("trigger UpgradeGate Jeep(Clone)/Body", "trigger UpgradeGate Jeep(Clone)/Body", "trigger UpgradeGate Jeep(Clone)/Body", "step");
+        Assert.Equal(0.3f, Car.rigidbody.drag);
+        Assert.Equal("Upgrade your vehicle", Label("ClientMessage/Title"));
+    }
+
+    [Fact]
+    public void RollingOverEndsTheRunAndImpactParticlesGo()
+    {
+        Boot("DalraRix");
+        Do("tap LevelEnabledItem(Clone)", "wait 30", "key up 1", "wait 2");
+        Assert.Equal(new Vector3(1.5f, 1.5f, 1f), GameObject.Find("UI Root (2D)Hud").transform.localScale);   // 326 dpi
+        Do("collide Jeep(Clone) Terrain");
+        Assert.NotNull(GameObject.Find("Jeep(Clone)/ImpactParticles(Clone)"));
+        Do("wait 1.1");
+        Assert.Null(GameObject.Find("Jeep(Clone)/ImpactParticles(Clone)"));
+
+        Car.transform.rotation = Quaternion.Euler(0f, 90f, 80f);
+        Do("wait 2");
+        Assert.True(Logged("WheelsToRemove: 0"));
+        Assert.True(GameIsOver);
+    }
+}
