@@ -65,7 +65,6 @@ public static partial class Scenes
         if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
         if (type == typeof(Material)) return new Material((Shader)null) { name = name };
         if (type == typeof(AnimationCurve)) return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
         bool gameScript = type.Assembly == typeof(GameEngine).Assembly;
         if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !gameScript) return Obj(name, parent).AddComponent(type);
         return null;
