@@ -16,14 +16,14 @@ public class HazardTests : EngineTest
         Do("key up 1", "wait 2", "trigger RedCoin Jeep(Clone)", "wait 1");
         Assert.Equal(490, PlayerPrefs.GetInt("Coins"));
 
-        LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
-        Do("key up 0", "wait 30", "key up 1", "wait 2", "trigger Water Jeep(Clone)", "step");
+        Drive(3);
+        Do("trigger Water Jeep(Clone)", "step");
         Assert.Equal(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
         Do("trigger Water Jeep(Clone) Exit", "step");
         Assert.NotEqual(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
 
-        LevelLoadFade.FadeAndLoadLevel("Level2", Color.black, 1f);
-        Do("key up 0", "wait 30", "key up 1", "wait 2", "trigger Lava Jeep(Clone)", "wait 3");
+        Drive(2);
+        Do("trigger Lava Jeep(Clone)", "wait 3");
         Assert.True(Logged("WheelsToRemove: 4"));
         Assert.True(Vehicles.CurrentVehicleChassis.GameIsOver);
     }
