@@ -19,8 +19,8 @@ public static class Commands
         "tilt X Y Z        set the device's acceleration\n" +
         "mouse X Y 1|0     move the pointer to a screen point, pressing or releasing its button\n" +
         "pause | resume    send the app to the background or bring it back\n" +
-        "show [PATH]       list the active objects, or show one: position, rotation, scale, materials,\n" +
-        "                  colliders (and a terrain's lowest and highest height)\n" +
+        "show [PATH]       list the active objects, or show one: position, rotation, scale, materials (colour,\n" +
+        "                  texture offset), colliders ((off) when switched off), sounds (and a terrain's heights)\n" +
         "labels            print the texts of the active labels\n" +
         "quit";
 
@@ -44,8 +44,12 @@ public static class Commands
                     object value = Convert.ChangeType(string.Join(" ", a.Skip(4)), field != null ? field.FieldType : property.PropertyType, CultureInfo.InvariantCulture);
                     if (field != null) field.SetValue(script, value); else property.SetValue(script, value);
                     break;
-                case "trigger": EngineHost.RaiseTrigger(Find(a[1]), Find(a[2]), a.Length > 3 ? a[3] : "Enter"); break;
-                case "collide": EngineHost.RaiseCollision(Find(a[1]), Find(a[2])); break;
+                case "trigger":
+                case "collide":
+                    GameObject first = Find(a[1]), second = Find(a[2]);
+                    if (!(a[0] == "trigger" ? EngineHost.RaiseTrigger(first, second, a.Length > 3 ? a[3] : "Enter") : EngineHost.RaiseCollision(first, second)))
+                        Console.WriteLine("nothing raised: a collider is off");
+                    break;
                 case "key": Input.SetKey(a[1], a[2] == "1"); break;
                 case "mouse":
                     Input.mousePosition = new Vector3(Float(a[1]), Float(a[2]), 0f);
@@ -77,14 +81,18 @@ public static class Commands
 
     static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// One line for an object: where it stands, what its renderer draws with (materials, [texture]),
-    /// its colliders, and a terrain's lowest and highest height (0 to 1).
-    static string Describe(GameObject go)
+    /// One line for an object: where it stands, what its renderer draws with (materials, [texture],
+    /// colour and texture offset), its colliders ("(off)" when switched off), the clips of its
+    /// sounds ("(playing)" while they play), and a terrain's lowest and highest height (0 to 1).
+    public static string Describe(GameObject go)
     {
         Transform t = go.transform;
         string line = Path(go) + ": position " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale;
-        if (go.renderer != null) line += " materials " + string.Join(",", go.renderer.sharedMaterials.Select(m => m == null ? "none" : m.name + (m.mainTexture != null ? " [" + m.mainTexture.name + "]" : "")));
-        line += " colliders " + string.Join(",", go.GetComponents<Collider>().Select(c => c.GetType().Name).DefaultIfEmpty("none"));
+        if (go.renderer != null) line += " materials " + string.Join(",", go.renderer.sharedMaterials.Select(m => m == null ? "none" : m.name + (m.mainTexture != null ? " [" + m.mainTexture.name + "]" : "") +
+            string.Format(CultureInfo.InvariantCulture, " color ({0:F2}, {1:F2}, {2:F2}, {3:F2}) offset ({4:F3}, {5:F3})", m.color.r, m.color.g, m.color.b, m.color.a, m.mainTextureOffset.x, m.mainTextureOffset.y)));
+        line += " colliders " + string.Join(",", go.GetComponents<Collider>().Select(c => c.GetType().Name + (c.enabled ? "" : " (off)")).DefaultIfEmpty("none"));
+        AudioSource[] sounds = go.GetComponents<AudioSource>();
+        if (sounds.Length > 0) line += " sounds " + string.Join(",", sounds.Select(s => (s.clip == null ? "none" : s.clip.name) + (s.isPlaying ? " (playing)" : "")));
         TerrainData data = go.GetComponent<Terrain>() != null ? go.GetComponent<Terrain>().terrainData : null;
         if (data == null) return line;
         float[] heights = data.GetHeights(0, 0, data.heightmapWidth, data.heightmapHeight).Cast<float>().ToArray();

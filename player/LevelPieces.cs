@@ -3,6 +3,7 @@
 // level's HUD. Bodies stand still (kinematic) until their script lets them go; a part that gravity
 // would pull down once let go is given that fall as its velocity, since the stand-in has no gravity.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -39,8 +40,10 @@ public static partial class Scenes
                 break;
             case 7:   // a lava flow: its texture runs and glows; touching it is the end
                 Trigger("LavaFlow", 180f, typeof(MeshRenderer), typeof(LavaTextureAnimation), typeof(GameOver)).GetComponent<LavaTextureAnimation>().YOffSetSpeed = 0.1f;
-                Obj("LavaFall", null, typeof(MeshRenderer), typeof(LavaScript)).GetComponent<LavaScript>().lavaFlow = new Material((Shader)null) { name = "LavaFall" };
-                Obj("LavaGlow", null, typeof(MeshRenderer), typeof(LavaScripting)).GetComponent<LavaScripting>().LavaMaterial = new Material((Shader)null) { name = "LavaGlow" };
+                GameObject fall = Obj("LavaFall", null, typeof(MeshRenderer), typeof(LavaScript));
+                fall.GetComponent<LavaScript>().lavaFlow = fall.renderer.material;   // the renderer's own copy, as the billboard's pass leaves it
+                GameObject glow = Obj("LavaGlow", null, typeof(MeshRenderer), typeof(LavaScripting));
+                glow.GetComponent<LavaScripting>().LavaMaterial = glow.renderer.material;
                 break;
             case 8:   // a mine: the chute door opens and its vents drop on the car; the roof caves in
                 SchuttDoorTrigger chute = Trigger("ChuteTrigger", 90f, typeof(SchuttDoorTrigger)).GetComponent<SchuttDoorTrigger>();
@@ -58,9 +61,13 @@ public static partial class Scenes
             case 9:   // a bridge that shakes and falls in, an elevator that drops
                 ColapsingPlatform bridge = Trigger("BridgeTrigger", 120f, typeof(ColapsingPlatform)).GetComponent<ColapsingPlatform>();
                 bridge.timeToTrigger = 1f;
-                bridge.blockOne = Body("Block1", 122f, 0f); bridge.blocktwo = Body("Block2", 126f, 0f); bridge.blockThree = Body("Block3", 130f, 0f);
-                bridge.pillarOne = Body("Pillar1", 120f, -3f); bridge.pillarTwo = Body("Pillar2", 124f, -3f);
-                bridge.pillarThree = Body("Pillar3", 128f, -3f); bridge.pillarFour = Body("Pillar4", 132f, -3f);
+                bridge.blockOne = Falling(Body("Block1", 122f, 0f)).gameObject;
+                bridge.blocktwo = Falling(Body("Block2", 126f, 0f)).gameObject;
+                bridge.blockThree = Falling(Body("Block3", 130f, 0f)).gameObject;
+                bridge.pillarOne = Body("Pillar1", 120f, -3f);
+                bridge.pillarTwo = Body("Pillar2", 124f, -3f);
+                bridge.pillarThree = Body("Pillar3", 128f, -3f);
+                bridge.pillarFour = Body("Pillar4", 132f, -3f);
                 Falling(Body("Elevator", 200f, 0f, typeof(ElevatorFall)));
                 break;
             case 10:   // an oil pump whose rocker kills at speed, dynamite that rolls the car over
@@ -71,7 +78,7 @@ public static partial class Scenes
                 SpecialExplosionTrigger dynamite = Trigger("Dynamite", 180f, typeof(SpecialExplosionTrigger)).GetComponent<SpecialExplosionTrigger>();
                 dynamite.Explotion = Explosion("Explosion", dynamite.transform);
                 dynamite.ForceX = -30000f;
-                dynamite.TorqueZ = 150000f;
+                dynamite.TorqueX = 150000f;
                 break;
             case 11:   // a house that falls over, rocks cleared from the road, a searchlight on the house
                 HouseFalling house = Trigger("HouseTrigger", 110f, typeof(HouseFalling)).GetComponent<HouseFalling>();
@@ -174,6 +181,6 @@ public static partial class Scenes
     static void Clip(string name, float length)
     {
         SoundsForThisLevel bank = GameObject.Find("SoundsForThisLevel").GetComponent<SoundsForThisLevel>();
-        bank.AllSoundsForLevel = new System.Collections.Generic.List<AudioClip>(bank.AllSoundsForLevel) { new AudioClip(name, length) }.ToArray();
+        bank.AllSoundsForLevel = new List<AudioClip>(bank.AllSoundsForLevel) { new AudioClip(name, length) }.ToArray();
     }
 }

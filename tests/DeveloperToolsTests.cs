@@ -4,40 +4,24 @@ using Xunit;
 /// The developer tools (job 19) in Level 1 as `--debug` builds it, under DeveloperTools.
 public class DeveloperToolsTests : EngineTest
 {
-    /// Debug mode is switched on once booted, so the level has the tools but the Loading scene
-    /// opens no remote link (port 25000) in the test process.
-    void StartDebugLevelOne()
-    {
-        Boot();
-        Scenes.DebugMode = true;
-        try
-        {
-            Do("tap Home/StartButton", "wait 2", "tap LevelPack1Button(Clone)", "wait 2", "tap ClientAcceptButton", "wait 30",
-               "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
-        }
-        finally { Scenes.DebugMode = false; }
-    }
-
     [Fact]
     public void SaveRestoreTransformsLogsAndRestoresTheBlocks()
     {
-        StartDebugLevelOne();
+        StartLevelOne(debugMode: true);
         Transform block = GameObject.Find("DeveloperTools/Blocks/Block0").transform;
         Do("set DeveloperTools/Blocks SaveRestoreTransforms LogTransforms true", "step");
         Assert.True(Logged("Block0;" + block.gameObject.GetInstanceID() + ";0,0,10;0,0,0,1;\r\nBlock1;"));
 
-        SaveRestoreTransforms tool = block.parent.GetComponent<SaveRestoreTransforms>();
-        tool.TransformNames = new System.Collections.Generic.List<string> { "Start" };
-        tool.Transforms = new System.Collections.Generic.List<string> { "Block0;0;5,0,0;0,0.7071068,0,0.7071068;\r\nBlock1;0;2,0,10;0,0,0,1;\r\nBlock2;0;4,0,10;0,0,0,1;\r\n" };
-        Do("set DeveloperTools/Blocks SaveRestoreTransforms TransformToRestore Start", "set DeveloperTools/Blocks SaveRestoreTransforms RestoreNow true", "wait 1");
-        Assert.Equal(new Vector3(5f, 0f, 0f), block.position);
-        Assert.Equal(90f, block.eulerAngles.y, 2);
+        Do("set DeveloperTools/Blocks SaveRestoreTransforms RestoreNow true", "wait 1");   // the scene's saved "Tower"
+        Transform top = GameObject.Find("DeveloperTools/Blocks/Block2").transform;
+        Assert.Equal(new Vector3(0f, 2f, 10f), top.position);
+        Assert.Equal(45f, top.eulerAngles.y, 2);
     }
 
     [Fact]
     public void DragTransformHighlightsTheCrateAndDragsItWithThePointer()
     {
-        StartDebugLevelOne();
+        StartLevelOne(debugMode: true);
         GameObject crate = GameObject.Find("DeveloperTools/Crate");
         Do("send DeveloperTools/Crate OnMouseEnter");
         Assert.Equal(Color.blue, crate.renderer.material.color);
@@ -54,7 +38,7 @@ public class DeveloperToolsTests : EngineTest
     [Fact]
     public void RoadsAreRoughenedAndDressedAndTheTerrainDeforms()
     {
-        StartDebugLevelOne();
+        StartLevelOne(debugMode: true);
         GameObject dirt = GameObject.Find("DeveloperTools/RoadDirtTrack1/Side Objects/RoadDirt1");
         Assert.InRange(dirt.GetComponent<MeshFilter>().sharedMesh.vertices[0].y, 0.0001f, 0.5f);
         Assert.NotNull(dirt.GetComponent<MeshCollider>());

@@ -46,11 +46,18 @@ public abstract class EngineTest : IDisposable
 
     /// Boots, downloads pack one, picks level one in the menu and drives the showroom car onto the
     /// road, as a person does on a first start; the level's intro has played when this returns.
-    protected void StartLevelOne()
+    /// Debug mode, when asked for, is switched on once booted, so the level has the developer tools
+    /// but the Loading scene opens no remote link (port 25000) in the test process.
+    protected void StartLevelOne(bool debugMode = false)
     {
         Boot();
-        Do("tap Home/StartButton", "wait 2", "tap LevelPack1Button(Clone)", "wait 2", "tap ClientAcceptButton", "wait 30",
-           "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+        Scenes.DebugMode = debugMode;
+        try
+        {
+            Do("tap Home/StartButton", "wait 2", "tap LevelPack1Button(Clone)", "wait 2", "tap ClientAcceptButton", "wait 30",
+               "tap LevelEnabledItem(Clone)", "wait 8", "trigger FinalStopTrigger Jeep(Clone)", "wait 25");
+        }
+        finally { Scenes.DebugMode = false; }
     }
 
     /// Goes on from the running level to level n the way the HUD's Next button does, the pedal let go.

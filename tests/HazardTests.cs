@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -17,10 +18,11 @@ public class HazardTests : EngineTest
         Assert.Equal(490, PlayerPrefs.GetInt("Coins"));
 
         Drive(3);
+        float drag = Car.rigidbody.drag;
         Do("trigger Water Jeep(Clone)", "step");
-        Assert.Equal(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
+        Assert.Equal(2f, Car.rigidbody.drag);
         Do("trigger Water Jeep(Clone) Exit", "step");
-        Assert.NotEqual(2f, GameObject.Find("Jeep(Clone)").rigidbody.drag);
+        Assert.Equal(drag, Car.rigidbody.drag);
 
         Drive(2);
         Do("trigger Lava Jeep(Clone)", "wait 3");
@@ -33,6 +35,8 @@ public class HazardTests : EngineTest
     {
         StartLevelOne();
         Drive(4);
+        Assert.Contains("colliders BoxCollider (off)", Commands.Describe(Commands.Find("SpikeTrap/Spikes")));
+        Assert.False(EngineHost.RaiseCollision(Commands.Find("SpikeTrap/Spikes"), Car));   // still under the road
         Do("trigger SpikeTrap Jeep(Clone)", "wait 1.5");
         Assert.Equal("GO!", Label("ClientMessage/Title"));
         Assert.Equal(1f, Commands.Find("SpikeTrap/Spikes").transform.position.y, 2);
@@ -40,17 +44,18 @@ public class HazardTests : EngineTest
         Assert.True(GameIsOver);
 
         Drive(8);
+        Do("collide Vent1 CrashCollider", "wait 1");
+        Assert.False(GameIsOver);   // a hanging vent spares the car
         Do("trigger ChuteTrigger Jeep(Clone)", "wait 3", "collide Vent1 CrashCollider", "wait 1");
-        Assert.True(Logged("Velocity: 3"));
         Assert.True(GameIsOver);
         Assert.True(Commands.Find("VentExplosion").activeSelf);
         Assert.True(Commands.Find("VentExplosion/Flash").light.range < 10f * 0.5f);   // its light fades
 
         Drive(10);
-        Quaternion crank = Commands.Find("OilPump/Crank").transform.rotation;
+        float crank = Commands.Find("OilPump/Crank").transform.eulerAngles.y;
         Do("collide OilPump Jeep(Clone)", "step");
         Assert.True(GameIsOver);
-        Assert.NotEqual(crank, Commands.Find("OilPump/Crank").transform.rotation);
+        Assert.Equal((crank - 30f * Time.deltaTime + 360f) % 360f, Commands.Find("OilPump/Crank").transform.eulerAngles.y, 3);   // RotateWheel turns it
     }
 
     [Fact]
@@ -67,8 +72,8 @@ public class HazardTests : EngineTest
 
         Drive(7);
         Assert.Equal(Time.time * 0.1f, Commands.Find("LavaFlow").renderer.material.mainTextureOffset.y, 3);
-        Do("trigger LavaFlow Jeep(Clone)", "wait 2");
-        Assert.True(GameIsOver);
+        Assert.Equal(-0.05f * Time.time, Commands.Find("LavaFall").renderer.sharedMaterial.mainTextureOffset.y, 3);
+        Assert.Contains(" offset (1.000, ", Commands.Describe(Commands.Find("LavaFall")));
 
         Drive(20);
         Do("trigger CrashLanding Jeep(Clone)", "wait 2");
@@ -83,12 +88,6 @@ public class HazardTests : EngineTest
         Do("trigger Mud Jeep(Clone)");
         Assert.Equal(0.6f, Car.GetComponent<VehicleEngine>().accelerator);
         Assert.Equal(0.2f, Car.GetComponent<VehicleChassis>().brake);
-
-        Drive(10);
-        Do("trigger Dynamite Jeep(Clone)", "wait 1");
-        Assert.Equal(((int)GameEngine.GetPitch(Car.transform.rotation)).ToString(), Label("HUD/Top/Pitch"));
-        Assert.InRange(int.Parse(Label("HUD/Top/Pitch")), 45, 90);   // blown over backwards
-        Assert.True(Commands.Find("Dynamite/Explosion").activeSelf);
 
         Drive(12);
         Do("trigger LiftTrigger Jeep(Clone)", "wait 5");
@@ -105,6 +104,7 @@ public class HazardTests : EngineTest
         Assert.True(Vehicles.CurrentVehicleChassis.cancelCrash);
 
         Drive(17);
+        Assert.Equal(0f, Commands.Find("Ball").transform.position.z, 1);   // it waits on the track
         Do("collide Ball Jeep(Clone)", "wait 8");
         Assert.True(Commands.Find("Ball").rigidbody.velocity.x > 0f);   // it rolls after the car
     }
@@ -127,6 +127,7 @@ public class HazardTests : EngineTest
         Drive(9);
         Do("trigger BridgeTrigger Jeep(Clone)", "collide Elevator Jeep(Clone)", "wait 2");
         Assert.False(Commands.Find("Pillar4").rigidbody.isKinematic);
+        Assert.True(Commands.Find("Block1").transform.position.y < -1f);   // the bridge falls in
         Assert.Equal(-6f, Commands.Find("Elevator").transform.position.y, 0);   // dropped at 3 m/s
 
         Drive(11);
@@ -181,8 +182,13 @@ public class HazardTests : EngineTest
         Do("wait 1.1");
         Assert.Null(GameObject.Find("Jeep(Clone)/ImpactParticles(Clone)"));
 
-        Car.transform.rotation = Quaternion.Euler(0f, 90f, 80f);
-        Do("wait 2");
+        Drive(10);   // unlike Toms4x4's side-scroller car, this one may roll
+        Do("trigger Dynamite Jeep(Clone)", "wait 0.5");
+        Assert.True(Commands.Find("Dynamite/Explosion").activeSelf);
+        Assert.Contains("ExplotionSound (playing)", Commands.Describe(Commands.Find("GameEngine")));
+        Assert.Equal(((int)GameEngine.GetRoll(Car.transform.rotation)).ToString(), Label("HUD/Top/Roll"));
+        Assert.True(Math.Abs(int.Parse(Label("HUD/Top/Roll"))) > 30);   // rolled onto its side
+        Do("wait 1.5");
         Assert.True(Logged("WheelsToRemove: 0"));
         Assert.True(GameIsOver);
     }

@@ -23,7 +23,7 @@ public class VisualTAPSDKManager : MonoBehaviour
 
     void Update()
     {
-        if (delivered || string.IsNullOrEmpty(productID) || adRenderer == null) return;
+        if (delivered || string.IsNullOrEmpty(productID)) return;
         delivered = true;
         adRenderer.material.mainTexture = new Texture2D(1, 1) { name = "VisualTAP ad " + productID };
         Debug.Log("VisualTAP ad delivered: " + productID);

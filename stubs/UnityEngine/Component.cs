@@ -9,7 +9,7 @@ namespace UnityEngine
         internal GameObject owner;
 
         public GameObject gameObject { get { return owner; } }
-        public Transform transform { get { return owner.transform; } }
+        public Transform transform { get { ThrowIfDestroyed(); return owner.transform; } }
 
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }

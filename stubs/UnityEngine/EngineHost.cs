@@ -364,22 +364,31 @@ namespace UnityEngine
         }
 
         /// Raises what the physics engine would: OnTriggerEnter/Stay/Exit on both objects' scripts.
-        public static void RaiseTrigger(GameObject a, GameObject b, string phase = "Enter")
+        /// A collider that is switched off raises nothing (false).
+        public static bool RaiseTrigger(GameObject a, GameObject b, string phase = "Enter")
         {
-            Collider ca = a.GetComponent<Collider>() ?? a.GetComponentInChildren<Collider>();
-            Collider cb = b.GetComponent<Collider>() ?? b.GetComponentInChildren<Collider>();
+            Collider ca = ColliderOf(a), cb = ColliderOf(b);
+            if (Off(ca) || Off(cb)) return false;
             SendMessage(a, "OnTrigger" + phase, cb, SendMessageOptions.DontRequireReceiver);
             SendMessage(b, "OnTrigger" + phase, ca, SendMessageOptions.DontRequireReceiver);
+            return true;
         }
 
-        /// Raises OnCollisionEnter/Stay/Exit on both objects' scripts, each with the other as the
-        /// collision's object; unless given, the relative velocity is that of the two objects' bodies.
-        public static void RaiseCollision(GameObject a, GameObject b, string phase = "Enter", Vector3 relativeVelocity = default(Vector3))
+        /// Raises OnCollisionEnter on both objects' scripts, each with the other as the collision's
+        /// object and the relative velocity of the two objects' bodies; a collider that is
+        /// switched off raises nothing (false).
+        public static bool RaiseCollision(GameObject a, GameObject b)
         {
-            if (relativeVelocity == default(Vector3)) relativeVelocity = Velocity(a) - Velocity(b);
-            SendMessage(a, "OnCollision" + phase, new Collision(a, b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
-            SendMessage(b, "OnCollision" + phase, new Collision(b, a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+            if (Off(ColliderOf(a)) || Off(ColliderOf(b))) return false;
+            Vector3 relativeVelocity = Velocity(a) - Velocity(b);
+            SendMessage(a, "OnCollisionEnter", new Collision(a, b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+            SendMessage(b, "OnCollisionEnter", new Collision(b, a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
+            return true;
         }
+
+        static Collider ColliderOf(GameObject go) { return go.GetComponent<Collider>() ?? go.GetComponentInChildren<Collider>(); }
+
+        static bool Off(Collider c) { return c != null && !c.enabled; }
 
         static Vector3 Velocity(GameObject go)
         {

@@ -32,7 +32,7 @@ namespace UnityEngine
         }
 
         public GameObject gameObject { get { return this; } }
-        public Transform transform { get { return (Transform)components[0]; } }
+        public Transform transform { get { ThrowIfDestroyed(); return (Transform)components[0]; } }
 
         public bool activeSelf { get { return activeSelfState; } }
 

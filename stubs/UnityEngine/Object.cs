@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
-// compares equal to null and converts to false, as in Unity.
+// compares equal to null and converts to false, and reaching into it throws, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -76,5 +76,15 @@ namespace UnityEngine
         }
 
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
+
+        internal void ThrowIfDestroyed()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }

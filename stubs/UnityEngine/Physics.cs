@@ -16,12 +16,16 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity, centerOfMass;
+        public Vector3 angularVelocity, centerOfMass;
         public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
-        Vector3 force, torque;
+        Vector3 force, torque, linearVelocity;
         bool sleeping;
+
+        /// A kinematic body is moved by its transform and reads no velocity; one set on it is kept
+        /// for when it is let go.
+        public Vector3 velocity { get { return isKinematic ? Vector3.zero : linearVelocity; } set { linearVelocity = value; } }
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
@@ -60,9 +64,9 @@ namespace UnityEngine
             force = torque = Vector3.zero;
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) linearVelocity.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) linearVelocity.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) linearVelocity.z = 0;
             transform.position += velocity * dt;
             // A frozen axis does not turn; the body turns about the others.
             if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) angularVelocity.x = 0;
@@ -90,7 +94,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
     public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-    public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex, smoothSphereCollisions; }
+    public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
 
     public struct JointSpring { public float spring, damper, targetPosition; }
 

@@ -1,14 +1,7 @@
-// Stand-in for UnityEngine.Random: random numbers from a System.Random that a seed makes repeatable.
+// Stand-in for UnityEngine.Random: random numbers from a System.Random.
 namespace UnityEngine {
 	public static class Random {
-		static int currentSeed = System.Environment.TickCount;
-		static System.Random generator = new System.Random(currentSeed);
-
-		// Setting the seed restarts the sequence, so runs with one seed draw the same numbers.
-		public static int seed {
-			get { return currentSeed; }
-			set { currentSeed = value; generator = new System.Random(value); }
-		}
+		static readonly System.Random generator = new System.Random();
 
 		// 0..1, both ends included.
 		public static float value { get { return (float)(generator.Next(0, 16777217) / 16777216.0); } }

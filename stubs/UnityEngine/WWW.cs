@@ -1,7 +1,6 @@
 // Stand-ins for UnityEngine.WWW, WWWForm and AssetBundle: real HTTP through .NET, polled by the
-// frame loop; a bundle keeps the bytes that were downloaded.
+// frame loop; a bundle is named after the file that was downloaded.
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -18,11 +17,7 @@ namespace UnityEngine
         public string url { get; private set; }
         public ThreadPriority threadPriority = ThreadPriority.Normal;
 
-        public WWW(string url) : this(url, (HttpContent)null) { }
-
-        public WWW(string url, WWWForm form) : this(url, form == null ? null : form.Content()) { }
-
-        WWW(string url, HttpContent content)
+        public WWW(string url)
         {
             this.url = url;
             try
@@ -34,7 +29,7 @@ namespace UnityEngine
                     else failure = "The requested URL was not found on this server: " + path;
                     return;
                 }
-                request = content == null ? client.GetAsync(url) : client.PostAsync(url, content);
+                request = client.GetAsync(url);
                 EngineHost.pendingRequests.Add(this);
             }
             catch (Exception e)
@@ -91,14 +86,11 @@ namespace UnityEngine
         readonly MultipartFormDataContent content = new MultipartFormDataContent();
 
         public void AddField(string fieldName, string value) { content.Add(new StringContent(value), fieldName); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             content.Add(new ByteArrayContent(contents), fieldName, fileName ?? fieldName);
         }
-
-        internal HttpContent Content() { return content; }
     }
 
     /// A downloaded bundle, named after its file.
