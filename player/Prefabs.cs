@@ -41,9 +41,11 @@ public static partial class Scenes
     // ---- Vehicles -------------------------------------------------------------------------------
 
     /// The vehicles in the order of the settings' "Vehicles" block, with their engines' torque at
-    /// 5000 rpm for engines 1 to 3 (UpgradeNeeded compares it with 320 to 795).
-    static readonly string[] VehicleNames = { "Jeep", "Pickup", "Monster" };
-    static readonly float[,] EngineTorque = { { 300f, 420f, 560f }, { 360f, 500f, 680f }, { 460f, 640f, 800f } };
+    /// 5000 rpm for engines 1 to 3 (UpgradeNeeded compares it with 320 to 795; the menu's chart
+    /// tops at 800).
+    static readonly string[] VehicleNames = { "Jeep", "Pickup", "Monster", "Buggy", "Truck", "Rally", "Racer" };
+    static readonly float[,] EngineTorque = { { 300f, 420f, 560f }, { 360f, 500f, 680f }, { 460f, 640f, 800f },
+        { 500f, 660f, 800f }, { 540f, 690f, 800f }, { 580f, 720f, 800f }, { 620f, 750f, 800f } };
 
     /// Gives the Vehicles script its prefab lists: a vehicle, three engines and three gearboxes
     /// for each vehicle, the menu's engine and gearbox, the two lock chains and the particles.
@@ -75,7 +77,7 @@ public static partial class Scenes
         vehicles.SnowParticles = Prefab("SnowParticles", () => Part("SnowParticles", Prefabs, typeof(ParticleEmitter)));
     }
 
-    /// The vehicle of the given index (0 Jeep, 1 Pickup, 2 Monster), as Vehicles, Menu, Hud,
+    /// The vehicle of the given index (0 Jeep to 6 Racer), as Vehicles, Menu, Hud,
     /// CameraBehaviour, LevelBehavior and EndCollider use its copies: a Rigidbody body on layer 8
     /// ("Car") with its engine sound, VehicleChassis (four wheel transforms front left, front
     /// right, rear left, rear right, and four wheel colliders that its Start replaces), VehicleEngine,
@@ -86,7 +88,7 @@ public static partial class Scenes
         string name = VehicleNames[index];
         return Prefab(name, () =>
         {
-            float size = 1f + 0.2f * index;
+            float size = 1f + 0.1f * index;
             GameObject car = Part(name, Prefabs, typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource));
             car.layer = 8;
             car.rigidbody.mass = 1500f;

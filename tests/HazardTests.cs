@@ -168,6 +168,13 @@ public class HazardTests : EngineTest
         Do("trigger UpgradeGate Jeep(Clone)/Body", "trigger UpgradeGate Jeep(Clone)/Body", "trigger UpgradeGate Jeep(Clone)/Body", "step");
         Assert.Equal(0.3f, Car.rigidbody.drag);
         Assert.Equal("Upgrade your vehicle", Label("ClientMessage/Title"));
+
+        PlayerPrefs.SetInt("LastActiveVehicle", 3);   // the fourth vehicle, picked in the showroom, passes Level 9's gate
+        Drive(9);
+        Assert.Equal("Buggy(Clone)", Car.name);
+        for (int i = 0; i < 5; i++) Do("trigger UpgradeGate Buggy(Clone)/Body", "step");
+        Assert.NotEqual(0.5f, Car.rigidbody.drag);
+        Assert.False(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
     }
 
     [Fact]

@@ -25,7 +25,7 @@ public class MenuTests : EngineTest
         Do("tap Home/PreviousVehicleButton", "wait 3", "tap Home/BuyButton", "wait 1");
         Assert.Equal("T-Bucks: 500", Balance());
         Assert.True(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
-        Assert.Contains("Monster    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
+        Assert.Contains("Racer    [Locked]", Label("UIRoot/Home/SpecsSlider/VehicleSpecsPanel/VehicleSpecsLabel"));
         LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
         Do("wait 15");
         Assert.Equal(0, PlayerPrefs.GetInt("LastActiveVehicle"));
