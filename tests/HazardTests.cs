@@ -173,8 +173,9 @@ public class HazardTests : EngineTest
         PlayerPrefs.SetInt("LastActiveVehicle", 3);   // the fourth vehicle, picked in the showroom, passes Level 9's gate
         Drive(9);
         Assert.Equal("Buggy(Clone)", Car.name);
+        float drag = Car.rigidbody.drag;
         for (int i = 0; i < 5; i++) Do("trigger UpgradeGate Buggy(Clone)/Body", "step");
-        Assert.NotEqual(0.5f, Car.rigidbody.drag);
+        Assert.Equal(drag, Car.rigidbody.drag);
         Assert.False(ClientInteraction.Instance.ClientMessageRoot.activeInHierarchy);
     }
 
