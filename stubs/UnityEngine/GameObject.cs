@@ -43,6 +43,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            ThrowIfDestroyed();
             if (value == activeSelfState) return;
             bool was = activeInHierarchy;
             activeSelfState = value;
@@ -57,6 +58,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
+            ThrowIfDestroyed();
             foreach (Component c in components) if (type.IsInstanceOfType(c) && c) return c;
             return null;
         }
@@ -65,6 +67,7 @@ namespace UnityEngine
 
         public Component GetComponent(string type)
         {
+            ThrowIfDestroyed();
             foreach (Component c in components) if (c.GetType().Name == type && c) return c;
             return null;
         }
@@ -118,6 +121,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            ThrowIfDestroyed();
             var c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);

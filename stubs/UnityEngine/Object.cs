@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Object: the base of everything the engine owns. A destroyed object
-// compares equal to null and converts to false, and reaching for its transform throws, as in Unity.
+// compares equal to null and converts to false, and reaching into it (its transform, components or
+// active state) throws, as in Unity.
 using System;
 using System.Collections.Generic;
 
