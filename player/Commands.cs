@@ -93,7 +93,7 @@ public static class Commands
         line += " colliders " + string.Join(",", go.GetComponents<Collider>().Select(c => c.GetType().Name + (c.enabled ? "" : " (off)")).DefaultIfEmpty("none"));
         AudioSource[] sounds = go.GetComponents<AudioSource>();
         if (sounds.Length > 0) line += " sounds " + string.Join(",", sounds.Select(s => (s.clip == null ? "none" : s.clip.name) + (s.isPlaying ? " (playing)" : "")));
-        TerrainData data = go.GetComponent<Terrain>() != null ? go.GetComponent<Terrain>().terrainData : null;
+        TerrainData data = go.GetComponent<Terrain>()?.terrainData;
         if (data == null) return line;
         float[] heights = data.GetHeights(0, 0, data.heightmapWidth, data.heightmapHeight).Cast<float>().ToArray();
         return line + string.Format(CultureInfo.InvariantCulture, " heights {0:F2} to {1:F2}", heights.Min(), heights.Max());

@@ -375,12 +375,13 @@ namespace UnityEngine
         }
 
         /// Raises OnCollisionEnter on both objects' scripts, each with the other as the collision's
-        /// object and the relative velocity of the two objects' bodies; a collider that is
-        /// switched off raises nothing (false).
+        /// object and the relative velocity of the bodies their colliders belong to; a collider
+        /// that is switched off raises nothing (false).
         public static bool RaiseCollision(GameObject a, GameObject b)
         {
-            if (Off(ColliderOf(a)) || Off(ColliderOf(b))) return false;
-            Vector3 relativeVelocity = Velocity(a) - Velocity(b);
+            Collider ca = ColliderOf(a), cb = ColliderOf(b);
+            if (Off(ca) || Off(cb)) return false;
+            Vector3 relativeVelocity = Velocity(ca) - Velocity(cb);
             SendMessage(a, "OnCollisionEnter", new Collision(a, b, relativeVelocity), SendMessageOptions.DontRequireReceiver);
             SendMessage(b, "OnCollisionEnter", new Collision(b, a, relativeVelocity), SendMessageOptions.DontRequireReceiver);
             return true;
@@ -390,10 +391,10 @@ namespace UnityEngine
 
         static bool Off(Collider c) { return c != null && !c.enabled; }
 
-        static Vector3 Velocity(GameObject go)
+        static Vector3 Velocity(Collider c)
         {
-            for (Transform t = go.transform; t != null; t = t.parent) if (t.rigidbody != null) return t.rigidbody.velocity;
-            return Vector3.zero;
+            Rigidbody body = c != null ? c.attachedRigidbody : null;
+            return body != null ? body.velocity : Vector3.zero;
         }
 
         internal static Type FindType(string className)
