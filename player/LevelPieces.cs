@@ -79,6 +79,7 @@ public static partial class Scenes
                 dynamite.Explotion = Explosion("Explosion", dynamite.transform);
                 dynamite.ForceX = -30000f;
                 dynamite.TorqueX = 150000f;
+                dynamite.TorqueZ = 150000f;
                 break;
             case 11:   // a house that falls over, rocks cleared from the road, a searchlight on the house
                 HouseFalling house = Trigger("HouseTrigger", 110f, typeof(HouseFalling)).GetComponent<HouseFalling>();

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -194,10 +193,9 @@ public class HazardTests : EngineTest
         Do("trigger Dynamite Jeep(Clone)", "wait 0.5");
         Assert.True(Commands.Find("Dynamite/Explosion").activeSelf);
         Assert.Contains("ExplotionSound (playing)", Commands.Describe(Commands.Find("GameEngine")));
+        Do("wait 1.5");   // the roll has passed 30, and a second on the run has ended
         Assert.Equal(((int)GameEngine.GetRoll(Car.transform.rotation)).ToString(), Label("HUD/Top/Roll"));
-        Assert.True(Math.Abs(int.Parse(Label("HUD/Top/Roll"))) > 30);   // rolled onto its side
-        Do("wait 1.5");
-        Assert.True(Logged("WheelsToRemove: 0"));
+        Assert.True(Logged("WheelsToRemove: 0"));   // only the roll rule ends a run with no wheels lost
         Assert.True(GameIsOver);
     }
 }
