@@ -70,7 +70,7 @@ public static partial class Scenes
                 bridge.pillarFour = Body("Pillar4", 132f, -3f);
                 Falling(Body("Elevator", 200f, 0f, typeof(ElevatorFall)));
                 break;
-            case 10:   // an oil pump whose rocker kills at speed, dynamite that rolls the car over
+            case 10:   // an oil pump whose rocker kills at speed, dynamite that throws the car over
                 Transform pump = At(Obj("OilPump", null, typeof(BoxCollider)), 100f, 2f).transform;
                 GameObject head = Obj("Head", Obj("Beam", Obj("Frame", pump).transform).transform, typeof(BoxCollider));
                 Obj("RockerHead", head.transform, typeof(OilRockerTrigger)).GetComponent<OilRockerTrigger>().Head = head;
