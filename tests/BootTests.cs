@@ -16,6 +16,16 @@ public class BootTests : EngineTest
     }
 
     [Fact]
+    public void SecondEngineLeavesTheFirstInCharge()
+    {
+        Boot();
+        GameObject engine = GameEngine.ThisGameObject;
+        new GameObject("Engine").AddComponent<GameEngine>();
+        Do("step");
+        Assert.Same(engine, GameEngine.ThisGameObject);
+    }
+
+    [Fact]
     public void UpgradedGameVersionWipesProgress()
     {
         PlayerPrefs.SetString("Game Version", "0.9");

@@ -162,6 +162,7 @@ public class GameEngine : MonoBehaviour {
         {
             Debug.Log("There is already a gameEngine in the scene, destroy this one.");
             Destroy(gameObject);
+            return;
         }
         
         Loaded = true;
