@@ -18,6 +18,15 @@ public class DeviceTests : EngineTest
     }
 
     [Fact]
+    public void SlowDeviceEndsTheBenchmarkAndGoesOnToTheMenu()
+    {
+        EngineHost.BaseFrameTime = 1f / 13f;
+        Boot();
+        Assert.True(Logged("cubes created."));
+        Assert.Equal("Menu", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void MemoryWarningsAreCountedOnceEach()
     {
         Boot();

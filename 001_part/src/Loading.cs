@@ -103,10 +103,10 @@ public class Loading : MonoBehaviour
             yield return true;
         }
         // Phase two adds 1% of the current total per frame, using integer division (550 cubes adds
-        // 5). Under 100 cubes it adds none and only waits for the rate to reach 10.
+        // 5), and at least one, until FramesPerSec is 10 or lower.
         while(FPSCounter.FramesPerSec > 10)
         {
-            for(int i = 1; i <= cubeCount/100; i++)
+            for(int i = 1; i <= Mathf.Max(1, cubeCount/100); i++)
             {
                 Instantiate(benchMarkCube, cubeCreatePosition, Quaternion.identity);
                 cubeCount++;
