@@ -233,6 +233,7 @@ public class GameEngine : MonoBehaviour {
 
         MusicAS.volume = Volume;
         MusicVolume = Volume;
+        PlayerPrefs.SetFloat("MusicVolume",MusicVolume);
     }
 
     public static void AdjustFXVolume(float Volume)
@@ -368,6 +369,7 @@ public class GameEngine : MonoBehaviour {
             if (SoundGameObject == null)
             {
                 Debug.Log("Missing SoundsForThisLevel object in scene");
+                GameObject.Destroy(NewClip);
                 return null;
             }
             AllSoundsForLevel = SoundGameObject.GetComponent<SoundsForThisLevel>().AllSoundsForLevel;
@@ -391,6 +393,7 @@ public class GameEngine : MonoBehaviour {
         if (!NewFound)
         {
             Debug.Log("Could not find " + SoundToPlay + " in sounds for this level. Please add the sound.");
+            GameObject.Destroy(NewClip);
             return null;
         }
 
@@ -433,6 +436,7 @@ public class GameEngine : MonoBehaviour {
             }
             if (SearchClip != null)
             {
+                GameObject.Destroy(NewClip);
                 if (!InterruptCurrentSound)
                 {
                     return null;
@@ -471,7 +475,7 @@ public class GameEngine : MonoBehaviour {
         AudioSource AudioSourceToFade = null;
         foreach (AudioSource SoundInAllSounds in Instance.AllSoundsPlaying.ToArray())
         {
-            if (SoundInAllSounds.clip.name == SoundToFade)
+            if (SoundInAllSounds != null && SoundInAllSounds.clip.name == SoundToFade)
             {
                 AudioSourceToFade = SoundInAllSounds;
             }
@@ -516,10 +520,11 @@ public class GameEngine : MonoBehaviour {
             float startTime = Time.time;
             while (Time.time - startTime < fadeTime)
             {
-                AudioSourceToFade.volume = Mathf.Lerp(AudioSourceToFade.volume, TargetVolume, Time.deltaTime / fadeTime);
+                AudioSourceToFade.volume = Mathf.Lerp(AudioSourceToFade.volume, TargetVolume, (Time.time - startTime) / fadeTime);
 
                 yield return true;
             }
+            AudioSourceToFade.volume = TargetVolume;
 
         }
         if (DestroyWhenDone)
