@@ -25,6 +25,8 @@ public class Sound {
 	{
 	
 		float targetVolume = 0.0f;
+		fxVolume = GameEngine.FXVolume;
+		musicVolume = GameEngine.MusicVolume;
 		
 		if(soundType == enumSoundType.Fx)
 		{
