@@ -15,15 +15,15 @@ using UnityEngine;
     {
         get
         {
-            // iPhone and Android both get "/Raw"; every other platform falls through to
-            // "/StreamingAssets".
+            // iPhone gets "/Raw", Android the "assets" folder inside its package file; every other
+            // platform falls through to "/StreamingAssets".
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 return AppDataPath + "/Raw";
             }
             if (Application.platform == RuntimePlatform.Android)
             {
-                return AppDataPath + "/Raw";
+                return "jar:file://" + AppDataPath + "!/assets";
             }
 
             return AppDataPath + "/StreamingAssets";
