@@ -110,7 +110,7 @@ public class GameEngine : MonoBehaviour {
         int startOfContent = s + SearchStart.Length;
 
         //check if search terms found
-        if (s == -1 || e == -1 || e - startOfContent < 0)
+        if (s == 0 || e == -1 || e - startOfContent < 0)
         {
             Debug.LogError("Could not find -" + BlockName + "- in:" + stringToSearch);
             return "";
