@@ -656,7 +656,10 @@ public class GameEngine : MonoBehaviour {
     {
         foreach (Transform Child in Parent)
         {
-            Child.gameObject.renderer.enabled = State;
+            if (Child.gameObject.renderer != null)
+            {
+                Child.gameObject.renderer.enabled = State;
+            }
             SetRendererRecursively(Child, State);
         }
     }
@@ -705,9 +708,9 @@ public class GameEngine : MonoBehaviour {
 
     public static float GetYaw(Quaternion rotation)
     {
-        Vector3 v = rotation * Vector3.up;
+        Vector3 v = rotation * Vector3.forward;
 
-        float yaw = Mathf.Atan2(v.y, new Vector2(v.x, v.z).magnitude);
+        float yaw = Mathf.Atan2(v.x, v.z);
 
         return yaw * 57.29578f;
     }
