@@ -30,6 +30,7 @@ public class Downloader
         {
             UnityEngine.Debug.LogError("Connection Error:" + ex.Message);
             error = "Are you connected to the internet?";
+            client.Close();
             return;
         }
         //Read Reply
@@ -106,6 +107,7 @@ public class Downloader
                 fileStream.Flush();
                 fileStream.Close();
             }
+            client.Close();
 
         }
     }
@@ -115,7 +117,7 @@ public class Downloader
     private int read;
     public float progress = 0;
     System.Net.Sockets.NetworkStream networkStream;
-    static FileStream fileStream;
+    FileStream fileStream;
     Socket client;
     public string error;
 
@@ -155,6 +157,14 @@ public class Downloader
 
                 }
             }
+            else if (client.Poll(0, SelectMode.SelectRead) && client.Available == 0)
+            {
+                // Readable with nothing to read: the server closed before sending it all.
+                error = "Are you connected to the internet?";
+                fileStream.Close();
+                client.Close();
+                return true;
+            }
             progress = ((float)bytesDownloaded) / ((float)contentLength);
         }
         else
@@ -168,5 +178,11 @@ public class Downloader
 
         return false;
         
+    }
+
+    public void Close()
+    {
+        fileStream.Close();
+        client.Close();
     }
 }
