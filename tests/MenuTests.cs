@@ -112,4 +112,17 @@ public class MenuTests : EngineTest
         Assert.Equal("Are you connected to the internet?", ClientInteraction.Instance.MessageLabel.text);
         Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level1.unity3d")));
     }
+
+    [Fact]
+    public void CancelWhileAnotherLevelDownloadsEndsTheWait()
+    {
+        Boot();
+        LoadLevelPack.busyDownloading = true;   // test code only: another level's download holds the slot
+        Do("tap Home/StartButton", "wait 3", "tap LevelPack1Button(Clone)", "wait 1", "tap ClientAcceptButton", "wait 2");
+        Assert.Equal("Please Wait", ClientInteraction.Instance.TitleLabel.text);
+        Do("tap ClientCancelButton", "wait 2");
+        LoadLevelPack.busyDownloading = false;
+        Do("wait 5");
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "IPhonePlayer_Level1.unity3d")));
+    }
 }

@@ -466,15 +466,23 @@ public class LoadLevelPack : MonoBehaviour
                     yield break;
                 }
                 // Different level: shows a wait dialog with Cancel naming the level in progress,
-                // and waits until the slot frees.
+                // and waits until the slot frees. Cancel there reports false and ends this request
+                // only; the running download goes on.
                 if (PlayerPrefs.GetInt("LevelDownloaded" + level + "-" + version) != 1)
                 {
                     kiloBytes = 1000;
-                    ClientInteraction.Instance.DisplayClientMessage("Please Wait", "Downloading Level " + currentLevelBeingDownloaded, true, false, "Cancel", string.Empty, CancelDownload, true, true, true, true, true);
+                    bool cancelWait = false;
+                    ClientInteraction.Instance.DisplayClientMessage("Please Wait", "Downloading Level " + currentLevelBeingDownloaded, true, false, "Cancel", string.Empty, delegate(bool result) { cancelWait = true; }, true, true, true, true, true);
                     Advertising.ShowBanner();
                     Screen.sleepTimeout = SleepTimeout.NeverSleep;
                     while (busyDownloading)
                     {
+                        if (cancelWait)
+                        {
+                            if (methodToCallWhenDone != null)
+                                methodToCallWhenDone(false);
+                            yield break;
+                        }
                         yield return true;
                     }
                 }
@@ -482,6 +490,7 @@ public class LoadLevelPack : MonoBehaviour
             // Claims the shared slot before creating the Downloader.
             busyDownloading = true;
             currentLevelBeingDownloaded = level;
+            cancelDownload = false;   // a Cancel tapped as an earlier download ended
             GA.API.Design.NewEvent("LevelPacks:DownloadStarted:" + level);
             Debug.Log("Downloading level from:" + downLoadLink);
             Downloader newDownload = new Downloader(downLoadLink, filename);
@@ -525,14 +534,17 @@ public class LoadLevelPack : MonoBehaviour
                     Screen.sleepTimeout = SleepTimeout.NeverSleep;
                 }
 
-                // Cancel restores the system sleep timeout and reports false to the caller.
+                // Cancel restores the system sleep timeout, reports false to the caller, stops the
+                // download and frees the slot.
                 if (cancelDownload)
                 {
                     cancelDownload = false;
                     Screen.sleepTimeout = SleepTimeout.SystemSetting;
                     if (methodToCallWhenDone != null)
                         methodToCallWhenDone(false);
-                    yield return true;
+                    newDownload.Close();
+                    busyDownloading = false;
+                    yield break;
                 }
 
                 ClientInteraction.Instance.ProgressBarMeter = newDownload.progress;
