@@ -388,6 +388,7 @@ public class LoadLevelPack : MonoBehaviour
             if (download.error != null)
             {
                 Debug.Log(download.error);
+                download.Dispose();
                 methodToCallWhenDone(false, string.Empty);
                 yield break;
             }
@@ -410,7 +411,7 @@ public class LoadLevelPack : MonoBehaviour
             methodToCallWhenDone(false, string.Empty);
             Debug.Log(download.error);
         }
-        
+        download.Dispose();
     }
 
     /// <summary>
@@ -721,6 +722,7 @@ public class LoadLevelPack : MonoBehaviour
                     if (versionToCheck == "Not Found")
                     {
                         Debug.LogError("Couldn't find Level Pack" + PlayerPrefs.GetInt("LatestLevelpackPurchased") + "-Level:" + levelToCheck + " Version in levelpack settings");
+                        continue;
                     }
 
                     Debug.Log("Checking if level " + levelToCheck + " needs to be downloaded...version:" + versionToCheck);
