@@ -113,7 +113,7 @@ public class Levels : MonoBehaviour
 				if (CurrentLevelIndex + 1 < Instance.LevelList.Count && Instance.LevelList [CurrentLevelIndex + 1].LevelType != "Bonus")
 						return Instance.LevelList [CurrentLevelIndex + 1].Active;
 				//If there is a next level and it's a bonus level
-				else if (CurrentLevelIndex + 1 < Instance.LevelList.Count && Instance.LevelList [CurrentLevelIndex + 1].LevelType == "Bonus")
+				else if (CurrentLevelIndex + 2 < Instance.LevelList.Count && Instance.LevelList [CurrentLevelIndex + 1].LevelType == "Bonus")
 						return Instance.LevelList [CurrentLevelIndex + 2].Active;
 				else {
 						Debug.Log ("No More Levels");
@@ -129,7 +129,7 @@ public class Levels : MonoBehaviour
 						PlayerPrefs.SetInt ("Level" + Instance.LevelList [CurrentLevelIndex + 1].LevelName + "Active", 1);
 				}
 				//If there is a next level and it's a bonus level
-				if (CurrentLevelIndex + 1 < Instance.LevelList.Count && Instance.LevelList [CurrentLevelIndex + 1].LevelType == "Bonus") {
+				if (CurrentLevelIndex + 2 < Instance.LevelList.Count && Instance.LevelList [CurrentLevelIndex + 1].LevelType == "Bonus") {
 						
 						Instance.LevelList [CurrentLevelIndex + 2].Active = true;
 						PlayerPrefs.SetInt ("Level" + Instance.LevelList [CurrentLevelIndex + 2].LevelName + "Active", 1);
