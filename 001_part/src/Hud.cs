@@ -84,7 +84,7 @@ public class Hud : MonoBehaviour
         }
     }
 
-    public static string LevelControlStatus= "NotShowing";
+    public static string LevelControlStatus= "Not Showing";
 
     public static void HideHint()
     {
