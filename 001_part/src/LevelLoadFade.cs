@@ -6,6 +6,7 @@ public class LevelLoadFade : MonoBehaviour
 	
 	public bool prepareLevel = false;
 	bool levelPackLoadResult;
+	bool askingForRating;
     AsyncOperation async;
     public static bool busy = false;
 
@@ -168,6 +169,7 @@ public class LevelLoadFade : MonoBehaviour
                         PlayerPrefs.SetInt("Allready Asked For Rating" + levelID, 1);
                         GA.API.Design.NewEvent("Ratings:Ask For Review Level" + levelID);
 
+                        askingForRating = true;
                         StartCoroutine(AskForRatingAfterDelay(float.Parse(GameEngine.GetSettingBlock("Seconds Before Ask For Rating"))));
                     }
                 
@@ -210,6 +212,8 @@ public class LevelLoadFade : MonoBehaviour
         }
 
         busy = false;
+        if (!askingForRating)
+            Destroy(gameObject);
     }
 
     
