@@ -323,7 +323,7 @@ public class NewLevelPack : MonoBehaviour {
         {
             BackGroundTexture.gameObject.GetComponent<UITexture>().color = new Color(1f, 1f, 1f, 1f);
         }
-        if (levelpacknumber % 2 == 0)
+        else if (levelpacknumber % 2 == 0)
         {
             BackGroundTexture.gameObject.GetComponent<UITexture>().color = new Color(0.5f, 0.5f, 0.5f, 1f);
         }
