@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Vehicles : MonoBehaviour
 {
@@ -183,7 +184,7 @@ public class Vehicles : MonoBehaviour
 			
 			NewVehicle.Price = int.Parse(VehicleSettings[17]);
 			
-			NewVehicle.LeanValue = float.Parse(VehicleSettings[18]);
+			NewVehicle.LeanValue = float.Parse(VehicleSettings[18], CultureInfo.InvariantCulture.NumberFormat);
 			
 			NewVehicle.PerformanceGrade = VehicleSettings[20];
 			
@@ -203,23 +204,23 @@ public class Vehicles : MonoBehaviour
 				}
 				PlayerPrefs.SetString("Vehicle" + NewVehicle.VehicleName + "Drive Type", VehicleSettings[3]);
 				PlayerPrefs.SetString("Vehicle" + NewVehicle.VehicleName + "Diff Type", VehicleSettings[4]);
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Mass", float.Parse(VehicleSettings[5]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Front Spring", float.Parse(VehicleSettings[6]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Front Damper", float.Parse(VehicleSettings[7]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Rear Spring", float.Parse(VehicleSettings[8]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Rear Damper", float.Parse(VehicleSettings[9]));
-				float FrontWheelRadius = float.Parse(VehicleSettings[10]);
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Mass", float.Parse(VehicleSettings[5], CultureInfo.InvariantCulture.NumberFormat));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Front Spring", float.Parse(VehicleSettings[6], CultureInfo.InvariantCulture.NumberFormat));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Front Damper", float.Parse(VehicleSettings[7], CultureInfo.InvariantCulture.NumberFormat));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Rear Spring", float.Parse(VehicleSettings[8], CultureInfo.InvariantCulture.NumberFormat));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Rear Damper", float.Parse(VehicleSettings[9], CultureInfo.InvariantCulture.NumberFormat));
+				float FrontWheelRadius = float.Parse(VehicleSettings[10], CultureInfo.InvariantCulture.NumberFormat);
 				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Front Wheel Radius", FrontWheelRadius);
-				float RearWheelRadius = float.Parse(VehicleSettings[11]);
+				float RearWheelRadius = float.Parse(VehicleSettings[11], CultureInfo.InvariantCulture.NumberFormat);
 				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Rear Wheel Radius", RearWheelRadius);
 				float AverageWheelRadius = (FrontWheelRadius + RearWheelRadius)/2;
 				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "AverageWheelRadius", AverageWheelRadius);
 				PlayerPrefs.SetInt("Vehicle" + NewVehicle.VehicleName + "Gears", int.Parse(VehicleSettings[12]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Final Drive Ratio", float.Parse(VehicleSettings[13]));
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Suspension Distance", float.Parse(VehicleSettings[16]));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Final Drive Ratio", float.Parse(VehicleSettings[13], CultureInfo.InvariantCulture.NumberFormat));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "Suspension Distance", float.Parse(VehicleSettings[16], CultureInfo.InvariantCulture.NumberFormat));
 				PlayerPrefs.SetInt("Vehicle" + NewVehicle.VehicleName + "Engine", 1);
 				PlayerPrefs.SetInt("Vehicle" + NewVehicle.VehicleName + "Gearbox", 1);
-				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "CentreOfMassAdjustment", float.Parse(VehicleSettings[19]));
+				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "CentreOfMassAdjustment", float.Parse(VehicleSettings[19], CultureInfo.InvariantCulture.NumberFormat));
 				PlayerPrefs.SetFloat("Vehicle" + NewVehicle.VehicleName + "CentreOfMassAdjustmentForSuspension", 0f);
 			}
 			
