@@ -15,12 +15,12 @@ public class BasePlatformAnimation : MonoBehaviour {
         if (!alreadyTriggered)
         {
             alreadyTriggered = true;
+
+            initialPosition = Sliderplatform.gameObject.transform.position;
+
+            Vehicles.CurrentVehicleGO.transform.parent = Sliderplatform.gameObject.transform;
+            StartCoroutine(MovetoTarget());
         }
-
-        initialPosition = Sliderplatform.gameObject.transform.position;
-
-        Vehicles.CurrentVehicleGO.transform.parent = Sliderplatform.gameObject.transform;
-        StartCoroutine(MovetoTarget());
     }
 
     IEnumerator MovetoTarget()

@@ -16,6 +16,7 @@ public class OilRockerTrigger : MonoBehaviour
 				  	{
 						StartCoroutine(VehicleChassis.Instance.GameOver(-150));
 						alreadyTriggered = true;
+						break;
 				  	}
 				}
 			}

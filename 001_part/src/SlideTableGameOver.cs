@@ -13,8 +13,10 @@ public class SlideTableGameOver : MonoBehaviour {
 		if(!alreadyTriggered)
 		{
 			if(collider.gameObject.layer == LayerMask.NameToLayer("Car"))
-			StartCoroutine(VehicleChassis.Instance.GameOver(-150f));
-			alreadyTriggered = true;
+			{
+				StartCoroutine(VehicleChassis.Instance.GameOver(-150f));
+				alreadyTriggered = true;
+			}
 		}
 	}
 	

@@ -4,9 +4,14 @@ using System.Collections;
 public class SpikeObsticleGameOver : MonoBehaviour 
 {
 	public float colliderPosition = 1.5f;
+	bool alreadyTriggered;
 	
 	IEnumerator OnCollisionEnter()
 	{
+		if(alreadyTriggered)
+			yield break;
+		alreadyTriggered = true;
+		
 		Vehicles.CurrentVehicleGO.gameObject.GetComponent<VehicleControl>().enabled = false;
 		Vehicles.CurrentVehicleGO.gameObject.GetComponent<VehicleEngine>().enabled = false;
 		

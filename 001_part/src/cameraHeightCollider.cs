@@ -14,6 +14,7 @@ public class cameraHeightCollider : MonoBehaviour {
 			if(Vehicles.CurrentVehicleGO!=null && !alreadyTriggeredEntered)
 			{
 				alreadyTriggeredEntered=true;
+				alreadyTriggeredExit=false;
 				previousCameraHeight=SmoothFollowVehicle.Instance.height;
 				SmoothFollowVehicle.Instance.height=newCameraHeight;
 				previousCameraDistance=SmoothFollowVehicle.Instance.minimumDistance;
@@ -30,6 +31,7 @@ public class cameraHeightCollider : MonoBehaviour {
 			{
 				SmoothFollowVehicle.Instance.height=previousCameraHeight;
 				SmoothFollowVehicle.Instance.minimumDistance=previousCameraDistance;
+				alreadyTriggeredEntered=false;
 			}
 			alreadyTriggeredExit=true;
 		}
