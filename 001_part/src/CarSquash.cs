@@ -6,6 +6,7 @@ public class CarSquash : MonoBehaviour {
     public static bool AllReadyCollided = false;
 	void Start () 
     {
+        AllReadyCollided = false;
         gameObject.GetComponent<CarSquash>().enabled = false;
     }
     public GameObject explosion;
@@ -25,8 +26,8 @@ public class CarSquash : MonoBehaviour {
                         {
                             AllReadyCollided = true;
                             StartCoroutine(VehicleChassis.Instance.GameOver(-150f));
-                            Instantiate (explosion, Vehicles.CurrentVehicleGO.transform.position, Vehicles.CurrentVehicleGO.transform.rotation);
-                            explosion.SetActive(true);
+                            GameObject spawnedExplosion = Instantiate (explosion, Vehicles.CurrentVehicleGO.transform.position, Vehicles.CurrentVehicleGO.transform.rotation) as GameObject;
+                            spawnedExplosion.SetActive(true);
                             GameEngine.PlaySound("ExplotionSound",false, true,1.0f, 1.0f, false, true, false, true);
                         }
 
