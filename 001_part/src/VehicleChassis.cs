@@ -170,7 +170,7 @@ public class VehicleChassis : MonoBehaviour {
 		float AdditionalAccelWhileJumping = 0f;
 		
 		
-		if(LastWheelTouch > 0.5f){
+		if(Time.time - LastWheelTouch > 0.5f){
 			AdditionalAccelWhileJumping = (float)(13f*(float)AmmountOfWheelsTouching);
 		}
 		
@@ -455,9 +455,9 @@ public class VehicleChassis : MonoBehaviour {
 				sidewaysSlip[i] = hit.sidewaysSlip;
 			}
 			
-			if(this.AmmountOfWheelsTouching == 0){
+			if(i == 3 && this.AmmountOfWheelsTouching == 0){
 				for (int i2 = 0; i2 <= 3; i2++) {
-					WheelTouched[i] = false;
+					WheelTouched[i2] = false;
 				}
 				
 				if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.DalraRix)
