@@ -11,7 +11,7 @@ public class DynamicProjectile : MonoBehaviour {
 	void Update () {
 		rigidbody.AddForce(Vector3.up * upwardsForceMultiplier);
 			float xPos = Vehicles.CurrentVehicleGO.transform.position.x - transform.position.x;
-			if(triggerOccured && xPos > 5){
+			if(triggerOccured && Mathf.Abs(xPos) > 5){
 				if(xPos >= 0){
 					xPos = 1 * xForceMultiplier;
 				}else{
@@ -28,7 +28,7 @@ public class DynamicProjectile : MonoBehaviour {
 		}else{
 			zPos = 0;
 		}
-		rigidbody.AddForce((new Vector3(xPos,0,zPos*zForceMultiplier)));
+		rigidbody.AddForce((new Vector3(xPos,0,zPos)));
 	}
 
 	void OnCollisionEnter(Collision collision) {

@@ -57,7 +57,7 @@ public class EndCollider : MonoBehaviour
 				float TimeToCompleteThisLevel;
 				TimeToCompleteThisLevel=TimeCounter.Instance.TotalTimeToCompleteLevel();
 
-				if(EnableJumpCheat==false || EnableLevelCompleteCheat==false)
+				if(EnableJumpCheat==false && EnableLevelCompleteCheat==false)
 				{	
 					GA.API.Design.NewEvent("LevelCompleted:"+Application.loadedLevelName);
 					GA.API.Design.NewEvent("LevelCompleted:CoinsForLevel:"+Application.loadedLevelName, GoldCoinBehaviour.CoinsForThisRound);

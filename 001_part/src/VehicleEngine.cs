@@ -49,7 +49,7 @@ public class VehicleEngine : MonoBehaviour
 
     private void Update()
     {
-        if (!Vehicles.CurrentVehicleChassis.GameIsOver)
+        if (Vehicles.CurrentVehicleChassis != null && !Vehicles.CurrentVehicleChassis.GameIsOver)
         {
             float wheelRPM = chassis.wheelRPM;
             // Rolling backwards would give negative revs, so wheel speed is clamped and revs never
@@ -75,7 +75,7 @@ public class VehicleEngine : MonoBehaviour
 
     private void FixedUpdate()
     {
-        if (!Vehicles.CurrentVehicleChassis.GameIsOver)
+        if (Vehicles.CurrentVehicleChassis != null && !Vehicles.CurrentVehicleChassis.GameIsOver)
         {
 			float motorTorque = torqueCurve.Evaluate(motorRPM) * gearRatios.Evaluate (gearIndex) * finalDriveRatio * wheelSizeSpeedAdjustment;
             // A negative accelerator produces negative torque, which drives the vehicle backwards.
