@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -41,14 +42,20 @@ public class HazardTests : EngineTest
         Assert.Equal(1f, Commands.Find("SpikeTrap/Spikes").transform.position.y, 2);
         Do("collide SpikeTrap/Spikes Jeep(Clone)", "wait 4");
         Assert.True(GameIsOver);
+        Do("collide SpikeTrap/Spikes Jeep(Clone)", "step");
+        Assert.Equal(RigidbodyConstraints.None, Car.rigidbody.constraints);   // a second hit does not pin the wreck again
 
         Drive(8);
         Do("collide Vent1 CrashCollider", "wait 1");
         Assert.False(GameIsOver);   // a hanging vent spares the car
         Do("trigger ChuteTrigger Jeep(Clone)", "wait 3", "collide Vent1 CrashCollider", "wait 1");
         Assert.True(GameIsOver);
-        Assert.True(Commands.Find("VentExplosion").activeSelf);
-        Assert.True(Commands.Find("VentExplosion/Flash").light.range < 10f * 0.5f);   // its light fades
+        Assert.True(Commands.Find("VentExplosion(Clone)").activeSelf);   // the copy spawned at the car goes off
+        Assert.False(Commands.Find("ChuteTrigger/VentExplosion").activeSelf);
+        Assert.True(Commands.Find("VentExplosion(Clone)/Flash").light.range < 10f * 0.5f);   // its light fades
+        Drive(8);   // the vents squash the car again on the next run
+        Do("trigger ChuteTrigger Jeep(Clone)", "wait 3", "collide Vent1 CrashCollider", "wait 1");
+        Assert.True(GameIsOver);
 
         Drive(10);
         float crank = Commands.Find("OilPump/Crank").transform.eulerAngles.y;
@@ -65,7 +72,7 @@ public class HazardTests : EngineTest
         Assert.Equal(Car.transform.position, Commands.Find("CarShadow").transform.position);
         Do("trigger SlideTrigger Jeep(Clone)", "wait 5");
         Assert.Same(Commands.Find("SlideTable").transform, Car.transform.parent);
-        Do("trigger SlideStop Jeep(Clone)", "trigger SlideEdge Jeep(Clone)", "wait 2");
+        Do("trigger SlideStop Jeep(Clone)", "trigger SlideEdge SlideTable", "trigger SlideEdge Jeep(Clone)", "wait 2");   // the table's edge passes first
         Assert.Null(Car.transform.parent);
         Assert.True(GameIsOver);
 
@@ -83,6 +90,12 @@ public class HazardTests : EngineTest
     public void PiecesThatChangeHowTheCarDrives()
     {
         StartLevelOne();
+        Do("key up 1", "wait 2", "key right 1");
+        Vehicles.CurrentVehicleChassis.wheelColliders[0].enabled = false;   // the front-left wheel off a bump
+        Vector3 spin = Car.rigidbody.angularVelocity;
+        Do("wait 0.1", "key right 0");
+        Assert.Equal(spin, Car.rigidbody.angularVelocity);   // three wheels still on the road: leaning does not turn it
+
         Drive(4);
         Do("trigger Mud Jeep(Clone)");
         Assert.Equal(0.6f, Car.GetComponent<VehicleEngine>().accelerator);
@@ -92,6 +105,8 @@ public class HazardTests : EngineTest
         Do("trigger LiftTrigger Jeep(Clone)", "wait 5");
         Assert.Equal(20f, Commands.Find("Lift").transform.position.y, 1);
         Assert.Same(Commands.Find("Lift").transform, Car.transform.parent);
+        Do("trigger LiftTrigger Jeep(Clone)", "wait 5");   // met again at the top
+        Assert.Equal(0f, Commands.Find("Lift").transform.position.y, 1);   // it still goes back down
 
         Drive(15);
         Do("collide Log Jeep(Clone)");
@@ -106,6 +121,20 @@ public class HazardTests : EngineTest
         Assert.Equal(0f, Commands.Find("Ball").transform.position.z, 1);   // it waits on the track
         Do("collide Ball Jeep(Clone)", "wait 8");
         Assert.True(Commands.Find("Ball").rigidbody.velocity.x > 0f);   // it rolls after the car
+    }
+
+    [Fact]
+    public void TheCarsSettingsReadTheSameOnACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            Boot(seconds: 0);
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // the device's own locale, once the player has set up its scenes
+            Do("wait 40");
+            Assert.Equal(3.5f, Vehicles.CurrentVehicleEngine.finalDriveRatio);   // "3.5" in the settings
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -159,6 +188,10 @@ public class HazardTests : EngineTest
         Drive(12);
         float height = SmoothFollowVehicle.Instance.height;
         Do("trigger CameraHigh Jeep(Clone)");
+        Assert.Equal(10f, SmoothFollowVehicle.Instance.height);
+        Do("trigger CameraHigh Jeep(Clone) Exit");
+        Assert.Equal(height, SmoothFollowVehicle.Instance.height);
+        Do("trigger CameraHigh Jeep(Clone)");   // driven through a second time
         Assert.Equal(10f, SmoothFollowVehicle.Instance.height);
         Do("trigger CameraHigh Jeep(Clone) Exit");
         Assert.Equal(height, SmoothFollowVehicle.Instance.height);
