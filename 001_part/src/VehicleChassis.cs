@@ -170,7 +170,7 @@ public class VehicleChassis : MonoBehaviour {
 		float AdditionalAccelWhileJumping = 0f;
 		
 		
-		if(Time.time - LastWheelTouch > 0.5f){
+		if(LastWheelTouch > 0.5f){
 			AdditionalAccelWhileJumping = (float)(13f*(float)AmmountOfWheelsTouching);
 		}
 		
