@@ -455,9 +455,9 @@ public class VehicleChassis : MonoBehaviour {
 				sidewaysSlip[i] = hit.sidewaysSlip;
 			}
 			
-			if(this.AmmountOfWheelsTouching == 0){
+			if(i == 3 && this.AmmountOfWheelsTouching == 0){
 				for (int i2 = 0; i2 <= 3; i2++) {
-					WheelTouched[i] = false;
+					WheelTouched[i2] = false;
 				}
 				
 				if(GameBehaviour.Instance.gameName == GameBehaviour.enumGameName.DalraRix)
