@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,26 @@ public class DeveloperToolsTests : EngineTest
         Transform top = GameObject.Find("DeveloperTools/Blocks/Block2").transform;
         Assert.Equal(new Vector3(0f, 2f, 10f), top.position);
         Assert.Equal(45f, top.eulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void SaveRestoreTransformsWritesAndReadsPointDecimalsUnderACommaCulture()
+    {
+        StartLevelOne(debugMode: true);
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();   // as French writes numbers
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = "\u00A0";
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            GameObject.Find("DeveloperTools/Blocks/Block1").transform.position = new Vector3(2.5f, 0f, 10f);
+            Do("set DeveloperTools/Blocks SaveRestoreTransforms LogTransforms true", "step");
+            Assert.True(Logged(";2.5,0,10;0,0,0,1;"));
+            Do("set DeveloperTools/Blocks SaveRestoreTransforms RestoreNow true", "wait 1");
+            Assert.Equal(45f, GameObject.Find("DeveloperTools/Blocks/Block2").transform.eulerAngles.y, 2);
+        }
+        finally { CultureInfo.CurrentCulture = before; }
     }
 
     [Fact]
@@ -43,11 +64,15 @@ public class DeveloperToolsTests : EngineTest
         Assert.InRange(dirt.GetComponent<MeshFilter>().sharedMesh.vertices[0].y, 0.0001f, 0.5f);
         Assert.NotNull(dirt.GetComponent<MeshCollider>());
 
-        Do("set DeveloperTools AssignMaterials Snow true", "set DeveloperTools AssignMaterials ShouldAssign true", "step");
+        Do("set DeveloperTools AssignMaterials Snow true", "set DeveloperTools AssignMaterials RandomizeMeshes true", "set DeveloperTools AssignMaterials ShouldAssign true", "step");
         Transform road = GameObject.Find("DeveloperTools/RoadDirtTrack1").transform;
+        float roughened = road.Find("Side Objects/RoadSideRigt1").GetComponent<MeshFilter>().sharedMesh.vertices[0].y;
+        Do("wait 1");   // assigned once, not again each frame
+        Assert.Equal(roughened, road.Find("Side Objects/RoadSideRigt1").GetComponent<MeshFilter>().sharedMesh.vertices[0].y);
         Assert.Same(GameObject.Find("DeveloperTools").GetComponent<AssignMaterials>().TreesSnow, road.Find("Side Objects/BushLeft1").renderer.material);
         Assert.True(road.Find("Side Objects/rocks").gameObject.isStatic);
-        Assert.NotNull(GameObject.Find("DeveloperTools/RoadTar1/Side Objects/RoadTarDual1").GetComponent<MeshCollider>());
+        Do("set DeveloperTools AssignMaterials Grass true", "set DeveloperTools AssignMaterials ShouldAssign true", "step");
+        Assert.Single(GameObject.Find("DeveloperTools/RoadTar1/Side Objects/RoadTarDual1").GetComponents<MeshCollider>());
 
         GameObject.Find("DeveloperTools").GetComponent<TerrainDeformationTest>().enabled = true;
         Do("step");

@@ -35,6 +35,7 @@ public class AssignMaterials : MonoBehaviour
 	{
 		if (ShouldAssign)
 		{
+			ShouldAssign = false;
 			//get the parent objects to assign materials to
 			GameObject RoadTar1Object = GameObject.Find("RoadTar1");
 			Transform RoadSideRight1 		= null;
@@ -165,7 +166,8 @@ public class AssignMaterials : MonoBehaviour
 			if(RoadTar1Object)
 			{
 				Transform RoadTarDual1 			= RoadTar1Object.transform.Find("Side Objects/RoadTarDual1");
-				RoadTarDual1.gameObject.AddComponent<MeshCollider>();
+				if(!RoadTarDual1.GetComponent<MeshCollider>())
+					RoadTarDual1.gameObject.AddComponent<MeshCollider>();
 			}
 			
 			//assign all the newly defined materials to the objects
@@ -251,6 +253,8 @@ public class AssignMaterials : MonoBehaviour
 			
 			if(CalculatedMultiplier > 10)
 				CalculatedMultiplier = 10f;
+			if(CalculatedMultiplier < 0)
+				CalculatedMultiplier = 0f;
 			
 			vertices[i].y += Random.Range(0f,CalculatedMultiplier);
 		}

@@ -17,7 +17,7 @@ public class DrawAnimationCurve {
 		for (int x = 0; x <= EmptyTexture.width; x++) {
 			float xPos = XFrom + x*(xRange / EmptyTexture.width);
 			float y = SourceCurve.Evaluate(xPos);
-			float Predix = EmptyTexture.height/(yRange/y);
+			float Predix = EmptyTexture.height/(yRange/(y - YFrom));
 			
 			TargetTexture.SetPixel (x, (int)Predix, Color.green);
 			if (y > MaxY) {

@@ -11,7 +11,7 @@ public class RandomiseTerrain : MonoBehaviour
 	
 	void Start ()
 	{
-	    Mesh mesh = GetComponent<MeshFilter>().sharedMesh;
+	    Mesh mesh = GetComponent<MeshFilter>().mesh;
         Vector3[] vertices = mesh.vertices;
 		int CtVertices = 0;
         while (CtVertices < vertices.GetLength(0))
@@ -23,11 +23,15 @@ public class RandomiseTerrain : MonoBehaviour
 			{
 				PosX = MaxHeight;
 			}
+			if (PosX < 0)
+			{
+				PosX = 0;
+			}
 			vertices[CtVertices].y += Random.Range(0.0f, PosX);
             CtVertices++;
         }
         mesh.vertices = vertices;
-		if (gameObject.name == "RoadDirt1" && !gameObject.GetComponent<MeshCollider>())
+		if ((AddCollider || gameObject.name == "RoadDirt1") && !gameObject.GetComponent<MeshCollider>())
 		{
 			gameObject.AddComponent<MeshCollider>();
 		}

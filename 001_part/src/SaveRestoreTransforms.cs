@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
   public class SaveRestoreTransforms : MonoBehaviour
@@ -30,8 +31,8 @@ using UnityEngine;
               {
                   s += child.gameObject.name + ";";
                   s += child.gameObject.GetInstanceID() + ";";
-                  s += child.transform.position.x + "," + child.transform.position.y + "," + child.transform.position.z + ";";
-                  s += child.transform.rotation.x + "," + child.transform.rotation.y + "," + child.transform.rotation.z + "," + child.transform.rotation.w + ";";
+                  s += child.transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + child.transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + child.transform.position.z.ToString(CultureInfo.InvariantCulture) + ";";
+                  s += child.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "," + child.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "," + child.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "," + child.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + ";";
                   s += "\r\n";
               }
 
@@ -66,14 +67,14 @@ using UnityEngine;
                       // below is set at once.
                       iTween.MoveTo(child.gameObject,
                           iTween.Hash(
-                              "position", new Vector3(float.Parse(floats[0]), float.Parse(floats[1]), float.Parse(floats[2])),
+                              "position", new Vector3(float.Parse(floats[0], CultureInfo.InvariantCulture), float.Parse(floats[1], CultureInfo.InvariantCulture), float.Parse(floats[2], CultureInfo.InvariantCulture)),
                               "time", .75f,
                               "easetype", "easeOutSine",
                               "islocal", false)
                               );
 
                       floats = @columns[3].Split(',');
-                      child.rotation = new Quaternion(float.Parse(floats[0]), float.Parse(floats[1]), float.Parse(floats[2]), float.Parse(floats[3]));
+                      child.rotation = new Quaternion(float.Parse(floats[0], CultureInfo.InvariantCulture), float.Parse(floats[1], CultureInfo.InvariantCulture), float.Parse(floats[2], CultureInfo.InvariantCulture), float.Parse(floats[3], CultureInfo.InvariantCulture));
 
                       lineindex++;
                   }
