@@ -73,7 +73,9 @@ public class LevelTests : EngineTest
     public void DalraRixMenuStartsALevelWithItsOwnHudAndFinish()
     {
         Boot("DalraRix");
+        GameObject.Find("CamHintRot1").transform.position = new Vector3(10f, 2f, 0f);   // a view off the home spot
         Do("tap NextMenuButton", "wait 2", "tap PreviousMenuButton", "wait 4");   // the credits hide MainMenu for good
+        Assert.Equal(GameObject.Find("CamHintRot4").transform.position, Camera.main.transform.position);
         Assert.Equal("Level 1", GameObject.Find("UIRoot/LevelSelect/LevelSelectClippedPanel/Grid/LevelEnabledItem(Clone)/LevelName").GetComponent<UILabel>().text);
         Do("tap LevelEnabledItem(Clone)", "wait 30");
         Assert.Equal("Level1", Application.loadedLevelName);
@@ -83,5 +85,15 @@ public class LevelTests : EngineTest
         Assert.True(hud.LevelCompletedHeading.activeSelf);
         Assert.Single(log.FindAll(line => line.Contains("GA event: LevelCompleted:Level1")));
         Assert.Equal(1, PlayerPrefs.GetInt("Level2Active"));
+    }
+
+    [Fact]
+    public void DalraRixLastLevelShowsItsStarsOnTheAllLevelsCompletedScreen()
+    {
+        Boot("DalraRix");
+        GoToLevel(10);
+        Do("key up 1", "wait 3", "trigger EndCollider Jeep(Clone)", "wait 8");
+        Assert.True(GameObject.Find("UI Root (2D)Hud/HUD/LevelControl/AllLevelsCompleted").activeSelf);
+        Assert.NotNull(GameObject.Find("UI Root (2D)Hud/HUD/LevelControl/AllLevelsCompleted/Star(Clone)"));
     }
 }

@@ -87,9 +87,9 @@ public class DALRARIXEndCollider : MonoBehaviour
         Vehicles.CurrentVehicleGO.gameObject.GetComponent<VehicleControl>().BreakLight.SetActive(true);
 
 
-        Vector3 ImpactPartcilePos = new Vector3(MainCamPos.transform.localPosition.x, MainCamPos.transform.localPosition.y, MainCamPos.transform.localPosition.z);
+        Vector3 ImpactPartcilePos = new Vector3(MainCamPos.transform.position.x, MainCamPos.transform.position.y, MainCamPos.transform.position.z);
 
-        GameObject Particle = Instantiate(TerrainSpecific.Instance.ImpactParticles, ImpactPartcilePos, MainCamPos.transform.localRotation) as GameObject;
+        GameObject Particle = Instantiate(TerrainSpecific.Instance.ImpactParticles, ImpactPartcilePos, MainCamPos.transform.rotation) as GameObject;
         Particle.transform.parent = MainCamPos.transform.parent;
     }
 

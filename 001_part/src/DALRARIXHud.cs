@@ -174,6 +174,7 @@ public class DALRARIXHud : MonoBehaviour
 			//	STAR 1
    			Levels.SetStar1();
 			GameObject TemporaryVar6 = (GameObject)Instantiate(StarPrefab);
+         	TemporaryVar6.transform.parent = AllLevelsCompleted.transform;
          	TemporaryVar6.transform.localPosition = new Vector3(-378.75f, 0f, 0f);
 			
 			//	STAR 2
@@ -182,6 +183,7 @@ public class DALRARIXHud : MonoBehaviour
 			{
 				Levels.SetStar2();
 				GameObject TemporaryVar4 = Instantiate(StarPrefab) as GameObject;
+         		TemporaryVar4.transform.parent = AllLevelsCompleted.transform;
          		TemporaryVar4.transform.localPosition = new Vector3(19.86f, 0f, 0f);
 			}
 			
@@ -190,6 +192,7 @@ public class DALRARIXHud : MonoBehaviour
 			{
 				Levels.SetStar3();
 				GameObject TemporaryVar5 = Instantiate(StarPrefab) as GameObject;
+         		TemporaryVar5.transform.parent = AllLevelsCompleted.transform;
          		TemporaryVar5.transform.localPosition = new Vector3(402.87f, 0f, 0f);
 			}
 		}

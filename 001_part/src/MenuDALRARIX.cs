@@ -251,6 +251,7 @@ public class MenuDALRARIX : MonoBehaviour
 		if(PressedCount == 0) {
 			PlayCameraSound();
 			iTween.RotateTo(MainCam.gameObject,iTween.Hash("rotation",CamHintRot4.transform,"time",3f));
+			iTween.MoveTo(MainCam.gameObject,iTween.Hash("position",CamHintRot4.transform,"time",3f));
 			PressedCount = 0;
 			
 			ResetCreditsScrollBar();
@@ -393,6 +394,13 @@ public class MenuDALRARIX : MonoBehaviour
 	void AdjustLevelsRight ()
 	{
 		int Previous = LevelSelectIndex;
+		if(LevelSelectIndex < Levels.Instance.LevelList.Count-1) {
+			BumperMode = "Busy";
+			
+			LevelSelectIndex++;
+			
+			StartCoroutine(SetBumperModeDoneAfterDelay());
+		}
 		
 		HightlightLevelSelection(Previous,LevelSelectIndex);
 	}
