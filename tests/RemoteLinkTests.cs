@@ -61,6 +61,15 @@ public class RemoteLinkTests : IDisposable
             editor.Type("send ClientServer SendInfoToServer hello from the editor");
             Assert.True(device.WaitFor("ReceiveInfoFromClient:hello from the editor", 60));
             Assert.False(editor.WaitFor("Network already started as Client", 2));
+
+            editor.Type("send ClientServer SendInfoToServer Set Active True");   // nothing selected yet
+            foreach (string line in new[] { "Select GameObject,CreditsButton", "Set Active False", "Select GameObject,SettingsButton",
+                                            "Select GameObject,CreditsButton", "Set Active True", "Select GameObject,NoSuchObject", "Set Active False", "done" })
+                editor.Type("send ClientServer SendInfoToServer " + line);
+            Assert.True(device.WaitFor("ReceiveInfoFromClient:done", 60));
+            Assert.False(device.WaitFor("NullReferenceException", 1));
+            device.Type("show");
+            Assert.True(device.WaitFor("UIRoot/Home/CreditsButton", 30));   // on again, and left on
         }
     }
 

@@ -2,9 +2,9 @@
  * Mirrors object selection and active state from the desktop to the device in debug mode. When
  * other code sets the static selectedObject while connected, Update sends it once as a
  * newline-separated command message through ClientServer, then clears the selection. The receiver
- * splits the message into lines and then comma tokens. A "Select GameObject" line picks an active
- * object by name, and a later "Set Active" line toggles that object. The handlers subscribe to
- * ClientServer's static events in Start and unsubscribe in OnDestroy.
+ * splits the message into lines and then comma tokens. A "Select GameObject" line picks an object
+ * by name, active or switched off itself, and a later "Set Active" line toggles that object. The
+ * handlers subscribe to ClientServer's static events in Start and unsubscribe in OnDestroy.
  */
 using UnityEngine;
 using System.Text.RegularExpressions;
@@ -102,14 +102,16 @@ public class MobileToolkit: MonoBehaviour
         if(tokens[0] == "Select GameObject")
         {
             // FindObjectsOfTypeAll also returns inactive objects and assets. The activeInHierarchy
-            // test limits the search to active scene objects, and the first name match wins. If
-            // nothing matches, the previous selection stays.
+            // test limits the search to active scene objects, and the activeSelf test adds those
+            // switched off themselves, as Set Active False leaves them, so they can be switched on
+            // again. The first name match wins; if nothing matches, nothing is selected.
+            selectedObjectOnMobileDevice = null;
             GameObject[] allObjects = FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[];
             foreach(GameObject tempObject in allObjects)
             {
                 // An object name containing a comma is split across tokens, so tokens[1] holds
                 // only its first part.
-                if(tempObject.activeInHierarchy && tempObject.name == tokens[1])
+                if((tempObject.activeInHierarchy || !tempObject.activeSelf) && tempObject.name == tokens[1])
                 {
                     Debug.Log ("Selecting Gameobject:" + tempObject.name);
                     selectedObjectOnMobileDevice = tempObject;
@@ -118,13 +120,13 @@ public class MobileToolkit: MonoBehaviour
             }
         }
         
-        if(tokens[0] == "Set Active True")
+        if(tokens[0] == "Set Active True" && selectedObjectOnMobileDevice != null)
         {
             Debug.Log("Set Active True");
             selectedObjectOnMobileDevice.SetActive(true);
         }
         
-        if(tokens[0] == "Set Active False")
+        if(tokens[0] == "Set Active False" && selectedObjectOnMobileDevice != null)
         {
             Debug.Log("Set Active False");
             selectedObjectOnMobileDevice.SetActive(false);
