@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -252,7 +253,7 @@ public class GameEngine : MonoBehaviour {
         if (SoundToPlay.Contains("-"))
         {
             string[] TempSoundToPlay = SoundToPlay.Split("-"[0]);
-            return PlaySound(TempSoundToPlay[0], false, true, float.Parse(TempSoundToPlay[1]), Volume, false, true, false, true);
+            return PlaySound(TempSoundToPlay[0], false, true, float.Parse(TempSoundToPlay[1], CultureInfo.InvariantCulture.NumberFormat), Volume, false, true, false, true);
         }
         else
         {

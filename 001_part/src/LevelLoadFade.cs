@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 
 public class LevelLoadFade : MonoBehaviour
@@ -170,7 +171,7 @@ public class LevelLoadFade : MonoBehaviour
                         GA.API.Design.NewEvent("Ratings:Ask For Review Level" + levelID);
 
                         askingForRating = true;
-                        StartCoroutine(AskForRatingAfterDelay(float.Parse(GameEngine.GetSettingBlock("Seconds Before Ask For Rating"))));
+                        StartCoroutine(AskForRatingAfterDelay(float.Parse(GameEngine.GetSettingBlock("Seconds Before Ask For Rating"), CultureInfo.InvariantCulture.NumberFormat)));
                     }
                 
                 }

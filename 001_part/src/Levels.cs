@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 public class Levels : MonoBehaviour
@@ -50,7 +51,7 @@ public class Levels : MonoBehaviour
 						if (LevelInfo [4] == "1") {
 								level.EmitDust = true;
 						}
-						level.RequiredTimeToComplete = float.Parse (LevelInfo [5]);
+						level.RequiredTimeToComplete = float.Parse (LevelInfo [5], CultureInfo.InvariantCulture.NumberFormat);
 						level.Environment = LevelInfo [6];
 						LevelList.Add (level);
 						if (PlayerPrefs.GetInt ("LevelsSetUp") != 1) {

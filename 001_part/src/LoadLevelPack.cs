@@ -8,6 +8,7 @@
  * then queues the next purchased level not yet on the device.
  */
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 using System;
 using System.Collections.Generic;
@@ -211,7 +212,7 @@ public class LoadLevelPack : MonoBehaviour
                 }
                 if (setPlayerPrefsSettings[2] == "float")
                 {
-                    PlayerPrefs.SetFloat(setPlayerPrefsSettings[0], float.Parse(setPlayerPrefsSettings[1]));
+                    PlayerPrefs.SetFloat(setPlayerPrefsSettings[0], float.Parse(setPlayerPrefsSettings[1], CultureInfo.InvariantCulture.NumberFormat));
                 }
                 if (setPlayerPrefsSettings[2] == "string")
                 {
@@ -319,7 +320,7 @@ public class LoadLevelPack : MonoBehaviour
             string cachedGameSettingsVersion = GameEngine.GetSettingBlock("Game Settings Version");
             string gameSettingsFileGameSettingsVersion = GameEngine.GetSettingBlock("Game Settings Version", GameSettingsText.text);
             string serverGameSettingsVersion = GameEngine.GetSettingBlock("Game Settings Version", PlayerPrefs.GetString("LevelPackSettings"));
-            if (serverGameSettingsVersion != string.Empty && float.Parse(serverGameSettingsVersion) > float.Parse(cachedGameSettingsVersion))
+            if (serverGameSettingsVersion != string.Empty && float.Parse(serverGameSettingsVersion, CultureInfo.InvariantCulture.NumberFormat) > float.Parse(cachedGameSettingsVersion, CultureInfo.InvariantCulture.NumberFormat))
             {
                 string downLoadLink = webRoot + PlayerPrefs.GetString("Game Version") + "/GameSettings.txt";
                 DownloadTextFile(downLoadLink, FetchGameSettingsFileCompleted, 5);
