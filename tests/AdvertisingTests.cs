@@ -17,6 +17,21 @@ public class AdvertisingTests : EngineTest
     }
 
     [Fact]
+    public void FadesShowVideoAdvertsOnlyAfterTheFirstLevels()
+    {
+        Boot();
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("#Video Advert Interval Start#\n3", "#Video Advert Interval Start#\n0"));
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.True(Logged("Ad shown: Unity Ads (zone pictureZone)"));
+        Assert.False(Logged("Ad shown: AdColony"));
+        PlayerPrefs.SetInt("TotalNumberOfLevelSessions", 3);
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.True(Logged("Ad shown: AdColony"));
+    }
+
+    [Fact]
     public void BillboardShowsTheCampaignAndOpensItsSite()
     {
         StartLevelOne();

@@ -202,7 +202,7 @@ public class Advertising : MonoBehaviour
 		}
 		else
 		{
-			if(PlayerPrefs.GetInt("TotalNumberOfLevelSessions")<int.Parse (GameEngine.GetSettingBlock("LevelsBeforeFirstVideoAd")))
+			if(PlayerPrefs.GetInt("TotalNumberOfLevelSessions")>=int.Parse (GameEngine.GetSettingBlock("LevelsBeforeFirstVideoAd")))
 			{
 				if(timesSinceVideo>=int.Parse (GameEngine.GetSettingBlock("Video Advert Interval")))
 				{
