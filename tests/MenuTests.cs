@@ -19,6 +19,22 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void BalanceLabelKeepsItsPlaceWhenItShakesOrCountsUp()
+    {
+        Boot();
+        Transform label = Commands.Find("UIRoot/Home/TBucks").transform;
+        label.parent.parent.localScale = new Vector3(0.5f, 0.5f, 1f);   // UIRoot, as NGUI's fits the UI to the screen
+        Vector3 place = label.localPosition = new Vector3(-300f, 200f, 0f);
+        Do("tap Home/NextVehicleButton", "wait 3", "tap Home/BuyButton", "wait 3");
+        Assert.Equal(place, label.localPosition);
+        Do("tap Home/FreeTBucksButton", "wait 4");
+        label.localPosition = place;
+        Do("tap FreeTBucks/RateButton", "wait 3");
+        Assert.Equal("T-Bucks: 350", Balance());
+        Assert.Equal(place, label.localPosition);
+    }
+
+    [Fact]
     public void TooFewTBucksOffersTheStoreAndKeepsTheVehicleLocked()
     {
         Boot();

@@ -120,7 +120,7 @@ public class Coins : MonoBehaviour
             // requests made before then are skipped.
             PreviousShakeComplete = false;
             iTween.ShakePosition(ThisGameObject, iTween.Hash("amount", new Vector3(10, 50, 0), "time", 0.1f, "islocal", true, "oncomplete", "DoneShaking"));
-            ThisGameObject.transform.position = ThisVector;
+            ThisGameObject.transform.localPosition = ThisVector;
         }
     }
 
@@ -191,7 +191,7 @@ public class Coins : MonoBehaviour
 
         // The position saved at the start of this call is written back, so the label returns to
         // where it was.
-        ThisGameObject.transform.position = CoinsPos;
+        ThisGameObject.transform.localPosition = CoinsPos;
 
         CoinsHasBeenUpdated = true;
     }
