@@ -42,4 +42,24 @@ public class DeviceTests : EngineTest
         Assert.Equal(80f, Terrain.activeTerrain.detailObjectDistance);
         Assert.Equal(5f, Terrain.activeTerrain.heightmapPixelError);
     }
+
+    [Fact]
+    public void QualityStagesKeepToTheirFlagsAndGoOneStepPastShadows()
+    {
+        StartLevelOne();
+        LevelLoadFade.FadeAndLoadLevel("Level2", Color.black, 1f);
+        while (Application.loadedLevelName != "Level2") EngineHost.Step();
+        new GameObject("Lamp", typeof(Light)).light.shadows = LightShadows.Hard;
+        SunShafts shafts = Camera.main.gameObject.AddComponent<SunShafts>();
+        Optimization optimization = GameObject.Find("Optimization").GetComponent<Optimization>();
+        optimization.SunShafts = false;
+        EngineHost.BaseFrameTime = 1f / 40f;
+        EngineHost.FrameTimePerRenderer = 0f;
+        Do("wait 20");
+        Assert.Equal(Optimization.enumCurrentOptimization.DetailDistance1, optimization.currentOptimization);
+        EngineHost.BaseFrameTime = 1f / 60f;
+        Do("wait 20");
+        Assert.False(shafts.enabled);
+        Assert.Equal(0f, shafts.sunShaftIntensity);
+    }
 }

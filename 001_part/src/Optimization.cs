@@ -341,7 +341,6 @@ public class Optimization : MonoBehaviour
 		
 		if(SunShaftsScript != null)
 		{
-			useSunShafts = true; 
 			
 			sunShaftsIntensity = SunShaftsScript.sunShaftIntensity;
 			
@@ -736,6 +735,7 @@ public class Optimization : MonoBehaviour
 							{							
 								previousOptimization = currentOptimization;
 								currentOptimization++;
+								break;
 							}
 						}
 					}
