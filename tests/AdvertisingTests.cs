@@ -62,4 +62,17 @@ public class AdvertisingTests : EngineTest
         Assert.Equal(1, PlayerPrefs.GetInt("Allready Rated App"));
         Assert.Equal(1, PlayerPrefs.GetInt("Allready Asked For Rating3"));
     }
+
+    [Fact]
+    public void AnInputBoxAfterASentSuggestionStillWantsItsText()
+    {
+        StartLevelOne();
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("#Enable Cheats Start#\nno", "#Enable Cheats Start#\nyes"));
+        LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
+        Do("wait 20", "tap ClientAcceptButton", "step", "tap InputSubmitButton", "step");
+        Assert.Equal("Thank you!", ClientInteraction.Instance.TitleLabel.text);
+        Do("tap ClientCancelButton", "tilt 2 0 0", "step", "tilt 0 0 0", "tap InputSubmitButton", "step");
+        Assert.Equal("Cheat Code", ClientInteraction.Instance.InputBoxTitle.text);
+        Assert.True(ClientInteraction.Instance.InputBoxRoot.activeSelf);
+    }
 }

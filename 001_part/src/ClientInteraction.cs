@@ -143,6 +143,7 @@ public class ClientInteraction : MonoBehaviour {
 			SetOtherGUICams(false);
 
 			displayClientInputBoxButtonPressed = methodToCallWhenButtonPressed;
+			ReadyToSubmit = false;
 
 			if (SecondFieldActive)
 			{
