@@ -127,7 +127,9 @@ public class CustomBillboardAdvertising : MonoBehaviour {
 							else if (advertisingMaterial.name == material.name)
 							{
 								alreadyAdded =true;
-								renderer.materials[i] = advertisingMaterial;
+								Material[] materials = renderer.materials;
+								materials[i] = advertisingMaterial;
+								renderer.materials = materials;
 							}
 						}
 						if (!alreadyAdded) 
@@ -174,9 +176,11 @@ public class CustomBillboardAdvertising : MonoBehaviour {
 									if (www.error != null) 
 									{
 										Debug.Log("Error while loading texture:" + www.error);
+										www.Dispose();
 										continue;
 									}
 									material.mainTexture = www.texture;
+									www.Dispose();
 									foreach (Material sceneMaterial in allAdvertisingMaterials)
 									{
 										if (sceneMaterial.name == material.name)
@@ -382,6 +386,7 @@ public class CustomBillboardAdvertising : MonoBehaviour {
 			if (download.error != null)
 			{
 				Debug.Log(download.error);
+				download.Dispose();
 				methodToCallWhenDone(false);
 				yield break;
 			}
@@ -406,5 +411,6 @@ public class CustomBillboardAdvertising : MonoBehaviour {
 			methodToCallWhenDone(false);
 			Debug.Log (download.error);
 		}
+		download.Dispose();
 	}
 }
