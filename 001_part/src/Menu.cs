@@ -1122,11 +1122,11 @@ public class Menu : MonoBehaviour
         UpgradeMenuWidgets.transform.parent = RotatingWheel.transform;
         if (VehicleSelectPressed == true)
         {
-            iTween.RotateTo(UpgradeMenuWidgets.gameObject, iTween.Hash("y", Vehicles.CurrentVehicleGO.transform.localRotation.y, "time", 1.0f, "isLocal", true));
+            iTween.RotateTo(UpgradeMenuWidgets.gameObject, iTween.Hash("y", Vehicles.CurrentVehicleGO.transform.localEulerAngles.y, "time", 1.0f, "isLocal", true));
         }
         else
         {
-            iTween.RotateTo(UpgradeMenuWidgets.gameObject, iTween.Hash("y", Vehicles.CurrentVehicleGO.transform.localRotation.y + 180.0f, "time", 1.0f, "isLocal", true));
+            iTween.RotateTo(UpgradeMenuWidgets.gameObject, iTween.Hash("y", Vehicles.CurrentVehicleGO.transform.localEulerAngles.y + 180.0f, "time", 1.0f, "isLocal", true));
         }
     }
 
