@@ -115,10 +115,12 @@ public class UnityadsAds : AdvertisingSystem
 
 		yield return new WaitForSeconds(1.0f);
 
-		Advertisement.Show(zone);
-		Advertising.ShowingAdvert = false;
-		methodToCallWhenDoneShowingAd(false);
-		GameEngine.FadeMasterVolume(1.0f, 1.0f);
+		Advertisement.Show(zone, new ShowOptions { resultCallback = result =>
+		{
+			Advertising.ShowingAdvert = false;
+			methodToCallWhenDoneShowingAd(false);
+			GameEngine.FadeMasterVolume(1.0f, 1.0f);
+		} });
 
 	}
 
