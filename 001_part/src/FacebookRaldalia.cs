@@ -284,6 +284,7 @@ public sealed class FacebookRaldalia : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         if (isInit == false)
         {
