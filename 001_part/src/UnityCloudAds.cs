@@ -102,6 +102,7 @@ public class UnityCloudAds : AdvertisingSystem
 		}
 		showingAdvert = false;
 		Advertising.ShowingAdvert = false;
+		methodToCallWhenDoneShowingAd(showResult == UnityEngine.Advertisements.ShowResult.Finished);
 	}
 	#endif
 }
