@@ -64,15 +64,18 @@ public class AdvertisingTests : EngineTest
     }
 
     [Fact]
-    public void AnInputBoxAfterASentSuggestionStillWantsItsText()
+    public void AnInputBoxLeftAtItsPromptShakesInPlaceEvenAfterASentSuggestion()
     {
         StartLevelOne();
         PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("#Enable Cheats Start#\nno", "#Enable Cheats Start#\nyes"));
         LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
         Do("wait 20", "tap ClientAcceptButton", "step", "tap InputSubmitButton", "step");
         Assert.Equal("Thank you!", ClientInteraction.Instance.TitleLabel.text);
-        Do("tap ClientCancelButton", "tilt 2 0 0", "step", "tilt 0 0 0", "tap InputSubmitButton", "step");
+        Transform box = ClientInteraction.Instance.InputBoxRoot.transform;
+        box.parent.localScale = new Vector3(0.5f, 0.5f, 1f);   // its UIRoot, as NGUI's fits the UI to the screen
+        Do("tap ClientCancelButton", "tilt 2 0 0", "step", "tilt 0 0 0", "tap InputSubmitButton", "wait 1");
         Assert.Equal("Cheat Code", ClientInteraction.Instance.InputBoxTitle.text);
-        Assert.True(ClientInteraction.Instance.InputBoxRoot.activeSelf);
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-18.62109f, 304.7754f, 0f), box.localPosition);
     }
 }

@@ -127,7 +127,7 @@ public class ClientInteraction : MonoBehaviour {
 				"OnCompleteTarget",
 				base.gameObject
 			}));
-			InputBoxRoot.gameObject.transform.position = new Vector3(-18.62109f,304.7754f,0);
+			InputBoxRoot.gameObject.transform.localPosition = new Vector3(-18.62109f,304.7754f,0);
 		}
 
 		public void DisplayClientInputBox(string Title, string Field1Text, string Field2Text, bool SecondFieldActive, Action<bool,string,string> methodToCallWhenButtonPressed)
