@@ -17,6 +17,21 @@ public class AdvertisingTests : EngineTest
     }
 
     [Fact]
+    public void FadesShowVideoAdvertsOnlyAfterTheFirstLevels()
+    {
+        Boot();
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("#Video Advert Interval Start#\n3", "#Video Advert Interval Start#\n0"));
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.True(Logged("Ad shown: Unity Ads (zone pictureZone)"));
+        Assert.False(Logged("Ad shown: AdColony"));
+        PlayerPrefs.SetInt("TotalNumberOfLevelSessions", 3);
+        LevelLoadFade.FadeAndLoadLevel("Menu", Color.black, 1f);
+        Do("wait 15");
+        Assert.True(Logged("Ad shown: AdColony"));
+    }
+
+    [Fact]
     public void BillboardShowsTheCampaignAndOpensItsSite()
     {
         StartLevelOne();
@@ -46,5 +61,21 @@ public class AdvertisingTests : EngineTest
         Do("tap ClientCancelButton");
         Assert.Equal(1, PlayerPrefs.GetInt("Allready Rated App"));
         Assert.Equal(1, PlayerPrefs.GetInt("Allready Asked For Rating3"));
+    }
+
+    [Fact]
+    public void AnInputBoxLeftAtItsPromptShakesInPlaceEvenAfterASentSuggestion()
+    {
+        StartLevelOne();
+        PlayerPrefs.SetString("GameSettings", PlayerPrefs.GetString("GameSettings").Replace("#Enable Cheats Start#\nno", "#Enable Cheats Start#\nyes"));
+        LevelLoadFade.FadeAndLoadLevel("Level3", Color.black, 1f);
+        Do("wait 20", "tap ClientAcceptButton", "step", "tap InputSubmitButton", "step");
+        Assert.Equal("Thank you!", ClientInteraction.Instance.TitleLabel.text);
+        Transform box = ClientInteraction.Instance.InputBoxRoot.transform;
+        box.parent.localScale = new Vector3(0.5f, 0.5f, 1f);   // its UIRoot, as NGUI's fits the UI to the screen
+        Do("tap ClientCancelButton", "tilt 2 0 0", "step", "tilt 0 0 0", "tap InputSubmitButton", "wait 1");
+        Assert.Equal("Cheat Code", ClientInteraction.Instance.InputBoxTitle.text);
+        Assert.True(box.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-18.62109f, 304.7754f, 0f), box.localPosition);
     }
 }
