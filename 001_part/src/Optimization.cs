@@ -341,6 +341,7 @@ public class Optimization : MonoBehaviour
 		
 		if(SunShaftsScript != null)
 		{
+			useSunShafts = SunShafts; 
 			
 			sunShaftsIntensity = SunShaftsScript.sunShaftIntensity;
 			
