@@ -632,7 +632,12 @@ public class Menu : MonoBehaviour
     private void AdjustLevelsRight()
     {
         int Prev = LevelSelectIndex;
-
+        if (LevelSelectIndex < Levels.Instance.LevelList.Count - 1)
+        {
+            BumperMode = "Busy";
+            LevelSelectIndex++;
+            StartCoroutine(SetBumperModeDoneAfterDelay());
+        }
         HightlightLevelSelection(Prev, LevelSelectIndex);
     }
 
