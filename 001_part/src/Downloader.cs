@@ -161,8 +161,7 @@ public class Downloader
             {
                 // Readable with nothing to read: the server closed before sending it all.
                 error = "Are you connected to the internet?";
-                fileStream.Close();
-                client.Close();
+                Close();
                 return true;
             }
             progress = ((float)bytesDownloaded) / ((float)contentLength);
