@@ -684,11 +684,11 @@ public class GameEngine : MonoBehaviour {
 
         // the atan2 gives us pitch angle
         // use the angle between the vector and the XZ plane. (the horizontal plane you see before you)
-        // the found result is in radians, so it will be converted to degrees (57.29578 is a constant)
+        // the found result is in radians, so it will be converted to degrees
 
         float pitch = Mathf.Atan2(v.y, new Vector2(v.x, v.z).magnitude);
 
-        return pitch * 57.29578f;
+        return pitch * Mathf.Rad2Deg;
 
     }
 
@@ -701,7 +701,7 @@ public class GameEngine : MonoBehaviour {
 
         float roll = Mathf.Atan2(v.y, new Vector2(v.x, v.z).magnitude);
 
-        return roll * 57.29578f;
+        return roll * Mathf.Rad2Deg;
 
 
 
@@ -713,7 +713,7 @@ public class GameEngine : MonoBehaviour {
 
         float yaw = Mathf.Atan2(v.x, v.z);
 
-        return yaw * 57.29578f;
+        return yaw * Mathf.Rad2Deg;
     }
 
     public static float GetYaw360(Quaternion rotation)
