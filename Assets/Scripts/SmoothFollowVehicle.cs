@@ -62,7 +62,7 @@ public class SmoothFollowVehicle : MonoBehaviour {
 			float CarSpeed = Car.velocity.magnitude;
 			float DistanceToStart = 5;
 			
-			if((int)CameraBehaviour.Instance.CameraMode == (int)CameraBehaviour.enumCameraMode.ThirdPerson)
+			if(CameraBehaviour.Instance.CameraMode == CameraBehaviour.enumCameraMode.ThirdPerson)
 			{ 
 				DistanceToStart = minimumDistance + CarSpeed * 0.3f;	
     		}
