@@ -38,14 +38,14 @@ public class SmoothFollow : MonoBehaviour {
 	  return;
  
 	 float wantedRotationAngle = target.eulerAngles.y;
-	 float yaw = 0;
+	 float tiltHeight = 0;
      float tilt = target.eulerAngles.z;
      // Roll between 0 and 90 degrees lifts the camera by a fifth of the roll, so a tilt of 30 adds
      // 6; other angles add nothing.
      if (tilt > 0 && tilt < 90) {
-         yaw = tilt / 5;
+         tiltHeight = tilt / 5;
      }
-	 float wantedHeight = target.position.y + height + currentDistance/8 + yaw;
+	 float wantedHeight = target.position.y + height + currentDistance/8 + tiltHeight;
  
 	 float currentRotationAngle = transform.eulerAngles.y;
 	 float currentHeight = transform.position.y;
