@@ -15,8 +15,7 @@ public class AdjustCameradistance : MonoBehaviour
         {
             alreadyTriggered = true;
 
-            SmoothFollowVehicle vehicleSmoothFollowVehicle = Camera.main.GetComponent<SmoothFollowVehicle>();
-            vehicleSmoothFollowVehicle.minimumDistance = newCameraDistance;
+            Camera.main.GetComponent<SmoothFollowVehicle>().minimumDistance = newCameraDistance;
         }
     }
 }
