@@ -68,7 +68,7 @@ public class UnityadsAds : AdvertisingSystem
 
 	public override bool AdvertsAvailable(Advertising.enumShowAdvertType advertType, bool RewardableAd)
 	{
-		if (advertType == global::Advertising.enumShowAdvertType.None)
+		if (advertType == Advertising.enumShowAdvertType.None)
 		{
 			//When we pass in None, we just want to kickoff our initialization
 			return false;
