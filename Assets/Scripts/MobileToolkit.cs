@@ -75,10 +75,10 @@ public class MobileToolkit: MonoBehaviour
         }
     }
     
-    void ReceiveInfoFromDesktopComputer(string messageFromDevice)
+    void ReceiveInfoFromDesktopComputer(string messageFromDesktop)
     {
         Debug.Log("ReceiveInfoFromDesktopComputer");
-        string[] commands = Regex.Split(messageFromDevice, "\n");
+        string[] commands = Regex.Split(messageFromDesktop, "\n");
         
         foreach(string command in commands)
         {
