@@ -112,8 +112,7 @@ public class ClientInteraction : MonoBehaviour {
 		private void ShakeClientInputBox()
 		{
 			InputBoxRoot.gameObject.SetActive(true);
-			iTween.ShakePosition(this.InputBoxRoot.gameObject, iTween.Hash(new object[]
-			{
+			iTween.ShakePosition(InputBoxRoot.gameObject, iTween.Hash(
 				"amount",
 				new Vector3(10f, 50f, 0),
 				"time",
@@ -125,8 +124,8 @@ public class ClientInteraction : MonoBehaviour {
 				"oncomplete",
 				"SetShakeFalse",
 				"OnCompleteTarget",
-				base.gameObject
-			}));
+				gameObject
+			));
 			InputBoxRoot.gameObject.transform.localPosition = new Vector3(-18.62109f,304.7754f,0);
 		}
 

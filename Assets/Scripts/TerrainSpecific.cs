@@ -134,7 +134,7 @@ public class TerrainSpecific : MonoBehaviour
 																"Name and Surname", 
 																"Email Address", 
 																true,
-																new System.Action<bool, string, string>(this.ClientPromtButtonPressed)
+																ClientPromtButtonPressed
 															);
 			ClientInteraction.Instance.ClientMessageRoot.gameObject.SetActive(false);
 		}
@@ -167,7 +167,7 @@ public class TerrainSpecific : MonoBehaviour
 															    true,
 															    "Not Now",
 															    "Sign Up",
-															    new System.Action<bool>(this.ClientMessageButtonPressed)
+															    ClientMessageButtonPressed
 															    );
 				LevelSpecific = GameObject.Find("LevelSpecific");
 			    LevelSpecific.SetActive(false);
@@ -184,7 +184,7 @@ public class TerrainSpecific : MonoBehaviour
 															    true,
 															    "Not Now",
 															    "Sign Up",
-															    new System.Action<bool>(this.ClientMessageButtonPressed)
+															    ClientMessageButtonPressed
 															    );
 				LevelSpecific = GameObject.Find("LevelSpecific");
 			    LevelSpecific.SetActive(false);
