@@ -162,7 +162,7 @@ public class VehicleChassis : MonoBehaviour {
 	
 	private void CheckForCrash(){
 		
-		acceleration = ((float)(rigidbody.velocity.magnitude - PreviousSpeed) / Time.fixedDeltaTime)  / 15f;
+		acceleration = ((rigidbody.velocity.magnitude - PreviousSpeed) / Time.fixedDeltaTime)  / 15f;
 		
 		PreviousSpeed = rigidbody.velocity.magnitude;
 		
@@ -171,7 +171,7 @@ public class VehicleChassis : MonoBehaviour {
 		
 		
 		if(LastWheelTouch > 0.5f){
-			AdditionalAccelWhileJumping = (float)(13f*(float)AmmountOfWheelsTouching);
+			AdditionalAccelWhileJumping = 13f*(float)AmmountOfWheelsTouching;
 		}
 		
 		if(acceleration + AdditionalAccelWhileJumping < -40f){
