@@ -517,10 +517,10 @@ public class VehicleChassis : MonoBehaviour {
 		}
 		
 		RaycastHit hitCorckScrew;
-		Ray previousSlipRay = new Ray(transform.position, -transform.up);
+		Ray corckScrewRay = new Ray(transform.position, -transform.up);
 		onCorckScrew = false;
 		
-		if(Physics.Raycast(previousSlipRay, out hitCorckScrew)){
+		if(Physics.Raycast(corckScrewRay, out hitCorckScrew)){
 			if(hitCorckScrew.transform.tag == "Corkscrew"){
 				onCorckScrew = true;
 				
@@ -544,15 +544,15 @@ public class VehicleChassis : MonoBehaviour {
 					Vector3 t1 = p0 + ((p2 - p0) * 0.5f);
 					Vector3 t2 = p1 + ((p3 - p1) * 0.5f);
 					
-					Transform closestHitPoint = hitCorckScrew.collider.transform;
+					Transform hitTransform = hitCorckScrew.collider.transform;
 						
-					p0 = closestHitPoint.TransformPoint(p0);
-					p1 = closestHitPoint.TransformPoint(p1);
-					p2 = closestHitPoint.TransformPoint(p2);
-					p3 = closestHitPoint.TransformPoint(p3);
+					p0 = hitTransform.TransformPoint(p0);
+					p1 = hitTransform.TransformPoint(p1);
+					p2 = hitTransform.TransformPoint(p2);
+					p3 = hitTransform.TransformPoint(p3);
 					
-					t1 = closestHitPoint.TransformPoint(t1);
-					t2 = closestHitPoint.TransformPoint(t2);
+					t1 = hitTransform.TransformPoint(t1);
+					t2 = hitTransform.TransformPoint(t2);
 					
 					
 					var XDifference = transform.InverseTransformPoint(t1).x;
