@@ -128,22 +128,22 @@ public class DALRARIXHud : MonoBehaviour
 			
 			//	STAR 1
 	 		Levels.SetStar1();
-			GameObject TemporaryVar3 = Instantiate(StarPrefab) as GameObject;
-        	TemporaryVar3.transform.parent = LevelControlRoot.transform;
-        	TemporaryVar3.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
-			TemporaryVar3.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-        	TemporaryVar3.transform.localPosition = new Vector3(-185.3902f, 142.4279f, 0f);
+			GameObject star1 = Instantiate(StarPrefab) as GameObject;
+        	star1.transform.parent = LevelControlRoot.transform;
+        	star1.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
+			star1.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+        	star1.transform.localPosition = new Vector3(-185.3902f, 142.4279f, 0f);
 			
 			//	STAR 2
 			GameObject[] ObjectArray = GameObject.FindGameObjectsWithTag("Coin");
 			if (ObjectArray.Length == 0)
 			{
 				Levels.SetStar2();
-				GameObject TemporaryVar1 = Instantiate(StarPrefab) as GameObject;
-        		TemporaryVar1.transform.parent = LevelControlRoot.transform;
-        		TemporaryVar1.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
-				TemporaryVar1.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-        		TemporaryVar1.transform.localPosition = new Vector3(30.38291f, 142.4279f, 0f);
+				GameObject star2 = Instantiate(StarPrefab) as GameObject;
+        		star2.transform.parent = LevelControlRoot.transform;
+        		star2.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
+				star2.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+        		star2.transform.localPosition = new Vector3(30.38291f, 142.4279f, 0f);
 				AllCoinsCollected = true;
 			}
 			
@@ -151,11 +151,11 @@ public class DALRARIXHud : MonoBehaviour
 			if (Levels.CurrentLevel.TimeToCompleteThisLevel < Levels.CurrentLevel.RequiredTimeToComplete)
 			{
 				Levels.SetStar3();
-				GameObject TemporaryVar2 = Instantiate(StarPrefab) as GameObject;
-        		TemporaryVar2.transform.parent = LevelControlRoot.transform;
-        		TemporaryVar2.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
-				TemporaryVar2.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
-        		TemporaryVar2.transform.localPosition = new Vector3(249.5533f, 142.4279f, 0f);
+				GameObject star3 = Instantiate(StarPrefab) as GameObject;
+        		star3.transform.parent = LevelControlRoot.transform;
+        		star3.transform.localScale = new Vector3(290.7545f, 290.7545f, 290.7545f);
+				star3.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+        		star3.transform.localPosition = new Vector3(249.5533f, 142.4279f, 0f);
 			}
 			
 		}			
@@ -173,27 +173,27 @@ public class DALRARIXHud : MonoBehaviour
 			StartCoroutine(WaitForSoundsToFade());
 			//	STAR 1
    			Levels.SetStar1();
-			GameObject TemporaryVar6 = (GameObject)Instantiate(StarPrefab);
-         	TemporaryVar6.transform.parent = AllLevelsCompleted.transform;
-         	TemporaryVar6.transform.localPosition = new Vector3(-378.75f, 0f, 0f);
+			GameObject star1 = (GameObject)Instantiate(StarPrefab);
+         	star1.transform.parent = AllLevelsCompleted.transform;
+         	star1.transform.localPosition = new Vector3(-378.75f, 0f, 0f);
 			
 			//	STAR 2
 			GameObject[] ObjectArray = GameObject.FindGameObjectsWithTag("Coin");
 			if (ObjectArray.Length == 0)
 			{
 				Levels.SetStar2();
-				GameObject TemporaryVar4 = Instantiate(StarPrefab) as GameObject;
-         		TemporaryVar4.transform.parent = AllLevelsCompleted.transform;
-         		TemporaryVar4.transform.localPosition = new Vector3(19.86f, 0f, 0f);
+				GameObject star2 = Instantiate(StarPrefab) as GameObject;
+         		star2.transform.parent = AllLevelsCompleted.transform;
+         		star2.transform.localPosition = new Vector3(19.86f, 0f, 0f);
 			}
 			
 			//	STAR 3
 			if (Levels.CurrentLevel.TimeToCompleteThisLevel < Levels.CurrentLevel.RequiredTimeToComplete)
 			{
 				Levels.SetStar3();
-				GameObject TemporaryVar5 = Instantiate(StarPrefab) as GameObject;
-         		TemporaryVar5.transform.parent = AllLevelsCompleted.transform;
-         		TemporaryVar5.transform.localPosition = new Vector3(402.87f, 0f, 0f);
+				GameObject star3 = Instantiate(StarPrefab) as GameObject;
+         		star3.transform.parent = AllLevelsCompleted.transform;
+         		star3.transform.localPosition = new Vector3(402.87f, 0f, 0f);
 			}
 		}
 		
