@@ -135,8 +135,8 @@ public class DALRARIXHud : MonoBehaviour
         	star1.transform.localPosition = new Vector3(-185.3902f, 142.4279f, 0f);
 			
 			//	STAR 2
-			GameObject[] ObjectArray = GameObject.FindGameObjectsWithTag("Coin");
-			if (ObjectArray.Length == 0)
+			GameObject[] Coins = GameObject.FindGameObjectsWithTag("Coin");
+			if (Coins.Length == 0)
 			{
 				Levels.SetStar2();
 				GameObject star2 = Instantiate(StarPrefab) as GameObject;
@@ -178,8 +178,8 @@ public class DALRARIXHud : MonoBehaviour
          	star1.transform.localPosition = new Vector3(-378.75f, 0f, 0f);
 			
 			//	STAR 2
-			GameObject[] ObjectArray = GameObject.FindGameObjectsWithTag("Coin");
-			if (ObjectArray.Length == 0)
+			GameObject[] Coins = GameObject.FindGameObjectsWithTag("Coin");
+			if (Coins.Length == 0)
 			{
 				Levels.SetStar2();
 				GameObject star2 = Instantiate(StarPrefab) as GameObject;
