@@ -24,7 +24,7 @@ public class EndCollider : MonoBehaviour
 		{
 			if(instance == null) 
 			{
-				instance = (EndCollider)ThisGameObject.GetComponent<EndCollider>();
+				instance = ThisGameObject.GetComponent<EndCollider>();
 			}
 			return instance;
 		 }
@@ -80,7 +80,7 @@ public class EndCollider : MonoBehaviour
 				TimeCounter.Instance.PauseCounter();
 			
 				
-				if((int)GameBehaviour.Instance.gameName==(int)GameBehaviour.enumGameName.Racer)
+				if(GameBehaviour.Instance.gameName==GameBehaviour.enumGameName.Racer)
 				{
 				
 					if (thisIsTheLastLevel  == true)
