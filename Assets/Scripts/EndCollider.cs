@@ -141,8 +141,8 @@ public class EndCollider : MonoBehaviour
 		
 		if (Accepted == false)
 		{
-			string LevelsToDisplay = GameEngine.GetSettingBlock("Game Rating Reward");
-			Coins.AddCoins(int.Parse(LevelsToDisplay));
+			string GiftCoins = GameEngine.GetSettingBlock("Game Rating Reward");
+			Coins.AddCoins(int.Parse(GiftCoins));
 		}
 		
 		// unpause the game
